@@ -1,0 +1,63 @@
+using Zero.Core.Data;
+using Zero.Core.DelegateObject;
+using Zero.Core.Infrastructure;
+using Zero.Core.Infrastructure.Attribute;
+using Zero.Core.Infrastructure.Email;
+using Zero.Core.Models.Membership;
+using Zero.Core.Models.PersonalSystem;
+using Zero.Core.Models.System;
+using Zero.Core.Services;
+using Zero.DatabaseProvider;
+using Zero.WebHelper;
+using Zero.WebHelper.Controllers;
+using Zero.WebHelper.Infrastructure;
+using Zero.WebHelper.RoleFilters;
+using Zero.WebHelper.UIAuxiliary;
+using Zero.WebHelper.ViewModels;
+using Zero.WebHelper.ViewModels.Utils;
+using QuadaVan.Validator.Report;
+using System.Web;
+using System.Net.Mail;
+using System;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Configuration;
+using Zero.Core.Infrastructure.Timer;
+using Zero.WebHelper.Auxiliary;
+using ImageRelated;
+using System.Management;
+using System.Security.Cryptography;
+using System.Data.SqlClient;
+using Microsoft.Practices.Unity;
+using Zero.Core.Models.Desktop;
+
+namespace QuadaVan.Base
+{
+    public class SetSystem_Personal : BasePage
+    {
+        protected bool IsWebSite = false;
+        protected SystemModel Model = new SystemModel();
+        protected String IndexURL = "";
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+            IUserService userService = Helper.getContainer().Resolve<UserService>();
+            IAccountBookService accountBookService = Helper.getContainer().Resolve<AccountBookService>();
+            ICommonInformation commonInformation = Helper.getContainer().Resolve<CommonInformation>();
+            ISystemProfileService systemProfileService = Helper.getContainer().Resolve<SystemProfileService>();
+            
+            IndexURL = commonInformation.GetIndexUrl();
+
+            Int64 IDAB = commonInformation.GetSessionIDAB();
+
+            Model = new SystemModel();
+            Model.Month = systemProfileService.GetStartMonth(IDAB);
+            Model.Day = systemProfileService.GetStartDay(IDAB);
+            Model.Year = systemProfileService.GetStartYear(IDAB);
+            Model.company = accountBookService.GetAccountBookByIDAB(IDAB);
+            Model.ImagesServer = ConfigurationManager.AppSettings["ShowDir"].ToString() + IDAB + "/";
+
+            IsWebSite = commonInformation.IsWebSite();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace QuadaVan.Report
+{
+    public partial class ChartDetail_E
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

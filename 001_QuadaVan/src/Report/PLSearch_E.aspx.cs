@@ -1,0 +1,22 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using Zero.WebHelper;
+using Zero.Core.Services;
+using Zero.Core.Model;
+
+namespace QuadaVan.Report
+{
+    public partial class PLSearch_E : BasePage
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            ICommonInformation commonInformation = Helper.getContainer().Resolve<Zero.WebHelper.CommonInformation>();
+            commonInformation.CheckAccessReport("Various Analysis Reports");
+        }
+    }
+}

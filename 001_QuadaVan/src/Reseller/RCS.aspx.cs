@@ -1,0 +1,27 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using Zero.WebHelper;
+using Zero.Core.Services;
+using Microsoft.Practices.Unity;
+using Zero.Core.Services.Impl;
+using Zero.Core.Model;
+using Zero.Core.Infrastructure;
+using Zero.DatabaseProvider;
+using System.Transactions;
+using System.CodeDom;
+using System.Web.UI.WebControls.WebParts;
+using Resources;
+using Zero.Core.Model.Others;
+using System.Web.UI.HtmlControls;
+
+namespace QuadaVan.Reseller
+{
+    public class RCS : ResellerBasePage
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}

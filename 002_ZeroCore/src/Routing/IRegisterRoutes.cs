@@ -1,0 +1,7 @@
+namespace Zero.Core.Routing
+{
+    public interface IRegisterRoutes
+    {
+        void RegisterRoutes();
+    }
+}

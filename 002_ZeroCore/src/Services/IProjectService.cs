@@ -1,0 +1,10 @@
+using Zero.Core.Model;
+using Zero.Core.Repositories;
+
+namespace Zero.Core.Services
+{
+    public interface IProjectService
+    {
+        Project GetProject(long IDAB, string name);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zero.Core.Validation
+{
+    public interface IValidationService
+    {
+        ValidationState Validate<T>(T model);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zero.Core.Validation
+{
+    public interface IValidator<T>
+    {
+        ValidationState Validate(T entity);
+    }
+}

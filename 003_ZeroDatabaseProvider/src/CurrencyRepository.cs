@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Zero.Core.Model;
+using Zero.Core.Repositories;
+using System.Data.Objects;
+using Zero.Core.Infrastructure;
+
+namespace Zero.DatabaseProvider
+{
+    public class CurrencyRepository : ICurrencyRepository
+    {
+        public IEnumerable<Currency> GetCurrencies(long IDAB)
+        {
+            var records = entities.TCurrency.ToList().Where(c => c.FIDAB == IDAB).Select(cur => new Currency()
+            {
+                IDAB = cur.FIDAB,
+                IDCurr = cur.FIDCurr,
+                Cur = cur.FCur,
+                Name = cur.FName,
+                Rate = Math.Round(cur.FRate, 4),
+                Type = cur.FType,
+            });
+            return records;
+        }
+
+        public Currency GetSystemCurrency(long IDAB)
+        {
+            var records = entities.TCurrency.Where(a => a.FIDAB == IDAB && a.FType == 1).Select(a => new Currency()
+            {
+                IDAB = a.FIDAB,
+                IDCurr = a.FIDCurr,
+                Cur = a.FCur,
+                Name = a.FName,
+                Rate = a.FRate,
+                Type = a.FType
+            });
+            return records.FirstOrDefault();
+        }
+        private Entities entities = new Entities();
+    }
+}

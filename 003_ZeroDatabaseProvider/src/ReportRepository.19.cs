@@ -1,0 +1,19 @@
+using System.Configuration;
+using System.Data.SqlClient;
+using Zero.Core.Repositories;
+using Zero.Core.Model;
+using System.Data.Objects;
+using System.Data.Objects.SqlClient;
+
+namespace Zero.DatabaseProvider
+{
+    public partial class ReportRepository : IReportRepository
+    {
+        private string sqlString = ConfigurationManager.ConnectionStrings["ApplicationServices"].ConnectionString;
+        private Entities entities = new Entities();
+
+        public ReportRepository()
+        {
+        }
+    }
+}

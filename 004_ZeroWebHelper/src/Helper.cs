@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Microsoft.Practices.Unity;
+using Microsoft.Practices.Unity.Configuration;
+using Zero.Core.Entities.DatabaseLink;
+using Zero.Core;
+using Zero.WebHelper;
+using Zero.DatabaseProvider.Entities;
+using Zero.DatabaseProvider;
+
+namespace Zero.WebHelper
+{
+    public static class Helper
+    {
+        public static IUnityContainer getContainer()
+        {
+            return (IUnityContainer)System.Web.HttpContext.Current.Application["container"];
+        }
+        
+        public static string FormatEmpDate(DateTime date)
+        {
+            string result = "";
+            if (date > new DateTime(1900, 1, 1))
+            {
+                result = string.Format("{0}/{1}/{2}", date.Day, date.Month, date.Year);
+            }
+            return result;
+        }
+
+        public static string FormatDate(DateTime date)
+        {
+            return date.ToShortDateString();
+        }
+
+        public static List<ViewModels.DateRange> GetDateRange(DateTime from, DateTime to)
+        {
+            List<ViewModels.DateRange> result = new List<ViewModels.DateRange>();
+
+            DateTime fromRange = from;
+            DateTime toRange = DateTime.MinValue;
+            while (fromRange <= to)
+            {
+                toRange = (new DateTime(fromRange.AddMonths(1).Year, fromRange.AddMonths(1).Month, 1)).AddDays(-1);
+
+                if (to <= toRange)
+                {
+                    toRange = to;
+                }
+
+                result.Add(new ViewModels.DateRange() { From = fromRange, To = toRange });
+
+                fromRange = toRange.AddDays(1);
+            }
+
+            return result;
+        }
+        
+        public static void ExportFile(byte[] fileContents, string contentType, string fileDownloadName)
+        {
+            System.Web.HttpContext.Current.Response.ContentType = contentType;
+                
+            if (!string.IsNullOrEmpty(fileDownloadName))
+            {
+                var contentDisposition = new System.Net.Mime.ContentDisposition { FileName = fileDownloadName };
+
+                string headerValue = contentDisposition.ToString();
+                System.Web.HttpContext.Current.Response.AddHeader("Content-Disposition", headerValue);
+
+                System.Web.HttpContext.Current.Response.ContentEncoding = System.Text.Encoding.UTF8;
+            }
+            byte[] newArray = new byte[fileContents.Length + 3];
+            newArray[0] = 0xef;
+            newArray[1] = 0xbb;
+            newArray[2] = 0xbf;
+            Array.Copy(fileContents, 0, newArray, 3, fileContents.Length);
+            System.Web.HttpContext.Current.Response.OutputStream.Write(newArray, 0, newArray.Length);
+        }
+    }
+}

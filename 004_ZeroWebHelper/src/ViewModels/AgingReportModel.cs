@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Zero.Core.Model;
+namespace Zero.WebHelper.ViewModels {
+    public class AgingReportModel {
+        public string Title { get; set; }
+        public string BEName { get; set; }
+        public string BillName { get; set; }
+        public string BusinessType { get; set; }
+        public string Salesman { get; set; }
+        public string BEFrom { get; set; }
+        public string BETo { get; set; }
+        public DateTime from { get; set; }
+        public DateTime To { get; set; }
+        public List<AgingReportEntry> Entries { get; set; }
+        public AccountBook Company { get; set; }
+        public string Cur { get; set; }
+
+    }
+}

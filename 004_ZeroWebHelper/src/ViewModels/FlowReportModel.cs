@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Zero.Core.Model;
+
+namespace Zero.WebHelper.ViewModels {
+    public class FlowReportModel {
+        public string Title { get; set; }
+        public DateTime from { get; set; }
+        public DateTime To { get; set; }
+        public List<FlowReportEntry> Entries { get; set; }
+        public AccountBook Company { get; set; }
+        public string Cur { get; set; }
+
+        public string CostRule { get; set; }
+
+        public string CostName { get; set; }
+    }
+}
