@@ -5,7 +5,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper;
 
 namespace QuadaVan

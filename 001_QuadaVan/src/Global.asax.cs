@@ -8,7 +8,7 @@ using Zero.Core;
 using Zero.Core.Services;
 using Zero.Core.Infrastructure;
 using Zero.DatabaseProvider;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan
 {

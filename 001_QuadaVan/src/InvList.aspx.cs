@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Text;
-using Microsoft.Practices.Unity;
+using Unity;
 using Resources;
 using Zero.Core.Model;
 using Zero.DatabaseProvider;

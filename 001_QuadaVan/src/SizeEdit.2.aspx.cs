@@ -1,5 +1,5 @@
 using System;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core;
 using Zero.Core.Model;
 using Zero.Core.Services;

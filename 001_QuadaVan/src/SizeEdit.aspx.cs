@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.UI.WebControls;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core;
 using Zero.Core.Infrastructure;
 using Zero.Core.Model;

@@ -5,12 +5,9 @@ using System.Data;
 using System.Linq;
 using System.Transactions;
 
-using Zero.Core.Base;
-using Zero.Core.Utilitys;
 using Model = Zero.Core.Model;
-using System.Data.Objects;
-using Zero.Core.Config;
-using System.Data.Objects.SqlClient;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.SqlServer;
 
 namespace Zero.DatabaseProvider
 {

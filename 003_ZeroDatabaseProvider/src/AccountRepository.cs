@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Zero.Core.Model;
 using Zero.Core.Repositories;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using Zero.Core.Infrastructure;
 namespace Zero.DatabaseProvider
 {

@@ -5,10 +5,9 @@ using Zero.Core.Repositories;
 
 namespace Zero.DatabaseProvider
 {
-    public class BillRepository : Zero.Core.Repositories.IBillRepository
+    public partial class BillRepository : Zero.Core.Repositories.IBillRepository
     {
        
-        private Entities entities;
         public IQueryable<Bill> GetOrderList(QueryKeyBillList querykey, out QueryKeyBillList newQuerykey)
         {
             newQuerykey = querykey;

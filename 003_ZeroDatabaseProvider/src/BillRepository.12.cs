@@ -1,15 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Data.EntityClient;
+using System.Data.Entity.Core.EntityClient;
 using Zero.Core.Repositories;
 using Zero.Core.Infrastructure;
-using Zero.Core.Classes;
 using Zero.Core.Model;
 
 namespace Zero.DatabaseProvider
 {
-    public class BillRepository:IBillRepository
+    public partial class BillRepository:IBillRepository
     {
         public Zero.Core.Model.Order GetOrderById(long IDAB, long id)
         {

@@ -6,7 +6,7 @@ using Zero.Core.Infrastructure;
 
 namespace Zero.DatabaseProvider
 {
-    public class BillRepository : Zero.Core.Repositories.IBillRepository
+    public partial class BillRepository : Zero.Core.Repositories.IBillRepository
     {        
         #region IBillRepository 成员
 

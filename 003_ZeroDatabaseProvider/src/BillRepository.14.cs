@@ -8,7 +8,7 @@ using Zero.Core.Infrastructure;
 
 namespace Zero.DatabaseProvider
 {
-    public class BillRepository :IBillRepository
+    public partial class BillRepository :IBillRepository
     {
         /// <summary>
         /// 根据订单ID账套ID查询订单信息

@@ -6,9 +6,8 @@ using Zero.Core.Model;
 
 namespace Zero.DatabaseProvider
 {
-    public class BillRepository : IBillRepository
+    public partial class BillRepository : IBillRepository
     {
-        private Entities entities;
 
         public IQueryable<Bill> GetSettleBill(long IDAB, string type, long IDBill)
         {

@@ -1,7 +1,6 @@
 using System.Linq;
 using Zero.Core.Repositories;
 using Zero.Core.Model;
-using Zero.Core.DTO;
 
 namespace Zero.DatabaseProvider
 {

@@ -2,13 +2,11 @@ using Zero.Core.Repositories;
 using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
-using System.Data.Objects.SqlClient;
-using DbProvider;
+using System.Data.Entity.SqlServer;
 namespace Zero.DatabaseProvider
 {
     public partial class BillRepository : IBillRepository
     {
-        private Entities entities;
 
         /// <summary>
         /// 指定的账单是否已结算循环账单

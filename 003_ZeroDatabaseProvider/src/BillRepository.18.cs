@@ -6,9 +6,8 @@ using System.Linq.Expressions;
 
 namespace Zero.DatabaseProvider
 {
-    public class BillRepository : IBillRepository
+    public partial class BillRepository : IBillRepository
     {
-        Entities entities;
 
         public IQueryable<Bill> GetRecurringList(QueryKeyBillList querykey, out QueryKeyBillList newQuerykey)
         {

@@ -5,9 +5,8 @@ using Zero.Core.Model;
 
 namespace Zero.DatabaseProvider
 {
-    public class BillRepository : IBillRepository
+    public partial class BillRepository : IBillRepository
     {
-        private Entities entities;
 
         public IQueryable<Bill> GetBillListPL(QueryKeyBillList querykey, out QueryKeyBillList newQuerykey)
         {

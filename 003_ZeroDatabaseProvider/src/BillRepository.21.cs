@@ -4,8 +4,8 @@ using System.Linq;
 using Zero.Core.Repositories;
 using Zero.Core.Model;
 using Zero.Core.Infrastructure;
-using System.Data.EntityClient;
-using System.Data.Objects;
+using System.Data.Entity.Core.EntityClient;
+using System.Data.Entity.Core.Objects;
 
 namespace Zero.DatabaseProvider
 {

@@ -3,7 +3,7 @@ using System.Linq;
 
 using Zero.Core.Model;
 using Zero.Core.Repositories;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 
 using System.Transactions;
 using Zero.Core.Infrastructure;

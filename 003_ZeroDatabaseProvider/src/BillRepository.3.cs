@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Zero.Core.Repositories;
 using Zero.Core.Model;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using Zero.Core.Infrastructure;
 using System.Transactions;
 

@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Data.Objects;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.Core.Objects.DataClasses;
 using Zero.Core.Repositories;
 using Zero.Core.Model;
 using Zero.Core.Infrastructure;
-using Zero.Core.Helper;
-using System.Data.EntityClient;
+using System.Data.Entity.Core.EntityClient;
 
 namespace Zero.DatabaseProvider
 {

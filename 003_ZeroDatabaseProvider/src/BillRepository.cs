@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Zero.Core;
-using Zero.Core.EntityFramework;
 using Zero.Core.Infrastructure;
 using Zero.Core.Model;
 using System.Data.Entity;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Zero.Core.Model;
 using Zero.Core.Repositories;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using Zero.Core.Infrastructure;
 
 namespace Zero.DatabaseProvider
@@ -37,6 +37,35 @@ namespace Zero.DatabaseProvider
             });
             return records.FirstOrDefault();
         }
+        public Currency GetCurrency(long id)
+        {
+            return entities.TCurrency.Where(a => a.FIDCurr == id).Select(a => new Currency()
+            {
+                IDAB = a.FIDAB,
+                IDCurr = a.FIDCurr,
+                Cur = a.FCur,
+                Name = a.FName,
+                Rate = a.FRate,
+                Type = a.FType
+            }).FirstOrDefault();
+        }
+
+        public void Save(Currency Currency)
+        {
+            TCurrency entity = entities.TCurrency.FirstOrDefault(a => a.FIDCurr == Currency.IDCurr);
+            if (entity == null)
+            {
+                entity = new TCurrency();
+                entities.AddToTCurrency(entity);
+            }
+            entity.FIDAB = Currency.IDAB;
+            entity.FCur = Currency.Cur;
+            entity.FName = Currency.Name;
+            entity.FRate = Currency.Rate;
+            entity.FType = Currency.Type;
+            entities.SaveChanges();
+        }
+
         private Entities entities = new Entities();
     }
 }

@@ -1,5 +1,5 @@
-using System.Data.Objects;
-using System.Data.EntityClient;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.Core.EntityClient;
 namespace Zero.DatabaseProvider
 {
     public class Entities : ObjectContext

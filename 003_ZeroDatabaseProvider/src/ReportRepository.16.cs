@@ -1,14 +1,10 @@
 using System;
 using System.Data;
-using System.Data.EntityClient;
+using System.Data.Entity.Core.EntityClient;
 using System.Data.SqlClient;
 
 using Zero.Core.Model;
-using Zero.Core.Model.Base;
-using Zero.Core.Model.Report;
-using Zero.Core.Common;
 using Zero.Core.Repositories;
-using Zero.Core.Specifications;
 
 
 

@@ -2,8 +2,8 @@ using System.Configuration;
 using System.Data.SqlClient;
 using Zero.Core.Repositories;
 using Zero.Core.Model;
-using System.Data.Objects;
-using System.Data.Objects.SqlClient;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.SqlServer;
 
 namespace Zero.DatabaseProvider
 {

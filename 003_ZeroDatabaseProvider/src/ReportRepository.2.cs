@@ -1,4 +1,3 @@
-using Zero.Core.Log;
 using Zero.Core.Model;
 using Zero.Core.Repositories;
 using System;
@@ -9,10 +8,8 @@ using System.Linq;
 
 namespace Zero.DatabaseProvider
 {
-    public class ReportRepository : IReportRepository
+    public partial class ReportRepository : IReportRepository
     {
-        private string sqlString;
-        private Entities entities;
 
         public Voucher GetVoucherByIdAll(long IDAB, long id)
         {

@@ -1,10 +1,9 @@
 using System;
 using System.Linq;
 using System.Transactions;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 
 using Zero.Core;
-using Zero.Core.Common;
 using Zero.Core.Model;
 using Zero.Core.Repositories;
 using Zero.Core.Infrastructure;

@@ -5,10 +5,7 @@ using System.Linq;
 using Zero.Core.Infrastructure;
 using Zero.Core.Model;
 using Zero.Core.Repositories;
-using Zero.Core.SearchCriteria;
-using Zero.DatabaseProvider.Adapters;
 using System.Data.SqlClient;
-using Zero.Core.Service.Implementation;
 
 namespace Zero.DatabaseProvider
 {

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Zero.Core.Model;
 using Zero.Core.Infrastructure;
-using Zero.Core.Exceptions;
 using Zero.Core.Repositories;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Data;
 
 namespace Zero.DatabaseProvider

@@ -6,10 +6,9 @@ using Zero.Core.Model;
 
 namespace Zero.DatabaseProvider
 {
-    public class ReportRepository : IReportRepository
+    public partial class ReportRepository : IReportRepository
     {
 
-        Entities entities = new Entities();
 
         public Voucher GetVoucherById(long IDAB, long id)
         {

@@ -4,7 +4,7 @@ namespace Zero.WebHelper
     using System.Web;
     using System.Web.UI;
     using System.Web.UI.WebControls;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
 
     public class BasePage : System.Web.UI.Page

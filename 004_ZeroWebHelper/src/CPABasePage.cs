@@ -5,10 +5,8 @@ using System.Web.UI;
 using Zero.DatabaseProvider;
 using Zero.Core;
 using System.Web.UI.WebControls;
-using Zero.Core.Models;
 using System.Web.UI.HtmlControls;
-using Microsoft.Practices.Unity;
-using Zero.WebHelper.Extends;
+using Unity;
 using Zero.Core.Infrastructure;
 
 namespace Zero.WebHelper

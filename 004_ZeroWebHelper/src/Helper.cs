@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Unity.Configuration;
-using Zero.Core.Entities.DatabaseLink;
 using Zero.Core;
 using Zero.WebHelper;
-using Zero.DatabaseProvider.Entities;
 using Zero.DatabaseProvider;
 
 namespace Zero.WebHelper

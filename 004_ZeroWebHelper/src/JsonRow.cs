@@ -1,8 +1,5 @@
 using Zero.WebHelper;
-using Zero.Core.Entities;
 using MSEntity = Zero.DatabaseProvider.Entities;
-using ZOEntity = Zero.Core.Entities;
-using ZODTO = Zero.Core.DataTransferObjects;
 
 namespace Zero.WebHelper
 {

@@ -2,7 +2,7 @@ using System;
 using System.Web;
 using System.Web.Services;
 using System.Web.Services.Protocols;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core;
 using Zero.Core.Infrastructure;
 using Zero.Core.Model;

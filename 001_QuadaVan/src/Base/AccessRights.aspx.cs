@@ -6,10 +6,8 @@ using Zero.WebHelper.ViewModels;
 using Zero.Core.Model;
 using Zero.WebHelper;
 using Zero.Core.Services;
-using Zero.Core.ViewModels.Setup;
-using Zero.Core.ViewModels.Search;
 using System.Web;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Base
 {

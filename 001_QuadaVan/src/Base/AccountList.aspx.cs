@@ -3,7 +3,7 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper;
 using Zero.DatabaseProvider;
 

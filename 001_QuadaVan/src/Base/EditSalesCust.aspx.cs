@@ -9,9 +9,8 @@ using System.Web.UI.WebControls;
 using System.Text;
 using Zero.Core.Model;
 using Zero.Core.Services;
-using Zero.Core.ViewModels.Search;
 using Zero.DatabaseProvider;
-using Microsoft.Practices.Unity;
+using Unity;
 
 
 namespace QuadaVan.Base

@@ -8,6 +8,7 @@ using Zero.DatabaseProvider;
 using Zero.WebHelper;
 using Zero;
 using Zero.Core.Services;
+using Unity;
 
 
 namespace QuadaVan.Base

@@ -8,6 +8,7 @@ using Zero.Core.Model;
 using Zero.Core.Services;
 using Zero.Core;
 using Zero.Core.Infrastructure;
+using Unity;
 
 
 namespace QuadaVan.Base

@@ -1,35 +1,18 @@
-using Zero.Core.Data;
-using Zero.Core.DelegateObject;
 using Zero.Core.Infrastructure;
-using Zero.Core.Infrastructure.Attribute;
-using Zero.Core.Infrastructure.Email;
-using Zero.Core.Models.Membership;
-using Zero.Core.Models.PersonalSystem;
-using Zero.Core.Models.System;
 using Zero.Core.Services;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
-using Zero.WebHelper.Controllers;
-using Zero.WebHelper.Infrastructure;
-using Zero.WebHelper.RoleFilters;
-using Zero.WebHelper.UIAuxiliary;
 using Zero.WebHelper.ViewModels;
-using Zero.WebHelper.ViewModels.Utils;
-using QuadaVan.Validator.Report;
 using System.Web;
 using System.Net.Mail;
 using System;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Configuration;
-using Zero.Core.Infrastructure.Timer;
-using Zero.WebHelper.Auxiliary;
-using ImageRelated;
 using System.Management;
 using System.Security.Cryptography;
 using System.Data.SqlClient;
-using Microsoft.Practices.Unity;
-using Zero.Core.Models.Desktop;
+using Unity;
 
 namespace QuadaVan.Base
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Zero.Core.Infrastructure;
 using Zero.Core.Services;
 using Zero.WebHelper;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper.ViewModels;
 
 namespace QuadaVan.BillPage

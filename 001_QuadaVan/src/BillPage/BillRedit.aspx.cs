@@ -2,7 +2,7 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core;
 using Zero.Core.Infrastructure;
 using Zero.WebHelper;

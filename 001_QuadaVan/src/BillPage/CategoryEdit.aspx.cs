@@ -4,7 +4,7 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Microsoft.Practices.Unity;
+using Unity;
 using Resources;
 using Zero.Core.Infrastructure;
 using Zero.Core.Model;

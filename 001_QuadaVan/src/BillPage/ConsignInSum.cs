@@ -1,6 +1,5 @@
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
-using QuadaVan.Table;
 
 namespace QuadaVan.BillPage
 {

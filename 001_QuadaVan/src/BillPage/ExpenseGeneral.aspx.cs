@@ -5,12 +5,12 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Zero.Core;
-using Zero.Core.Handlers;
 using Zero.Core.Infrastructure;
 using Zero.Core.Model;
 using Zero.Core.Services;
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;
+using Unity;
 
 namespace QuadaVan.BillPage
 {

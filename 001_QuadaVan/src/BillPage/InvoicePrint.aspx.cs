@@ -3,7 +3,7 @@ using System;
 using Zero.Core.Infrastructure;
 using Zero.Core.Services;
 using Zero.WebHelper;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper.ViewModels;
 namespace QuadaVan.BillPage
 {

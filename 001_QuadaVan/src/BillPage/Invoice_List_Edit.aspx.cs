@@ -10,7 +10,7 @@ using Zero.Core.Infrastructure;
 using Zero.Core.Model;
 using System.Web.Services;
 using Zero.Core.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 using Resources;
 
 namespace QuadaVan.BillPage

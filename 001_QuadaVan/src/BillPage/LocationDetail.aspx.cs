@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using Zero.WebHelper;
 using Zero.Core.Services;
 using Zero.Core.Repositories;
-using Zero.Core.Data;
 using Zero.Core.Infrastructure;
 using System.Web.UI.WebControls;
 using Zero.Core.Model;
 using Zero.DatabaseProvider;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.BillPage
 {

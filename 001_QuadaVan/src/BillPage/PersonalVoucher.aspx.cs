@@ -7,9 +7,7 @@ using Zero.Core.Model;
 using System.Linq;
 using Zero.WebHelper.ViewModels;
 using Zero.Core.Infrastructure;
-using Microsoft.Practices.Unity;
-using Zero.Core.DataAccess;
-using QuadaVan.Helper;
+using Unity;
 using System.Linq.Expressions;
 
 namespace QuadaVan.BillPage

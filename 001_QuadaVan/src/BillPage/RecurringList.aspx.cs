@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using Zero.WebHelper;
 using Zero.Core.Services;
 using Zero.Core.Repositories;
-using Zero.Core.Data;
 using Zero.Core.Infrastructure;
 using System.Web.UI.WebControls;
 using Zero.Core.Model;
 using Zero.WebHelper.ViewModels;
-using Microsoft.Practices.Unity;
-using QuadaVan.Helper;
-using Zero.Core.Extension;
+using Unity;
 
 namespace QuadaVan.BillPage
 {

@@ -7,12 +7,12 @@ using System.Web.UI.WebControls;
 using Zero.WebHelper;
 using Zero.DatabaseProvider;
 using Resources;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using Zero.Core.Repositories;
 using Zero.Core.Services;
 using Zero.Core;
 using Zero.Core.Infrastructure;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Main
 {

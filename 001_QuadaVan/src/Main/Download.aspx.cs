@@ -1,6 +1,6 @@
 using System;
 using System.Web.UI;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper;
 using Zero.Core.Services;
 using Zero.Core.Model;

@@ -6,16 +6,12 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Zero.WebHelper;
-using Zero.ERP.Services.BaseInfoService;
 using Zero.DatabaseProvider;
 using Zero.Core.Infrastructure;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core.Services;
-using Zero.Core.Util;
 using Zero.Core.Model;
-using Zero.ERP.Services.Service;
-using Zero.Core.EventRaisers;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 
 namespace QuadaVan.Main
 {
@@ -29,7 +25,7 @@ namespace QuadaVan.Main
         protected string userLink = "";
         protected string prevLink = "";
         protected string nextLink = "";
-        private Microsoft.Practices.Unity.IUnityContainer container = new UnityContainer();
+        private Unity.IUnityContainer container = new UnityContainer();
         private ICurrencyService currencyService;
         private ISubscribeService subscribeService;
         private IUserService userService;

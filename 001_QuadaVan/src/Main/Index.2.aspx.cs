@@ -4,10 +4,9 @@ using System.Linq;
 
 using Zero.Core.Infrastructure;
 using Zero.Core.Services;
-using Zero.Core.Utility;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Main
 {

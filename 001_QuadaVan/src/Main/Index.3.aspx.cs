@@ -6,9 +6,8 @@ using Zero.Core.Infrastructure;
 using Zero.Core.Services;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
-using Zero.WebHelper.Ifs;
 using Zero.WebHelper.ViewModels;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Main
 {

@@ -10,6 +10,7 @@ using Zero.WebHelper;
 using System.Data.Entity;
 using Zero.Core.Services;
 using Zero.Core.Infrastructure;
+using Unity;
 namespace QuadaVan.Main
 {
     public partial class Index : BasePage

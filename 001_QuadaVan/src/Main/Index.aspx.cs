@@ -9,6 +9,7 @@ using System.Linq;
 using Zero.Core.Infrastructure;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
+using Unity;
 namespace QuadaVan.Main
 {
     public class Reseller_Index : System.Web.UI.Page

@@ -9,6 +9,7 @@ using Zero.DatabaseProvider;
 using Zero.WebHelper;
 using Zero.Core.Services;
 using Zero.Core.Infrastructure;
+using Unity;
 namespace QuadaVan.Main
 {
     public partial class IndexPremium : BasePage

@@ -1,10 +1,9 @@
 using System;
 
 using Zero.Core.Infrastructure;
-using Zero.Core.Infrastructure.Authentication;
 using Zero.Core.Services;
 using Zero.WebHelper;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Main
 {

@@ -5,9 +5,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Zero.Core.Infrastructure;
 using Zero.Core.Model;
-using Zero.Core.Model.WebData;
 using Zero.Core.Services;
-using Zero.Resources;
 using Zero.WebHelper;
 
 

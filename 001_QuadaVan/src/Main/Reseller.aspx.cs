@@ -1,10 +1,9 @@
 using System;
 using QuadaVan.CPA;
-using Zero.Core.Utility;
 using Zero.Core.Infrastructure;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Linq;
 
 namespace QuadaVan.Main

@@ -3,7 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Configuration;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core;
 using Zero.WebHelper;
 

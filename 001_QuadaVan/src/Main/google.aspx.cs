@@ -3,9 +3,8 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.DatabaseProvider;
-using Zero.ERP.Services.BaseInfoService;
 using Zero.WebHelper;
 namespace QuadaVan.Main
 {

@@ -8,14 +8,11 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using Zero.Core.Model;
-using Zero.Core.Exceptions;
 using Zero.Core.Services;
 using Zero.Core.Infrastructure;
-using Zero.Core.Account;
-using Zero.Core.Payrolls;
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;
-using Zero.Core.Contracts;
+using Unity;
 
 
 namespace QuadaVan.Report

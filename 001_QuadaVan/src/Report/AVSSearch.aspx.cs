@@ -4,8 +4,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using Zero.Core.Infrastructure;
-using Zero.Core.Infrastructure.Extension;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper;
 
 namespace QuadaVan.Report

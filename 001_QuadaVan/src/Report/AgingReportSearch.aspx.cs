@@ -1,5 +1,5 @@
 using System;
-using Microsoft.Practices.Unity;
+using Unity;
 using WebHelper = Zero.WebHelper;
 using Core = Zero.Core;
 

@@ -10,10 +10,10 @@ using Resources;
 using Zero.Core.Services;
 using Zero.Core.Infrastructure;
 using Zero.Core.Model;
+using Unity;
 
 namespace QuadaVan.Report
 {
-    using Report = Resources.Report;
 
     public class BL : BasePage
     {

@@ -5,13 +5,12 @@ using System.Linq;
 using System.Web;
 using System.Web.SessionState;
 using Zero.Core.Infrastructure;
-using Zero.Core.Infrastructure.Extension;
 using Zero.Core.Model;
 using Zero.DatabaseProvider;
 using Zero.WebHelper.ViewModels;
 using Zero.WebHelper;
 using Zero.Core.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Text;
 
 namespace QuadaVan.Report

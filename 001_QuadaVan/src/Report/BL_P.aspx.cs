@@ -15,7 +15,7 @@ using Zero.Core.Infrastructure;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;
-using Microsoft.Practices.Unity;
+using Unity;
 using Resources;
 
 namespace QuadaVan.Report

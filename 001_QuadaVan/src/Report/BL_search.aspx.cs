@@ -3,7 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Zero.WebHelper;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core.Infrastructure;
 using Zero.Core.Services;
 

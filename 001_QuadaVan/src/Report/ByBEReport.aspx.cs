@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Web;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core.Services;
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;

@@ -3,7 +3,7 @@ using System.Text;
 using System.Web;
 using Zero.Core.Services;
 using Zero.WebHelper.ViewModels;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper;
 
 namespace QuadaVan.Report

@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Zero.Core.Services;
-using Zero.Publish;
 using System.Drawing;
 using Zero.WebHelper;
 

@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Drawing;
-using Zero.Core.Extension;
 using Zero.DatabaseProvider;
 
 namespace QuadaVan.Report

@@ -6,7 +6,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using Zero.Core.Infrastructure;
 using Zero.Core.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Report
 {

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core.Infrastructure;
 using Zero.Core.Model;
 using Zero.Core.Services;

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core;
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;

@@ -3,12 +3,11 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper;
 using Zero.Core.Services;
 using System.Collections;
 using Zero.DatabaseProvider;
-using Zero.Core.Data;
 using System.Data;
 
 namespace QuadaVan.Report

@@ -12,9 +12,8 @@ using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;
 
 using Zero.Core;
-using Zero.Core.Entities;
 using Zero.Core.Services;
-using Zero.Core.Reports;
+using Unity;
 
 namespace QuadaVan.Report
 {

@@ -1,6 +1,6 @@
 using System;
 
-using Microsoft.Practices.Unity;
+using Unity;
 
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;

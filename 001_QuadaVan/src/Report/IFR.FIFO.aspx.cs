@@ -3,9 +3,8 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core.Services;
-using Zero.Publish;
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;
 

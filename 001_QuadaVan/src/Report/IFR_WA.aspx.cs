@@ -3,7 +3,7 @@ using System.Data;
 using System.Web.UI;
 using System.Web;
 
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core.Services;
 using Zero.WebHelper; 
 

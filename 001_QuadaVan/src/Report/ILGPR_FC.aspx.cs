@@ -6,6 +6,7 @@ using System.Web.UI.WebControls;
 using Zero.Core.Services;
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;
+using Unity;
 
 namespace QuadaVan.Report
 {

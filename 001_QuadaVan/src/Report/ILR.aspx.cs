@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text;
 using System.Web;
 using Zero.Core.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;
 

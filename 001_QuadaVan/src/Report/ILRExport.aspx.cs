@@ -5,7 +5,7 @@ using System.Text;
 using System.Data;
 using System.Linq.Expressions;
 
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper;
 using Zero.Core.Services;
 using Zero.WebHelper.ViewModels;

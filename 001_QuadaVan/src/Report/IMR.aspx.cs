@@ -8,6 +8,7 @@ using Zero.Core.Services;
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;
 using System.Data;
+using Unity;
 
 namespace QuadaVan.Report
 {

@@ -4,13 +4,12 @@ using System.Web;
 using System.Data;
 using System.Linq.Expressions;
 
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper;
 using Zero.Core.Services;
 using Zero.WebHelper.ViewModels;
 using Zero.Core.Model;
 using Zero.Core.Infrastructure;
-using Zero.Core.Model.Filters;
 
 namespace QuadaVan.Report
 {

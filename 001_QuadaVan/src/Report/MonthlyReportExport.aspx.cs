@@ -9,6 +9,7 @@ using Zero.Core.Model;
 using Zero.Core.Services;
 using System.Data.SqlClient;
 using System.Text;
+using Unity;
 
 namespace QuadaVan.Report
 {

@@ -7,7 +7,7 @@ using System.Web.UI.WebControls;
 using Zero.Core.Services;
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core.Model;
 using Zero.Core.Infrastructure;
 using Resources;

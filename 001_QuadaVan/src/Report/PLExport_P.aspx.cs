@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core.Services;
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;

@@ -7,6 +7,7 @@ using Zero.Core.Services;
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;
 using Zero.DatabaseProvider;
+using Unity;
 
 namespace QuadaVan.Report
 {

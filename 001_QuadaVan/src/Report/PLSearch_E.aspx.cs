@@ -8,6 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using Zero.WebHelper;
 using Zero.Core.Services;
 using Zero.Core.Model;
+using Unity;
 
 namespace QuadaVan.Report
 {

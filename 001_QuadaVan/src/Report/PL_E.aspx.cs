@@ -10,7 +10,7 @@ using Zero.Core.Services;
 using Zero.DatabaseProvider;
 using Zero.Core.Infrastructure;
 using Zero.Core.Model;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Report
 {

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Web.UI.HtmlControls;
 
-using Microsoft.Practices.Unity;
+using Unity;
 
 using Zero.WebHelper;
 using Zero.Core.Services;

@@ -6,6 +6,7 @@ using System.Data;
 using Zero.Core.Model;
 using Zero.Core.Services;
 using Zero.WebHelper;
+using Unity;
 
 namespace QuadaVan.Report
 {

@@ -5,7 +5,7 @@ using System.Text;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-using Microsoft.Practices.Unity;
+using Unity;
 
 using Zero.Core.Model;
 using Zero.WebHelper;

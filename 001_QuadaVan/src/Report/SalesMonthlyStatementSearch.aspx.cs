@@ -6,7 +6,7 @@ using Zero.WebHelper.ViewModels;
 
 using Zero.Core.Services;
 
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Report
 {

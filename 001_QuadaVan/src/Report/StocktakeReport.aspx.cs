@@ -7,6 +7,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Zero.WebHelper;
+using Unity;
 
 namespace QuadaVan.Report
 {

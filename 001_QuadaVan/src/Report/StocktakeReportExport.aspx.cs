@@ -6,7 +6,7 @@ using System.Web;
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;
 
-using Microsoft.Practices.Unity;
+using Unity;
 
 using Zero.Core.Services;
 

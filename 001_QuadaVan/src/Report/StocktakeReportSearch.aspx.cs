@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Resources;
 using System;
 using System.Web;

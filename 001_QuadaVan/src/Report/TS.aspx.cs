@@ -10,6 +10,7 @@ using Zero.Core.Model;
 using Zero.WebHelper.ViewModels;
 using Zero.Core.Infrastructure;
 using System.Data;
+using Unity;
 
 namespace QuadaVan.Report
 {

@@ -4,7 +4,7 @@ using System.Web.UI.WebControls;
 using System.Collections.Generic;
 using System.Linq;
 using Zero.WebHelper;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper.ViewModels;
 using Zero.Core;
 using Zero.Core.Services;

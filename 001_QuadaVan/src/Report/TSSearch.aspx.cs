@@ -6,6 +6,7 @@ using Zero.Core.Model;
 using Zero.Core.Services;
 using Zero.Core.Infrastructure;
 using Zero.WebHelper;
+using Unity;
 
 namespace QuadaVan.Report
 {

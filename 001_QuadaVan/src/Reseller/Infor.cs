@@ -5,7 +5,7 @@ namespace QuadaVan.Reseller
     using System.Web.SessionState;
     using System.Web.UI;
     using System.Web.UI.HtmlControls;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Resources;
     using System.Web.UI.WebControls;
     using System.Web.Security;

@@ -4,8 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Zero.WebHelper;
 using Zero.Core.Services;
-using Microsoft.Practices.Unity;
-using Zero.Core.Services.Impl;
+using Unity;
 using Zero.Core.Model;
 using Zero.Core.Infrastructure;
 using Zero.DatabaseProvider;
@@ -13,7 +12,6 @@ using System.Transactions;
 using System.CodeDom;
 using System.Web.UI.WebControls.WebParts;
 using Resources;
-using Zero.Core.Model.Others;
 using System.Web.UI.HtmlControls;
 
 namespace QuadaVan.Reseller

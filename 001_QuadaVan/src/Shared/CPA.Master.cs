@@ -3,12 +3,11 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Zero.DatabaseProvider.OperateTable;
 using Zero.WebHelper;
 using Zero.Core.Infrastructure;
 using Zero.Core.Model;
 using Zero.DatabaseProvider;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Shared
 {

@@ -9,6 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
 using Zero.Core.Infrastructure;
+using Unity;
 
 namespace QuadaVan.Shared {
     /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Web;
 using System.Web.UI;
 
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core.Services;
 using Zero.WebHelper;
 using Zero.Core.Infrastructure;

@@ -4,11 +4,9 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core.Services;
 using Zero.Core.Model;
-using Zero.Core.Model.Query;
-using Zero.Core.SqlProvider;
 using Zero.WebHelper;
 
 namespace QuadaVan.Soft

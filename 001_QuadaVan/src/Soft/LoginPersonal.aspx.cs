@@ -8,8 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using Zero.DatabaseProvider;
 using Zero.Core.Services;
 using Zero.Core.Model;
-using Zero.Core.Model.Query;
-using Zero.Core.SqlProvider;
 using Zero.WebHelper;
 
 namespace QuadaVan.Soft

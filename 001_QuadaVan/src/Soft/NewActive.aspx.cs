@@ -5,10 +5,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Zero.DatabaseProvider;
 using System.Linq.Expressions;
-using Zero.DatabaseProvider.OperateTable;
 using System.Management;
 using Zero.WebHelper;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Soft
 {

@@ -7,8 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Zero.Core.Services;
 using Zero.Core.Model;
-using Zero.Core.Model.Query;
-using Zero.Core.SqlProvider;
 using Zero.WebHelper;
 using Zero.DatabaseProvider;
 using Zero.Core.Infrastructure;

@@ -2,7 +2,7 @@ using System;
 using System.Configuration; 
 using System.Web;
 using System.Web.UI;
-using Microsoft.Practices.Unity;
+using Unity;
 using QuadaVan;
 using Zero.WebHelper;
 

@@ -5,7 +5,7 @@ using System.Web.UI.WebControls;
 using Zero.Core.Infrastructure;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Sub
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.UI;
 using System.Text;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper;
 using Zero.Core.Model;
 using Zero.Core.Services;

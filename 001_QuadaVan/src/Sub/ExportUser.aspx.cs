@@ -9,6 +9,7 @@ using Zero.Core.Model;
 using Resources;
 using Zero.Core.Services;
 using Zero.WebHelper;
+using Unity;
 
 namespace QuadaVan.Sub {
     /// <summary>

@@ -3,7 +3,7 @@ using System.Web;
 using System.Web.UI;
 
 
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core.Services;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;

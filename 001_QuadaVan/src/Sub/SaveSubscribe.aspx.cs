@@ -9,6 +9,7 @@ using Zero.Core.Model;
 using System.Data;
 using Zero.WebHelper;
 using System.Text;
+using Unity;
 
 namespace QuadaVan.Sub
 {

@@ -7,8 +7,7 @@ using Zero.DatabaseProvider;
 using Zero.Core.Infrastructure;
 using Zero.Core.Services;
 using Zero.WebHelper;
-using Zero.Core.Services.Impl;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core.Model;
 
 namespace QuadaVan.Sub

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Data;
 using Zero.Core.Model;
-using Zero.Core.Consts;
-using Zero.Core.Utility;
 using System.Transactions;
 
 namespace Zero.Core.Repositories

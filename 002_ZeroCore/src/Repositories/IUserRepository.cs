@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Transactions;
-using Zero.Core.Consts;
 using Zero.Core.Model;
 using Zero.Core.Infrastructure;
-using Zero.Core.Utility;
 
 namespace Zero.Core.Repositories
 {

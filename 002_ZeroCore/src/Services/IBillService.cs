@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Zero.Core.Model;
-using Zero.Core.Consts;
 using Zero.Core.Repositories;
-using Zero.Core.Utility;
 using Zero.Core.Validation;
 using Zero.Core.Infrastructure;
 using Zero.Core.Transform;

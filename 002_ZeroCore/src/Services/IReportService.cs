@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Zero.Core.Model;
-using Zero.Core.Utility;
 using Zero.Core.Repositories;
-using Zero.Core.Consts;
 using System.Data;
 
 namespace Zero.Core.Services

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zero.Core.Consts;
 using Zero.Core.Model;
 using Zero.Core.Repositories;
-using Zero.Core.Utility;
 
 namespace Zero.Core.Services
 {

@@ -1,6 +1,5 @@
 using Zero.Core.Model;
 using Zero.Core.Validation;
-using Zero.Core.Consts;
 
 namespace Zero.Core.Services
 {

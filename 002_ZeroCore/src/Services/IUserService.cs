@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Zero.Core.Model;
 using Zero.Core.Validation;
 using Zero.Core.Repositories;
-using Zero.Core.Consts;
 
 namespace Zero.Core.Services
 {

@@ -8,7 +8,7 @@ using System.Collections;
 using System;
 using System.Web.Services;
 using Zero.Core.Infrastructure;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Ajax.Base
 {

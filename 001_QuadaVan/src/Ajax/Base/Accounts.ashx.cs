@@ -1,5 +1,5 @@
 using System;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Data.SqlClient;
 using System.Web;
 using System.Web.Services;
@@ -9,13 +9,13 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Threading;
 using System.Globalization;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core;
 using Zero.Core.Infrastructure;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
 using System.Linq.Expressions;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Transactions;
 
 namespace QuadaVan.Ajax.Base {

@@ -12,6 +12,7 @@ using System.Web.Services;
 using System.Collections.Generic;
 using Zero.WebHelper;
 using Zero.DatabaseProvider; 
+using Unity;
 namespace QuadaVan.Ajax.Base
 {
     /// <summary>

@@ -6,7 +6,7 @@ using System.Web.SessionState;
 using Zero.Core.Infrastructure;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Threading;
 using System.Globalization;
 

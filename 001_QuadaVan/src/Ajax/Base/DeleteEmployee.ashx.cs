@@ -15,6 +15,7 @@ using Zero.DatabaseProvider;
 using Zero.Core.Infrastructure;
 using System.Globalization;
 using System.Threading;
+using Unity;
 
 namespace QuadaVan.Ajax.Base
 {

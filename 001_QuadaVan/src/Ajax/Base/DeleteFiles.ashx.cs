@@ -11,6 +11,7 @@ using System.Data.Entity;
 using Zero.WebHelper;
 using Zero.Core.Infrastructure;
 using Zero.DatabaseProvider;
+using Unity;
 
 
 namespace QuadaVan.Ajax.Base

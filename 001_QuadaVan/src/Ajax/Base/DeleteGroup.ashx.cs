@@ -10,6 +10,7 @@ using Zero.DatabaseProvider;
 using Zero.WebHelper;
 using Zero.Core.Model;
 using Zero.Core.Infrastructure;
+using Unity;
 
 namespace QuadaVan.Ajax.Base
 {

@@ -3,15 +3,13 @@ using System.Linq;
 using System.Web;
 using System.Web.Services;
 using System.Web.SessionState;
-using Microsoft.Practices.Unity;
+using Unity;
 using Resources;
 using Zero.Core.Infrastructure;
 using Zero.Core.Model;
 using Zero.Core.Services;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
-using QuadaVan.Infrastructure;
-using QuadaVan.Infrastructure.Json;
 
 
 namespace QuadaVan.Ajax.Base

@@ -5,7 +5,7 @@ using Zero.DatabaseProvider;
 using Zero.Core.Infrastructure;
 using Zero.WebHelper;
 using Zero.Core.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Ajax.Base
 {

@@ -2,17 +2,17 @@ using System;
 using System.Web.Services;
 using System.Linq;
 using Zero.WebHelper;
-using Zero.Common;
 using Zero.DatabaseProvider;
 using Zero.Core.Model;
 using Zero.Core.Services;
 using System.Transactions;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Data.SqlClient;
 using System.Data;
 using System.Web;
 using System.Web.SessionState;
 using Zero.Core.Infrastructure;
+using Unity;
 
 namespace QuadaVan.Ajax.Base
 {

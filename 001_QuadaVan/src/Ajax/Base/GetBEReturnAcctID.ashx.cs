@@ -5,9 +5,9 @@ using System.Web.Services;
 using System.Web.SessionState;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
-using QuadaVan.Cs;
 using Resources;
 using Zero.Core.Infrastructure;
+using Unity;
 
 namespace QuadaVan.Ajax.Base
 {

@@ -13,11 +13,11 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.SessionState;
 using Zero.WebHelper;
 using Zero.Core.Model;
-using Zero.WebHelper.ViewModels.Basic;
 using Zero.Core.Services;
 using Zero.Core.Infrastructure;
 using System.Globalization;
 using System.Threading;
+using Unity;
 
 namespace QuadaVan.Ajax.Base
 {

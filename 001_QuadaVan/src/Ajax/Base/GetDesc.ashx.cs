@@ -3,11 +3,11 @@ using System.Linq;
 using System.Web;
 using System.Web.Services;
 using System.Web.SessionState;
-using QuadaVan.Cs;
 using Zero.Core.Infrastructure;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
 using System.Linq.Expressions;
+using Unity;
 
 
 namespace QuadaVan.Ajax.Base

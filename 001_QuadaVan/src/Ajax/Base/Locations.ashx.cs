@@ -11,6 +11,7 @@ using Zero.Core.Model;
 using Zero.DatabaseProvider;
 using System.Data.SqlClient;
 using System.Data.OleDb;
+using Unity;
 
 namespace QuadaVan.Ajax.Base
 {

@@ -7,7 +7,7 @@ using System.Web;
 using System.Web.Services;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Threading;
 using System.Globalization;
 

@@ -4,9 +4,8 @@ using Zero.WebHelper;
 using Zero.Core.Model;
 using Zero.Core.Services;
 using Zero.DatabaseProvider;
-using Zero.Core.Services.Impl;
 using Zero.Core.Infrastructure;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Threading;
 using System.Globalization;
 

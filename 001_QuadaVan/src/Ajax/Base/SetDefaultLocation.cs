@@ -3,11 +3,9 @@ using System.Linq;
 using System.Web;
 using System.Web.Services;
 using System.Web.SessionState;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper;
 using Zero.DatabaseProvider;
-using QuadaVan.Infrastructure.Json;
-using QuadaVan.Infrastructure;
 using Zero.Core.Infrastructure;
 
 namespace QuadaVan.Ajax.Base

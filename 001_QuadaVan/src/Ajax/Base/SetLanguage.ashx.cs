@@ -6,6 +6,7 @@ using Zero.WebHelper;
 using Zero.Core.Services;
 using Zero.Core.Model;
 using Zero.Core.Infrastructure;
+using Unity;
 
 
 namespace QuadaVan.Ajax.Base

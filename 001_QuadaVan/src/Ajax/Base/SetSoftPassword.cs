@@ -1,6 +1,4 @@
-using Zero.Core.Common;
 using Zero.DatabaseProvider;
-using Zero.Service;
 using System.Web;
 using System.Web.Services;
 using System.Linq;

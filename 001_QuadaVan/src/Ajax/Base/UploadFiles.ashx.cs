@@ -11,6 +11,7 @@ using Zero.DatabaseProvider;
 using Zero.WebHelper;
 using Zero.WebHelper.ViewModels;
 using System.IO;
+using Unity;
 
 namespace QuadaVan.Ajax.Base
 {

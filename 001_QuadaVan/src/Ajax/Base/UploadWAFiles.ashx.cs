@@ -4,9 +4,9 @@ using System.Web.Services;
 using System.Configuration;
 using System.IO;
 using Zero.WebHelper.ViewModels;
-using Zero.Common;
 using Zero.WebHelper;
 using Zero.Core.Infrastructure;
+using Unity;
 
 namespace QuadaVan.Ajax.Base
 {

@@ -10,6 +10,7 @@ using Zero.DatabaseProvider;
 using System.Globalization;
 using System.Threading;
 using Zero.Core.Infrastructure;
+using Unity;
 
 
 namespace QuadaVan.Ajax.CPA

@@ -13,6 +13,7 @@ using Zero.DatabaseProvider;
 using Zero.WebHelper;
 using Zero.Core.Infrastructure;
 using QuadaVan;
+using Unity;
 
 namespace QuadaVan.Ajax.DDLData
 {

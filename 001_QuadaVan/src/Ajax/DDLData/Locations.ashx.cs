@@ -2,12 +2,12 @@ using System;
 using System.Web;
 using System.Web.Services;
 using System.Web.SessionState;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
 using System.Linq;
 using Zero.Core.Infrastructure;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 
 namespace QuadaVan.Ajax.DDLData
 {

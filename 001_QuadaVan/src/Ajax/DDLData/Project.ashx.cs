@@ -7,15 +7,14 @@ using System.Text;
 using System.Threading;
 using System.Globalization;
 using Zero.WebHelper;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using Zero.DatabaseProvider;
 using Zero.Core.Infrastructure;
 using Zero.Core.Model;
-using Zero.Core.Common;
-using Zero.WebHelper.Extension;
 using System.Data.SqlClient;
 using System.Data;
 using System.Web.Services;
+using Unity;
 namespace QuadaVan.Ajax.DDLData
 {
     [WebService(Namespace = "http://tempuri.org/")]

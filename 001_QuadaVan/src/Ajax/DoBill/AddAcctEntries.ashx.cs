@@ -3,6 +3,7 @@ using System.Web;
 using System.Web.SessionState;
 using Zero.Core.Infrastructure;
 using System.Web.Services;
+using Unity;
 namespace QuadaVan.Ajax.DoBill
 {
     [WebService(Namespace = "http://tempuri.org/")]

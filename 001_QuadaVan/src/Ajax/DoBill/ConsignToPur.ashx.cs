@@ -6,6 +6,7 @@ using System.Threading;
 using System.Globalization;
 using Zero.Core.Infrastructure;
 using System.Web.Services;
+using Unity;
 
 namespace QuadaVan.Ajax.DoBill
 {

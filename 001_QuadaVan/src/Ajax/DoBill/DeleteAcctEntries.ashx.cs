@@ -9,6 +9,7 @@ using System.Text;
 using System.Linq;
 using System.Transactions;
 using Zero.Core.Infrastructure;
+using Unity;
 
 namespace QuadaVan.Ajax.DoBill
 {

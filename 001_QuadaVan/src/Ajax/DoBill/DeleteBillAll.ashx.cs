@@ -8,11 +8,11 @@ using System.Web.SessionState;
 using Zero.WebHelper;
 using Zero.Core.Infrastructure;
 using Zero.DatabaseProvider;
-using Zero.Core.Config;
 using System.Web.Services;
 using Zero.Core.Services;
 using Zero.Core.Model;
 using System.Web.Script.Serialization;
+using Unity;
 
 namespace QuadaVan.Ajax.DoBill
 {

@@ -5,6 +5,7 @@ using Zero.WebHelper;
 using System.Transactions;
 using System.Linq;
 using Zero.Core.Infrastructure;
+using Unity;
 
 namespace QuadaVan.Ajax.DoBill
 {

@@ -8,6 +8,7 @@ using System.Web.SessionState;
 using Zero.Core.Infrastructure;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
+using Unity;
 
 namespace QuadaVan.Ajax.DoBill
 {

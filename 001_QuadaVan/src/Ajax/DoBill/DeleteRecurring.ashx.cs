@@ -8,6 +8,7 @@ using System.Transactions;
 using System.Linq;
 using Zero.Core.Services;
 using Zero.Core.Infrastructure;
+using Unity;
 
 namespace QuadaVan.Ajax.DoBill
 {

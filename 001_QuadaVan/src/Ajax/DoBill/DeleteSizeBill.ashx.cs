@@ -5,7 +5,7 @@ using System.Web;
 using System.Web.SessionState;
 using System.Web.Services;
 using System.Transactions;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Ajax.DoBill
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.DatabaseProvider;
 using Zero.Core.Model;
 using Zero.Core.Infrastructure;

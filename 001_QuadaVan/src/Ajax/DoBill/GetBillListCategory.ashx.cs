@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core.Infrastructure;
 using Zero.Core.Services;
 using Zero.WebHelper;

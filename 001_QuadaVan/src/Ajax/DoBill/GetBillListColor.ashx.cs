@@ -9,6 +9,7 @@ using Zero.WebHelper;
 using Zero.Core.Model;
 using Zero.Core.Services;
 using Zero.Core.Infrastructure;
+using Unity;
 
 namespace QuadaVan.Ajax.DoBill
 {

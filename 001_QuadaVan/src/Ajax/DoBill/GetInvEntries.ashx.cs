@@ -10,6 +10,7 @@ using System.Linq;
 using System.Transactions;
 using Zero.Core.Infrastructure;
 using Zero.Core.Services;
+using Unity;
 
 namespace QuadaVan.Ajax.DoBill
 {

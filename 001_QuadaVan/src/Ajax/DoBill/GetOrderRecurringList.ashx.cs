@@ -14,6 +14,7 @@ using Zero.Core.Model;
 using Zero.Core.Infrastructure;
 using System.Collections;
 using Zero.Core.Services;
+using Unity;
 
 namespace QuadaVan.Ajax.DoBill
 {

@@ -6,8 +6,8 @@ using System.Web.SessionState;
 using Zero.WebHelper;
 using Zero.Core.Infrastructure;
 using Zero.DatabaseProvider;
-using Zero.Core.Config;
 using System.Web.Services;
+using Unity;
 
 
 namespace QuadaVan.Ajax.DoBill

@@ -8,6 +8,7 @@ using Zero.Core.Services;
 using Zero.Core.Model;
 using Zero.DatabaseProvider;
 using Zero.Core.Infrastructure;
+using Unity;
 
 namespace QuadaVan.Ajax.DoBill
 {

@@ -6,14 +6,12 @@ using System.Web.Services;
 using System.Web.SessionState;
 using Zero.WebHelper;
 using Zero.DatabaseProvider;
-using QuadaVan.Infrastructure;
-using QuadaVan.Infrastructure.Json;
 using Zero.Core.Infrastructure;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.Core.Services;
 using Zero.Core.Model;
 using Resources;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Transactions;
 
 namespace QuadaVan.Ajax.DoBill

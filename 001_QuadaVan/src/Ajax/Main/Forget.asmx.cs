@@ -11,6 +11,7 @@ using System.Configuration;
 using System.Net.Mail;
 using System.Text;
 using System.Collections.Generic;
+using Unity;
 
 namespace QuadaVan.Ajax.Main
 {

@@ -7,11 +7,12 @@ using System.Web.Services;
 using Zero.WebHelper;
 using System.Configuration;
 using System.Data;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using Zero.DatabaseProvider;
 using Zero.Core.Infrastructure;
+using Unity;
 
 namespace QuadaVan.Ajax.Main
 {

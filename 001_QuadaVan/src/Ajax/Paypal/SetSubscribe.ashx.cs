@@ -16,6 +16,7 @@ using System.Globalization;
 using System.Net.Mail;
 using Resources;
 using System.Configuration;
+using Unity;
 
 namespace QuadaVan.Ajax.Paypal
 {

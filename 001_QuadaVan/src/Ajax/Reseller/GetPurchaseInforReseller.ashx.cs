@@ -10,7 +10,7 @@ using System.Globalization;
 using Zero.WebHelper;
 using Zero.DatabaseProvider;
 using System.Collections;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Ajax.Reseller
 {

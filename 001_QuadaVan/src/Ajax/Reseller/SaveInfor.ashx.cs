@@ -13,7 +13,7 @@ using System.Globalization;
 using System.Web.SessionState;
 using System.Web.Services;
 using System.Security.Cryptography;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace QuadaVan.Ajax.Reseller
 {

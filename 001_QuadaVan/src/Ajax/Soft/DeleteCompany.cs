@@ -9,7 +9,7 @@ using Zero.DatabaseProvider;
 using Zero.WebHelper;
 using Zero.Core.Infrastructure;
 using System.Linq;
-using Zero.Core.Model.Enums;
+using Unity;
 
 namespace QuadaVan.Ajax.Soft
 {

@@ -5,7 +5,7 @@ using System.Configuration;
 using System.Web;
 using System.Web.Services;
 using System.Web.Services.Protocols;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper;
 using System.Threading;
 using System.Globalization;

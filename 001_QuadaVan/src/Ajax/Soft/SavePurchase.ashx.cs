@@ -11,6 +11,7 @@ using System.Net.Mail;
 using Zero.Core;
 using System.Web.Services;
 using System.Xml.Serialization;
+using Unity;
 
 
 namespace QuadaVan.Ajax.Soft

@@ -11,6 +11,7 @@ using System.Collections;
 using System.Data.Entity.Validation;
 using System.Threading;
 using System.Globalization;
+using Unity;
 
 namespace QuadaVan.Ajax.SubscribeHandle
 {

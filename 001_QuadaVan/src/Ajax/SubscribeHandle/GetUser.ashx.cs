@@ -14,6 +14,7 @@ using System.Web.Services;
 using System.Xml.Serialization;
 using Zero.Core;
 using Resources;
+using Unity;
 
 namespace QuadaVan.Ajax.SubscribeHandle
 {

@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.Services;
 using Zero.DatabaseProvider;
 using Zero.Core.Infrastructure;
-using Zero.Core.Domain;
 using System.Data;
 using System.Web.UI.WebControls;
 using Zero.WebHelper;
@@ -11,6 +10,7 @@ using Zero.WebHelper;
 namespace QuadaVan.Ajax.SubscribeHandle
 {
     using Zero.Core.Services;
+    using Unity;
 
     [WebService(Namespace = "http://tempuri.org/")]
     [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zero.WebHelper;
 using Zero.Core.Model;
 using Zero.Core.Services;

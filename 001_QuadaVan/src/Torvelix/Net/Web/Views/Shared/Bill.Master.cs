@@ -5,7 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Zero.Core.Infrastructure;
 using Zero.Core.Model;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Torvelix.Net.Web.Views.Shared
 {

@@ -1,0 +1,7 @@
+namespace Zero.Core.Infrastructure
+{
+    public interface IRegularExpressions
+    {
+        string Email { get; }
+    }
+}

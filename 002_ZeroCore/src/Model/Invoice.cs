@@ -1,0 +1,7 @@
+namespace Zero.Core.Model
+{
+    // 页面录入的单据
+    public class Invoice : Bill
+    {
+    }
+}

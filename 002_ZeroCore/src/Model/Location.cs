@@ -1,0 +1,13 @@
+namespace Zero.Core.Model
+{
+    public class Location
+    {
+        public long IDAB { get; set; }
+
+        public int IDLocation { get; set; }
+
+        public short IsConsignmnet { get; set; }
+
+        public string Name { get; set; }
+    }
+}

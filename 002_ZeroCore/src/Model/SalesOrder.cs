@@ -1,0 +1,7 @@
+namespace Zero.Core.Model
+{
+    // 页面录入的订单
+    public class SalesOrder : Order
+    {
+    }
+}

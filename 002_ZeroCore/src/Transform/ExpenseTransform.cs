@@ -1,0 +1,14 @@
+using Zero.Core.Infrastructure;
+using Zero.Core.Model;
+
+namespace Zero.Core.Transform
+{
+    public class ExpenseTransform : ITransformBill<Expense>
+    {
+        public Bill TransformBill(Expense entity)
+        {
+            entity.BillType = BusinessType.Expenses;
+            return entity;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Zero.Core.Infrastructure;
+using Zero.Core.Model;
+
+namespace Zero.Core.Transform
+{
+    public class PaymentExpTransform : ITransformBill<PaymentExp>
+    {
+        public Bill TransformBill(PaymentExp entity)
+        {
+            entity.BillType = BusinessType.PaymentExp;
+            return entity;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Zero.Core.Infrastructure;
+using Zero.Core.Model;
+
+namespace Zero.Core.Transform
+{
+    public class SalesOrderTransform : ITransformOrder<SalesOrder>
+    {
+        public Order TransformOrder(SalesOrder entity)
+        {
+            entity.OrderType = BusinessType.Quotation;
+            return entity;
+        }
+    }
+}
