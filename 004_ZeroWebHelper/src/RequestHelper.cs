@@ -5,7 +5,7 @@ namespace Zero.WebHelper
 {
     public static class RequestHelper
     {
-        public static Int16 GetShort(string name, Int16 defaultVal)
+        public static Int16 GetShort(string name, Int16 defaultVal = 0)
         {
             Int16 result = defaultVal;
 
@@ -20,7 +20,7 @@ namespace Zero.WebHelper
             return result;
         }
 
-        public static string GetString(string name, string defaultVal)
+        public static string GetString(string name, string defaultVal = "")
         {
             string result = defaultVal;
 
@@ -47,7 +47,7 @@ namespace Zero.WebHelper
             return result;
         }
 
-        public static Int64 GetLong(string name, Int64 defaultVal)
+        public static Int64 GetLong(string name, Int64 defaultVal = 0)
         {
             Int64 result = defaultVal;
 

@@ -36,11 +36,11 @@ namespace QuadaVan.Ajax.DoBill
                 accountEntry.Add(model);
                 commonInformation.SetAccountEntries(type, accountEntry);
                 var total = commonInformation.GetBillTotal("type", "rate", "gst", model.EntryID);
-                myresponse.Write(Zero.WebHelper.Json.Get(new ar<string, Zero.Core.Model.BillJson>(JsonCallBackType.Success, total)));
+                myresponse.Write(Zero.WebHelper.Json.Get(new Zero.WebHelper.AjaxResult<string, Zero.Core.Model.BillJson>(JsonCallBackType.Success, total)));
             }
             catch (Exception ex)
             {
-                context.Response.Write(Zero.WebHelper.Json.Get(new ar<string, Zero.Core.Infrastructure.MessageJson>(JsonCallBackType.Error, new MessageJson() { ControlName = "", Key = "", Value = ex.Message })));
+                context.Response.Write(Zero.WebHelper.Json.Get(new Zero.WebHelper.AjaxResult<string, Zero.Core.Infrastructure.MessageJson>(JsonCallBackType.Error, new MessageJson() { ControlName = "", Key = "", Value = ex.Message })));
             }
         }
 

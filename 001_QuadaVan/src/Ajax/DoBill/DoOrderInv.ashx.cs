@@ -86,12 +86,12 @@ namespace QuadaVan.Ajax.DoBill
                 commonInformation.SetOrderInventoryEntries(_type, _billAccountEntries);
 
                 BillJson _json = commonInformation.GetOrderTotal("type", "rate", "gst", _entry.AccountEntryID);
-                return Json.Get(new JsonCallBack<string, BillJson>(JsonCallBackType.Success, _json));
+                return Json.Get(new AjaxResult<string, BillJson>(JsonCallBackType.Success, _json));
 
             }
             catch (Exception ex)
             {
-                return Json.Get(new JsonCallBack<string, MessageJson>(JsonCallBackType.Error,
+                return Json.Get(new AjaxResult<string, MessageJson>(JsonCallBackType.Error,
                     new MessageJson() { Value = ex.Message, ControlName = "", Key = "" }));
             }
         }
@@ -136,12 +136,12 @@ namespace QuadaVan.Ajax.DoBill
                 commonInformation.SetOrderInventoryEntries(_type, _billAccountEntries);
 
                 BillJson _json = commonInformation.GetOrderTotal("type", "rate", "gst", _entry.AccountEntryID);
-                return Json.Get(new JsonCallBack<string, BillJson>(JsonCallBackType.Success, _json));
+                return Json.Get(new AjaxResult<string, BillJson>(JsonCallBackType.Success, _json));
 
             }
             catch (Exception ex)
             {
-                return Json.Get(new JsonCallBack<string, MessageJson>(JsonCallBackType.Error,
+                return Json.Get(new AjaxResult<string, MessageJson>(JsonCallBackType.Error,
                     new MessageJson() { Value = ex.Message, ControlName = "", Key = "" }));
             }
         }
@@ -175,12 +175,12 @@ namespace QuadaVan.Ajax.DoBill
                 }
 
                 BillJson _json = commonInformation.GetOrderTotal("type", "rate", "gst", _accountEntryid);
-                return Json.Get(new JsonCallBack<string, BillJson>(JsonCallBackType.Success, _json));
+                return Json.Get(new AjaxResult<string, BillJson>(JsonCallBackType.Success, _json));
 
             }
             catch (Exception ex)
             {
-                return Json.Get(new JsonCallBack<string, MessageJson>(JsonCallBackType.Error,
+                return Json.Get(new AjaxResult<string, MessageJson>(JsonCallBackType.Error,
                     new MessageJson() { Value = ex.Message, ControlName = "", Key = "" }));
             }
         }
