@@ -6,6 +6,7 @@ using Zero.Core.Model;
 using Zero.Core.Infrastructure;
 using System.Data.Entity.Core.EntityClient;
 using System.Data.Entity.Core.Objects;
+using System.Data.Entity.Core;
 
 namespace Zero.DatabaseProvider
 {

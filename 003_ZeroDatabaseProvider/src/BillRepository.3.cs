@@ -394,45 +394,45 @@ namespace Zero.DatabaseProvider
                 }
                 entities.SaveChanges();
                 IDBill = tbill.FIDBill;
-                TBillEntryAccount entry = null;
+                TBillEntryAccount billEntry = null;
                 foreach (BillEntryAccount accountEntry in bill.AccountEntries)
                 {
-                    entry = new TBillEntryAccount();
-                    entry.FNoNature = accountEntry.NoNature;
+                    billEntry = new TBillEntryAccount();
+                    billEntry.FNoNature = accountEntry.NoNature;
                     if (bill.BillType == BusinessType.QTVoucher)
                     {
-                        entry.FDate = accountEntry.Date;
-                        entry.FNoBill = accountEntry.VoucherNo == null ? "" : accountEntry.VoucherNo;
+                        billEntry.FDate = accountEntry.Date;
+                        billEntry.FNoBill = accountEntry.VoucherNo == null ? "" : accountEntry.VoucherNo;
                     }
                     else
                     {
-                        entry.FDate = bill.Date;
-                        entry.FNoBill = bill.NoBill;
+                        billEntry.FDate = bill.Date;
+                        billEntry.FNoBill = bill.NoBill;
                     }
-                    entry.FIDAB = accountEntry.IDAB;
-                    entry.FIDBill = tbill.FIDBill;
-                    entry.FBillType = bill.BillType;
-                    entry.FIDAcct = accountEntry.IDAcct;
-                    entry.FEntryType = accountEntry.EntryType;
-                    entry.FDiscount = accountEntry.Discount;
-                    entry.FAmount = accountEntry.Amount;
-                    entry.FDisAmount = accountEntry.DisAmount;
-                    entry.FCur = accountEntry.Cur;
-                    entry.FRate = accountEntry.Rate;
-                    entry.FCurAmount = accountEntry.CurAmount;
-                    entry.FDC = accountEntry.DC;
-                    entry.FDesc = accountEntry.Desc;
-                    entry.FEntryID = accountEntry.DBEntryID;
-                    entry.FSettleType = accountEntry.SettleType;
-                    entry.FRefNo = accountEntry.RefNo;
-                    entry.FIsBalance = bill.IsBalance;
-                    entry.FVoucherNo = accountEntry.VoucherNo == null ? "" : accountEntry.VoucherNo;
+                    billEntry.FIDAB = accountEntry.IDAB;
+                    billEntry.FIDBill = tbill.FIDBill;
+                    billEntry.FBillType = bill.BillType;
+                    billEntry.FIDAcct = accountEntry.IDAcct;
+                    billEntry.FEntryType = accountEntry.EntryType;
+                    billEntry.FDiscount = accountEntry.Discount;
+                    billEntry.FAmount = accountEntry.Amount;
+                    billEntry.FDisAmount = accountEntry.DisAmount;
+                    billEntry.FCur = accountEntry.Cur;
+                    billEntry.FRate = accountEntry.Rate;
+                    billEntry.FCurAmount = accountEntry.CurAmount;
+                    billEntry.FDC = accountEntry.DC;
+                    billEntry.FDesc = accountEntry.Desc;
+                    billEntry.FEntryID = accountEntry.DBEntryID;
+                    billEntry.FSettleType = accountEntry.SettleType;
+                    billEntry.FRefNo = accountEntry.RefNo;
+                    billEntry.FIsBalance = bill.IsBalance;
+                    billEntry.FVoucherNo = accountEntry.VoucherNo == null ? "" : accountEntry.VoucherNo;
                     if (bill.InventoryEntries != null)
                     {
                         var inventoryEntries = bill.InventoryEntries.Where(c => c.AccountEntryID == accountEntry.EntryID);
                         if (inventoryEntries.Count() != 0 || accountEntry.Amount != 0)
                         {
-                            entities.AddToTBillEntryAccount(entry);
+                            entities.AddToTBillEntryAccount(billEntry);
                             entities.SaveChanges();
                         }
                     }
@@ -440,7 +440,7 @@ namespace Zero.DatabaseProvider
                     {
                         if (accountEntry.Amount != 0)
                         {
-                            entities.AddToTBillEntryAccount(entry);
+                            entities.AddToTBillEntryAccount(billEntry);
                             entities.SaveChanges();
                         }
                     }

@@ -259,6 +259,18 @@ namespace Zero.DatabaseProvider
                 return _TOrderEntryInv;
             }
         }
+        private ObjectQuery<Zero.DatabaseProvider.TOrderLineA> _TOrderLineA;
+        public ObjectQuery<Zero.DatabaseProvider.TOrderLineA> TOrderLineA
+        {
+            get
+            {
+                if ((_TOrderLineA == null))
+                {
+                    _TOrderLineA = base.CreateQuery<Zero.DatabaseProvider.TOrderLineA>("[TOrderLineA]");
+                }
+                return _TOrderLineA;
+            }
+        }
         private ObjectQuery<Zero.DatabaseProvider.TAccessRight> _TAccessRight;
         public ObjectQuery<Zero.DatabaseProvider.TAccessRight> TAccessRight
         {

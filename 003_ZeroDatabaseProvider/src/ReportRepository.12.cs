@@ -12,11 +12,11 @@ namespace Zero.DatabaseProvider {
     public partial class ReportRepository : IReportRepository {
         public List<FlowReportEntry> GetConsignmentReport(long IDAB, DateTime dateFrom, DateTime dateTo, string noFrom, string noTo, string category, string location) {
             SetCost(IDAB);
-            IQueryable<TInventory> dbInvs = entities.TInventory.Where(c => c.FIDAB == IDAB);
+            IQueryable<TInventory> dbInventories = entities.TInventory.Where(c => c.FIDAB == IDAB);
 
             var dbCategories = entities.TCategory.Where(c => c.FIDAB == IDAB);
 
-            var JORes = dbInvs.GroupJoin(dbCategories, d1 => new { k1 = d1.FIDAB, k2 = d1.FIDCategory }, d2 => new { k1 = d2.FIDAB, k2 = d2.FIDCategory },
+            var JORes = dbInventories.GroupJoin(dbCategories, d1 => new { k1 = d1.FIDAB, k2 = d1.FIDCategory }, d2 => new { k1 = d2.FIDAB, k2 = d2.FIDCategory },
                 //JOres looks like invs inv joined cateogry cates
                 (dbInvs, dbCates)
 
@@ -63,11 +63,11 @@ namespace Zero.DatabaseProvider {
                                             FIDLocation = (dbInvs.FIDLocation == 0 ? ((dbLocas.FirstOrDefault() == null ? 0 : dbLocas.FirstOrDefault().FIDLocation)) : dbInvs.FIDLocation)
                                         });
 
-            var dbLocas = entities.TLocation.Where(c => c.FIDAB == IDAB);
+            var dbLocations = entities.TLocation.Where(c => c.FIDAB == IDAB);
             var dbInvs2 = JORes1;
             var JORes2
                     = dbInvs2
-                    .GroupJoin(dbLocas, o => new { k1 = o.FIDAB, k2 = o.FIDLocation }, dbcross => new { k1 = dbcross.FIDAB, k2 = dbcross.FIDLocation },
+                    .GroupJoin(dbLocations, o => new { k1 = o.FIDAB, k2 = o.FIDLocation }, dbcross => new { k1 = dbcross.FIDAB, k2 = dbcross.FIDLocation },
                                 (o, dbLocaCross) => new {
                                     FInout = o.FInout,
                                     FIDAB = o.FIDAB,

@@ -5,6 +5,7 @@ using System.Data.SqlClient;
 
 using Zero.Core.Model;
 using Zero.Core.Repositories;
+using System.Data.Entity.Core;
 
 
 

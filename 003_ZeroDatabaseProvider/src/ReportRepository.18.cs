@@ -35,7 +35,7 @@ namespace Zero.DatabaseProvider
             var dbInvEnt = from dbInv in dbBill
                            join dbEntry in dbAccountEntry
                            on new { dbInv.FIDAB, dbInv.FIDBill }
-                           equals new { dbEntry.FIDAB, dbEntry.FIDSettle } into dbAccountGroup
+                           equals new { dbEntry.FIDAB, FIDBill = dbEntry.FIDSettle } into dbAccountGroup
                            select new
                            {
                                FIDAB = dbInv.FIDAB,

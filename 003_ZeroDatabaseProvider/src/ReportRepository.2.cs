@@ -60,7 +60,7 @@ namespace Zero.DatabaseProvider
                 {
                     var entryModel = new BillEntryAccount();
                     var dbEntry = g.dbEntry;
-                    var exist = voucher.Entries.Where(q => q.FIDAB == dbEntry.FIDAB && q.FIDBill == dbEntry.FIDBill && q.FEntryID == dbEntry.FEntryID && q.FIDAcct == dbEntry.FIDAcct);
+                    var exist = voucher.Entries.Where(q => q.IDAB == dbEntry.FIDAB && q.IDBill == dbEntry.FIDBill && q.EntryID == dbEntry.FEntryID && q.IDAcct == dbEntry.FIDAcct);
                     
                     entryModel.Desc = dbEntry.FDesc;
                     entryModel.EntryID = dbEntry.FEntryID;

@@ -50,17 +50,17 @@ namespace Zero.DatabaseProvider
                 dbEntry => new { k1 = dbEntry.FIDAB, k2 = dbEntry.FIDSettle },
                 (dbInv, dbAccountGroup) => new { FIDAB = dbInv.FIDAB, FIDBill = dbInv.FIDBill, FNoBill = dbInv.FNoBill, FCur = dbInv.FCur, FRate = dbInv.FRate, FDate = dbInv.FDate, FDesc = dbInv.FDesc, FAmount = dbInv.FAmount, FCurAmount = dbInv.FCurAmount, FTaxAmount = dbInv.FTaxAmount, FSettleAmount = dbInv.FSettleAmount, FPayAmount = dbInv.FPayAmount, FBillType = dbInv.FBillType, payEntries = dbAccountGroup, FIDBE = dbInv.FIDBE, FIsBalance = dbInv.FIsBalance, FCreditTerm = dbInv.FCreditTerm });
 
-            var dbBE = entities.TBusinessEntity.Where(c => c.FIDAB == IDAB && (Int32)c.FType == beType);
+            var dbBEs = entities.TBusinessEntity.Where(c => c.FIDAB == IDAB && (Int32)c.FType == beType);
 
-            var joindata = settles.GroupJoin(dbBE,
+            var joindata = settles.GroupJoin(dbBEs,
                 a => new { k1 = a.FIDAB, k2 = a.FIDBE },
                 b => new { k1 = b.FIDAB, k2 = b.FIDBE },
                 (dbInv, dbBE) => new { FIDAB = dbInv.FIDAB, FIDBill = dbInv.FIDBill, FNoBill = dbInv.FNoBill, FCur = dbInv.FCur, FRate = dbInv.FRate, FDate = dbInv.FDate, FDesc = dbInv.FDesc, FAmount = dbInv.FAmount, FCurAmount = dbInv.FCurAmount, FTaxAmount = dbInv.FTaxAmount, FSettleAmount = dbInv.FSettleAmount, FPayAmount = dbInv.FPayAmount, FBillType = dbInv.FBillType, payEntries = dbInv.payEntries, FIDBE = dbInv.FIDBE, FIsBalance = dbInv.FIsBalance, FCreditTerm = dbInv.FCreditTerm, BE = dbBE.FirstOrDefault() });
 
 
-            var dbAL = entities.TAccountLevel.Where(c => c.FIDAB == IDAB && (Int32)c.FType == beType);
+            var dbALs = entities.TAccountLevel.Where(c => c.FIDAB == IDAB && (Int32)c.FType == beType);
 
-            var joinModel = joindata.GroupJoin(dbAL,
+            var joinModel = joindata.GroupJoin(dbALs,
                 a => new { k1 = a.FIDAB, k2 = a.BE.FIDGroup },
                 b => new { k1 = b.FIDAB, k2 = b.FIDAccountLevel },
                 (dbInv, dbAL) => new { FIDAB = dbInv.FIDAB, FIDBill = dbInv.FIDBill, FNoBill = dbInv.FNoBill, FCur = dbInv.FCur, FRate = dbInv.FRate, FDate = dbInv.FDate, FDesc = dbInv.FDesc, FAmount = dbInv.FAmount, FCurAmount = dbInv.FCurAmount, FTaxAmount = dbInv.FTaxAmount, FSettleAmount = dbInv.FSettleAmount, FPayAmount = dbInv.FPayAmount, FBillType = dbInv.FBillType, payEntries = dbInv.payEntries, FIDBE = dbInv.FIDBE, FIsBalance = dbInv.FIsBalance, FCreditTerm = dbInv.FCreditTerm, BE = dbInv.BE, FNOGroup = dbAL.FirstOrDefault().FNO });

@@ -15,5 +15,28 @@ namespace Zero.DatabaseProvider
         {
             return entities.TProject.Where(c => c.FIDAB == IDAB && c.FName == name).Select(c => new Project { IDProj = c.FIDProj, IDAB = c.FIDAB, Name = c.FName }).FirstOrDefault();
         }
+
+        public Core.Model.Project GetProject(long id)
+        {
+            return entities.TProject.Where(c => c.FIDProj == id).Select(c => new Project { IDProj = c.FIDProj, IDAB = c.FIDAB, Name = c.FName }).FirstOrDefault();
+        }
+
+        public IQueryable<Core.Model.Project> GetProjects(long IDAB)
+        {
+            return entities.TProject.Where(c => c.FIDAB == IDAB).Select(c => new Project { IDProj = c.FIDProj, IDAB = c.FIDAB, Name = c.FName });
+        }
+
+        public void Save(Core.Model.Project project)
+        {
+            TProject entity = entities.TProject.FirstOrDefault(c => c.FIDProj == project.IDProj);
+            if (entity == null)
+            {
+                entity = new TProject();
+                entities.AddToTProject(entity);
+            }
+            entity.FIDAB = project.IDAB;
+            entity.FName = project.Name;
+            entities.SaveChanges();
+        }
     }
 }

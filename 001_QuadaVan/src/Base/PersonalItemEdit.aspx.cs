@@ -20,7 +20,7 @@ namespace QuadaVan.Base
         protected string levelName = "";
         protected void Page_Load(object sender, EventArgs e)
         {
-            title = QuadaVan.Resources.WebText.PerItemEdit;
+            title = Resources.WebText.PerItemEdit;
 
             var icomm = Helper.getContainer().Resolve<CommonInformation>();
              
@@ -38,7 +38,7 @@ namespace QuadaVan.Base
             {
                 Model = new TAccount();
                 Model.FNONature = "";
-                title = QuadaVan.Resources.WebText.PerItemCreate;
+                title = Resources.WebText.PerItemCreate;
             }
             else
             {

@@ -56,7 +56,7 @@ namespace QuadaVan.BillPage
 			string key_ie = "";
 			Model.BillTitle = Resources.InventoryText.SalaryOrIncome;
             Model.BusinessType = BusinessType.Invoice;
-            Model.NoLabel = Report.No;
+            Model.NoLabel = Resources.Report.No;
             Model.SettleLabel = "Receipt";
             Model.EmployeeLabel = "Salesman";
             Model.BEOrderNOLabel = "Customer PO No.";

@@ -32,12 +32,12 @@ namespace QuadaVan.Report
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            commonInformation = WebHelper.Helper.getContainer().Resolve<CommonInformation>();
-            accountBookService = WebHelper.Helper.getContainer().Resolve<AccountBookService>();
-            currencyService = WebHelper.Helper.getContainer().Resolve<CurrencyService>();
-            reportService = WebHelper.Helper.getContainer().Resolve<ReportService>();
-            accountService = WebHelper.Helper.getContainer().Resolve<AccountService>();
-            systemProfileService = WebHelper.Helper.getContainer().Resolve<SystemProfileService>();
+            commonInformation = Zero.WebHelper.Helper.getContainer().Resolve<CommonInformation>();
+            accountBookService = Zero.WebHelper.Helper.getContainer().Resolve<AccountBookService>();
+            currencyService = Zero.WebHelper.Helper.getContainer().Resolve<CurrencyService>();
+            reportService = Zero.WebHelper.Helper.getContainer().Resolve<ReportService>();
+            accountService = Zero.WebHelper.Helper.getContainer().Resolve<AccountService>();
+            systemProfileService = Zero.WebHelper.Helper.getContainer().Resolve<SystemProfileService>();
 
             List<Voucher> acctIn = new List<Voucher>();   //会计转入
             List<Voucher> invoCust = new List<Voucher>();  //客户开票

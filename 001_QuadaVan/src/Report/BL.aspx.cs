@@ -54,7 +54,7 @@ namespace QuadaVan.Report
             //non current assests
 
             r = new BLEntry();
-            r.Title = Report.NonCurrentAssets;
+            r.Title = Resources.Report.NonCurrentAssets;
             r.RowType = ReportRowType.Nature;
             list.Add(r);
 
@@ -85,7 +85,7 @@ namespace QuadaVan.Report
                     }
 
                     r = new BLEntry();
-                    r.Title = Report.SubTotal;
+                    r.Title = Resources.Report.SubTotal;
                     r.RowType = ReportRowType.NoNatureTotal;
                     r.CurAmount1 = rs.Sum(c=>c.CurAmount1);
                     r.CurAmount2 = rs.Sum(c => c.CurAmount2);
@@ -114,7 +114,7 @@ namespace QuadaVan.Report
                     }
 
                     r = new BLEntry();
-                    r.Title = Report.SubTotal;
+                    r.Title = Resources.Report.SubTotal;
                     r.RowType = ReportRowType.NoNatureTotal;
                     r.CurAmount1 = rs.Sum(c => c.CurAmount1);
                     r.CurAmount2 = rs.Sum(c => c.CurAmount2);
@@ -143,7 +143,7 @@ namespace QuadaVan.Report
                     }
 
                     r = new BLEntry();
-                    r.Title = Report.SubTotal;
+                    r.Title = Resources.Report.SubTotal;
                     r.RowType = ReportRowType.NoNatureTotal;
                     r.CurAmount1 = rs.Sum(c => c.CurAmount1);
                     r.CurAmount2 = rs.Sum(c => c.CurAmount2);
@@ -153,7 +153,7 @@ namespace QuadaVan.Report
                 }
 
                 r = new BLEntry();
-                r.Title = Report.NonCurrenctAssetsTotal;
+                r.Title = Resources.Report.NonCurrenctAssetsTotal;
                 r.RowType = ReportRowType.NatureTotal;
                 r.CurAmount1 = temp.Sum(c => c.CurAmount1);
                 r.CurAmount2 = temp.Sum(c => c.CurAmount2);
@@ -166,7 +166,7 @@ namespace QuadaVan.Report
 
             //current assets
             r = new BLEntry();
-            r.Title = Report.CurrentAssets;
+            r.Title = Resources.Report.CurrentAssets;
             r.RowType = ReportRowType.Nature;
             list.Add(r);
 
@@ -197,7 +197,7 @@ namespace QuadaVan.Report
                     }
 
                     r = new BLEntry();
-                    r.Title = Report.SubTotal;
+                    r.Title = Resources.Report.SubTotal;
                     r.RowType = ReportRowType.NoNatureTotal;
                     r.CurAmount1 = rs.Sum(c => c.CurAmount1);
                     r.CurAmount2 = rs.Sum(c => c.CurAmount2);
@@ -226,7 +226,7 @@ namespace QuadaVan.Report
                     }
 
                     r = new BLEntry();
-                    r.Title = Report.SubTotal;
+                    r.Title = Resources.Report.SubTotal;
                     r.RowType = ReportRowType.NoNatureTotal;
                     r.CurAmount1 = rs.Sum(c => c.CurAmount1);
                     r.CurAmount2 = rs.Sum(c => c.CurAmount2);
@@ -255,7 +255,7 @@ namespace QuadaVan.Report
                     }
 
                     r = new BLEntry();
-                    r.Title = Report.SubTotal;
+                    r.Title = Resources.Report.SubTotal;
                     r.RowType = ReportRowType.NoNatureTotal;
                     r.CurAmount1 = rs.Sum(c => c.CurAmount1);
                     r.CurAmount2 = rs.Sum(c => c.CurAmount2);
@@ -284,7 +284,7 @@ namespace QuadaVan.Report
                     }
 
                     r = new BLEntry();
-                    r.Title = Report.SubTotal;
+                    r.Title = Resources.Report.SubTotal;
                     r.RowType = ReportRowType.NoNatureTotal;
                     r.CurAmount1 = rs.Sum(c => c.CurAmount1);
                     r.CurAmount2 = rs.Sum(c => c.CurAmount2);
@@ -313,7 +313,7 @@ namespace QuadaVan.Report
                     }
 
                     r = new BLEntry();
-                    r.Title = Report.SubTotal;
+                    r.Title = Resources.Report.SubTotal;
                     r.RowType = ReportRowType.NoNatureTotal;
                     r.CurAmount1 = rs.Sum(c => c.CurAmount1);
                     r.CurAmount2 = rs.Sum(c => c.CurAmount2);
@@ -323,7 +323,7 @@ namespace QuadaVan.Report
                 }
 
                 r = new BLEntry();
-                r.Title = Report.CurrentAssetsTotal;
+                r.Title = Resources.Report.CurrentAssetsTotal;
                 r.RowType = ReportRowType.NatureTotal;
                 r.CurAmount1 = temp.Sum(c => c.CurAmount1);
                 r.CurAmount2 = temp.Sum(c => c.CurAmount2);
@@ -335,7 +335,7 @@ namespace QuadaVan.Report
 
             //current liebilities
             r = new BLEntry();
-            r.Title = Report.CurrentLiabilities;
+            r.Title = Resources.Report.CurrentLiabilities;
             r.RowType = ReportRowType.Nature;
             list.Add(r);
 
@@ -367,7 +367,7 @@ namespace QuadaVan.Report
                     }
 
                     r = new BLEntry();
-                    r.Title = Report.SubTotal;
+                    r.Title = Resources.Report.SubTotal;
                     r.RowType = ReportRowType.NoNatureTotal;
                     r.CurAmount1 = rs.Sum(c => c.CurAmount1);
                     r.CurAmount2 = rs.Sum(c => c.CurAmount2);
@@ -400,7 +400,7 @@ namespace QuadaVan.Report
                     }
 
                     r = new BLEntry();
-                    r.Title = Report.SubTotal;
+                    r.Title = Resources.Report.SubTotal;
                     r.RowType = ReportRowType.NoNatureTotal;
                     r.CurAmount1 = rs.Sum(c => c.CurAmount1);
                     r.CurAmount2 = rs.Sum(c => c.CurAmount2);
@@ -433,7 +433,7 @@ namespace QuadaVan.Report
                     }
 
                     r = new BLEntry();
-                    r.Title = Report.SubTotal;
+                    r.Title = Resources.Report.SubTotal;
                     r.RowType = ReportRowType.NoNatureTotal;
                     r.CurAmount1 = rs.Sum(c => c.CurAmount1);
                     r.CurAmount2 = rs.Sum(c => c.CurAmount2);
@@ -466,7 +466,7 @@ namespace QuadaVan.Report
                     }
 
                     r = new BLEntry();
-                    r.Title = Report.SubTotal;
+                    r.Title = Resources.Report.SubTotal;
                     r.RowType = ReportRowType.NoNatureTotal;
                     r.CurAmount1 = rs.Sum(c => c.CurAmount1);
                     r.CurAmount2 = rs.Sum(c => c.CurAmount2);
@@ -478,7 +478,7 @@ namespace QuadaVan.Report
                 }
 
                 r = new BLEntry();
-                r.Title = Report.CurrentLiabilitiesTotal;
+                r.Title = Resources.Report.CurrentLiabilitiesTotal;
                 r.RowType = ReportRowType.NatureTotal;
                 r.CurAmount1 = temp.Sum(c => c.CurAmount1);
                 r.CurAmount2 = temp.Sum(c => c.CurAmount2);
@@ -492,7 +492,7 @@ namespace QuadaVan.Report
 
 
             r = new BLEntry();
-            r.Title = Report.NetCurrAssetsLiaTotal;
+            r.Title = Resources.Report.NetCurrAssetsLiaTotal;
             r.RowType = ReportRowType.NatureTotal;
             r.CurAmount1 = total1;
             r.CurAmount2 = total2;
@@ -502,7 +502,7 @@ namespace QuadaVan.Report
             //non-current liebilities
 
             r = new BLEntry();
-            r.Title = Report.NonCurrentLiabilities;
+            r.Title = Resources.Report.NonCurrentLiabilities;
             r.RowType = ReportRowType.Nature;
             list.Add(r);
 
@@ -533,7 +533,7 @@ namespace QuadaVan.Report
                     }
 
                     r = new BLEntry();
-                    r.Title = Report.SubTotal;
+                    r.Title = Resources.Report.SubTotal;
                     r.RowType = ReportRowType.NoNatureTotal;
                     r.CurAmount1 = rs.Sum(c => c.CurAmount1);
                     r.CurAmount2 = rs.Sum(c => c.CurAmount2);
@@ -545,7 +545,7 @@ namespace QuadaVan.Report
                 }
 
                 r = new BLEntry();
-                r.Title = Report.NonCurrentLiabilitiesTotal;
+                r.Title = Resources.Report.NonCurrentLiabilitiesTotal;
                 r.RowType = ReportRowType.NatureTotal;
                 r.CurAmount1 = temp.Sum(c => c.CurAmount1);
                 r.CurAmount2 = temp.Sum(c => c.CurAmount2);
@@ -559,7 +559,7 @@ namespace QuadaVan.Report
             }
 
             r = new BLEntry();
-            r.Title = Report.NetAssetsLiaTotal;
+            r.Title = Resources.Report.NetAssetsLiaTotal;
             r.RowType = ReportRowType.NatureTotal;
             r.CurAmount1 = total1;
             r.CurAmount2 = total2;
@@ -570,7 +570,7 @@ namespace QuadaVan.Report
 
 
             r = new BLEntry();
-            r.Title = Report.ShareholdersFunds;
+            r.Title = Resources.Report.ShareholdersFunds;
             r.RowType = ReportRowType.Nature;
             list.Add(r);
 
@@ -605,7 +605,7 @@ namespace QuadaVan.Report
                     }
 
                     r = new BLEntry();
-                    r.Title = Report.SubTotal;
+                    r.Title = Resources.Report.SubTotal;
                     r.RowType = ReportRowType.NoNatureTotal;
                     r.CurAmount1 = -rs.Sum(c => c.CurAmount1);
                     r.CurAmount2 = -rs.Sum(c => c.CurAmount2);
@@ -690,7 +690,7 @@ namespace QuadaVan.Report
             list.Add(r);
 
             r = new BLEntry();
-            r.Title = Report.SubTotal;
+            r.Title = Resources.Report.SubTotal;
             r.RowType = ReportRowType.NoNatureTotal;
             r.CurAmount1 = cash1;
             r.CurAmount2 = cash2;
@@ -701,28 +701,28 @@ namespace QuadaVan.Report
 
 
 
-            var rs = reportService.GetPL(ideUser, datFrom1, datTo1);
+            var plList = reportService.GetPL(ideUser, datFrom1, datTo1);
 
 
 
-            if (rs.Count() > 0)
+            if (plList.Count() > 0)
             {
 
-                if (rs.Sum(c => c.CurAmount1) != 0 || rs.Sum(c => c.CurAmount2) != 0)
+                if (plList.Sum(c => c.CurAmount1) != 0 || plList.Sum(c => c.CurAmount2) != 0)
                 {
                     r = new BLEntry();
-                    r.Title = Report.PLforYear;
+                    r.Title = Resources.Report.PLforYear;
                     r.RowType = ReportRowType.DataRow;
-                    r.CurAmount1 = rs.Sum(c => c.CurAmount1);
-                    r.CurAmount2 = rs.Sum(c => c.CurAmount2);
+                    r.CurAmount1 = plList.Sum(c => c.CurAmount1);
+                    r.CurAmount2 = plList.Sum(c => c.CurAmount2);
                     list.Add(r);
 
 
                     r = new BLEntry();
-                    r.Title = Report.SubTotal;
+                    r.Title = Resources.Report.SubTotal;
                     r.RowType = ReportRowType.NoNatureTotal;
-                    r.CurAmount1 = rs.Sum(c => c.CurAmount1);
-                    r.CurAmount2 = rs.Sum(c => c.CurAmount2);
+                    r.CurAmount1 = plList.Sum(c => c.CurAmount1);
+                    r.CurAmount2 = plList.Sum(c => c.CurAmount2);
                     total1 += r.CurAmount1;
                     total2 += r.CurAmount2;
                     list.Add(r);
@@ -731,7 +731,7 @@ namespace QuadaVan.Report
             }
 
             r = new BLEntry();
-            r.Title = Report.TotalShareHFunds;
+            r.Title = Resources.Report.TotalShareHFunds;
             r.RowType = ReportRowType.NatureTotal;
             r.CurAmount1 = total1;
             r.CurAmount2 = total2;

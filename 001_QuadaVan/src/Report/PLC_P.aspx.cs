@@ -71,7 +71,7 @@ namespace QuadaVan.Report
 
             //營業收入輸出
             blEntry = new BLEntry();
-            blEntry.Title = Report.SalaryIncome;
+            blEntry.Title = Resources.Report.SalaryIncome;
             blEntry.RowType = ReportRowType.Nature;
 
             blEntryList.Add(blEntry);
@@ -93,7 +93,7 @@ namespace QuadaVan.Report
                         blEntry.CurAmount2 = 0;
 
                         //預算
-                        var TBudgetList = from c in reportService.Entities.TBudget
+                        var TBudgetList = from c in new Zero.DatabaseProvider.Entities().TBudget
                                           where c.FIDAB == IDAB 
                                           && c.FIDAcct == accountEntry.IDAcct 
                                           && c.FYear == this.year 
@@ -108,7 +108,7 @@ namespace QuadaVan.Report
                         else//當月沒有預算時, 依大排序找到第一個項目
                         {
                             //主要為處理預算在前期就編列
-                            var budgetItemTop = from c in reportService.Entities.TBudget
+                            var budgetItemTop = from c in new Zero.DatabaseProvider.Entities().TBudget
                                                 where c.FIDAB == IDAB &&
                                                 c.FIDAcct == accountEntry.IDAcct &&
                                                 (c.FYear < this.year || (c.FYear == this.year && c.FMonth < this.month))
@@ -130,7 +130,7 @@ namespace QuadaVan.Report
 
                     //小計
                     blEntry = new BLEntry();
-                    blEntry.Title = Report.SubTotal;
+                    blEntry.Title = Resources.Report.SubTotal;
                     blEntry.RowType = ReportRowType.NoNatureTotal;
                     blEntry.CurAmount1 = accountExpenseList.Sum(c => c.CurAmount1);
                     accumAmount1 += blEntry.CurAmount1;
@@ -160,7 +160,7 @@ namespace QuadaVan.Report
             blEntryList.Add(new BLEntry() { RowType = ReportRowType.BlankRow });
 
             blEntry = new BLEntry();
-            blEntry.Title = Report.PersonalExp;
+            blEntry.Title = Resources.Report.PersonalExp;
             blEntry.RowType = ReportRowType.Nature;
 
             blEntryList.Add(blEntry);
@@ -182,7 +182,7 @@ namespace QuadaVan.Report
                         blEntry.CurAmount2 = 0;
 
                         //預算
-                        var TBudgetList = from c in reportService.Entities.TBudget
+                        var TBudgetList = from c in new Zero.DatabaseProvider.Entities().TBudget
                                           where c.FIDAB == IDAB
                                           && c.FIDAcct == accountEntry.IDAcct
                                           && c.FYear == this.year
@@ -196,7 +196,7 @@ namespace QuadaVan.Report
                         }
                         else//當月沒有預算時, 依大排序找到第一個項目
                         {
-                            var budgetItemTop = from c in reportService.Entities.TBudget
+                            var budgetItemTop = from c in new Zero.DatabaseProvider.Entities().TBudget
                                                 where c.FIDAB == IDAB &&
                                                 c.FIDAcct == accountEntry.IDAcct &&
                                                 (c.FYear < this.year || (c.FYear == this.year && c.FMonth < this.month))
@@ -217,7 +217,7 @@ namespace QuadaVan.Report
                     }
 
                     blEntry = new BLEntry();
-                    blEntry.Title = Report.SubTotal;
+                    blEntry.Title = Resources.Report.SubTotal;
                     blEntry.RowType = ReportRowType.NoNatureTotal;
                     blEntry.CurAmount1 = -lists.Where(c => c.NONature == AccountNature.Expenses).Sum(c => c.CurAmount1);
                     accumAmount1 -= blEntry.CurAmount1;
@@ -247,7 +247,7 @@ namespace QuadaVan.Report
              
             blEntryList.Add(new BLEntry() { RowType = ReportRowType.BlankRow });
             blEntry = new BLEntry();
-            blEntry.Title = Report.SavingsOverpaid;
+            blEntry.Title = Resources.Report.SavingsOverpaid;
             blEntry.RowType = ReportRowType.NatureTotal;
             blEntry.CurAmount1 = accumAmount1;
             blEntry.CurAmount2 = accumAmount2;

@@ -9,7 +9,7 @@ namespace Zero.Core.Infrastructure
 
         public const string Canada = "Canada";
 
-        public const string USA = "USA";
+        public const string USA = "United States";
 
         public const string India = "India";
 

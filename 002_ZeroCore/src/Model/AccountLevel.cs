@@ -4,7 +4,7 @@ namespace Zero.Core.Model
     {
         public long IDAB { get; set; }
 
-        public int IDAccountLevel { get; set; }
+        public long IDAccountLevel { get; set; }
 
         public string Name { get; set; }
 

@@ -51,7 +51,7 @@ namespace Zero.Core.Model
 
         public long IDAcctTax { get; set; }
 
-        public int IDBE { get; set; }
+        public long IDBE { get; set; }
 
         public long IDBill { get; set; }
 

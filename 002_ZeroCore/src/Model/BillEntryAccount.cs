@@ -16,7 +16,7 @@ namespace Zero.Core.Model
 
         public DateTime Date { get; set; }
 
-        public int DBEntryID { get; set; }
+        public long DBEntryID { get; set; }
 
         public short DC { get; set; }
 

@@ -32,11 +32,11 @@ namespace Zero.Core.Model
 
         public long IDInv { get; set; }
 
-        public int IDLocation { get; set; }
+        public long IDLocation { get; set; }
 
         public long IDOrderEntryInv { get; set; }
 
-        public int IDSupplier { get; set; }
+        public long IDSupplier { get; set; }
 
         public int Inout { get; set; }
 
@@ -64,11 +64,11 @@ namespace Zero.Core.Model
 
         public decimal ReturnAmount { get; set; }
 
-        public int ReturnBillID { get; set; }
+        public long ReturnBillID { get; set; }
 
         public decimal ReturnCurAmount { get; set; }
 
-        public int ReturnEntryID { get; set; }
+        public long ReturnEntryID { get; set; }
 
         public decimal ReturnQty { get; set; }
 

@@ -32,7 +32,7 @@ namespace Zero.Core.Model
 
         public long IDBE { get; set; }
 
-        public int IDReturnAccount { get; set; }
+        public long IDReturnAccount { get; set; }
 
         public string Mobile { get; set; }
 

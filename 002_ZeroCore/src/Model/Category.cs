@@ -4,7 +4,7 @@ namespace Zero.Core.Model
     {
         public long IDAB { get; set; }
 
-        public int IDCategory { get; set; }
+        public long IDCategory { get; set; }
 
         public string Name { get; set; }
     }

@@ -10,7 +10,7 @@ namespace Zero.Core.Model
 
         public long IDAB { get; set; }
 
-        public int IDEmp { get; set; }
+        public long IDEmp { get; set; }
 
         public string Mobile { get; set; }
 

@@ -24,7 +24,7 @@ namespace Zero.Core.Model
 
         public int Entrytype { get; set; }
 
-        public int IDAccountLevel { get; set; }
+        public long IDAccountLevel { get; set; }
 
         public long IDAcct { get; set; }
 

@@ -10,15 +10,15 @@ namespace Zero.Core.Model
 
         public long IDAB { get; set; }
 
-        public int IDCategory { get; set; }
+        public long IDCategory { get; set; }
 
-        public int IDColor { get; set; }
+        public long IDColor { get; set; }
 
         public long IDInv { get; set; }
 
         public long IDLocation { get; set; }
 
-        public int IDSize { get; set; }
+        public long IDSize { get; set; }
 
         public int Inout { get; set; }
 

@@ -4,7 +4,7 @@ namespace Zero.Core.Model
     {
         public long IDAB { get; set; }
 
-        public int IDLocation { get; set; }
+        public long IDLocation { get; set; }
 
         public short IsConsignmnet { get; set; }
 

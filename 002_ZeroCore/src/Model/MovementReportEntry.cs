@@ -6,7 +6,7 @@ namespace Zero.Core.Model
     {
         public decimal Amount { get; set; }
 
-        public string AmountCur { get; set; }
+        public decimal AmountCur { get; set; }
 
         public long BEID { get; set; }
 
@@ -26,7 +26,7 @@ namespace Zero.Core.Model
 
         public DateTime Date { get; set; }
 
-        public string DC { get; set; }
+        public short DC { get; set; }
 
         public string Desc { get; set; }
 

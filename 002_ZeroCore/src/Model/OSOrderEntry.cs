@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 
 namespace Zero.Core.Model
@@ -12,7 +13,7 @@ namespace Zero.Core.Model
 
         public string BENoGroup { get; set; }
 
-        public string Bills { get; set; }
+        public IEnumerable<OSBillEntry> Bills { get; set; }
 
         public string Cur { get; set; }
 

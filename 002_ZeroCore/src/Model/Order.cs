@@ -15,7 +15,7 @@ namespace Zero.Core.Model
 
         public string BEOrderNO { get; set; }
 
-        public string CreditTerm { get; set; }
+        public int CreditTerm { get; set; }
 
         public string Cur { get; set; }
 
@@ -35,11 +35,11 @@ namespace Zero.Core.Model
 
         public long IDAB { get; set; }
 
-        public int IDBE { get; set; }
+        public long IDBE { get; set; }
 
         public long IDEmp { get; set; }
 
-        public int IDOrder { get; set; }
+        public long IDOrder { get; set; }
 
         public long IDProj { get; set; }
 

@@ -16,7 +16,7 @@ namespace Zero.Core.Model
 
         public long DBEntryID { get; set; }
 
-        public string DC { get; set; }
+        public short DC { get; set; }
 
         public string Desc { get; set; }
 

@@ -24,7 +24,7 @@ namespace Zero.Core.Model
 
         public long IDOrderEntryInv { get; set; }
 
-        public string Inout { get; set; }
+        public int Inout { get; set; }
 
         public string InvImage { get; set; }
 

@@ -8,7 +8,7 @@ namespace Zero.Core.Model
 
         public long IDBE { get; set; }
 
-        public int IDBill { get; set; }
+        public long IDBill { get; set; }
 
         public string SettleType { get; set; }
     }

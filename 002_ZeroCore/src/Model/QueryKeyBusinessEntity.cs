@@ -8,7 +8,7 @@ namespace Zero.Core.Model
 
         public int PageIndex { get; set; }
 
-        public decimal RowNumber { get; set; }
+        public int RowNumber { get; set; }
 
         public decimal RowTotal { get; set; }
     }

@@ -25,5 +25,9 @@ namespace Zero.Core.Model
         public string Type { get; set; }
 
         public int UserAccount { get; set; }
+
+        public DateTime StartDate { get; set; }
+
+        public DateTime ExpiredDate { get; set; }
     }
 }

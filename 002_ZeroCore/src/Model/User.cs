@@ -20,7 +20,7 @@ namespace Zero.Core.Model
 
         public long IDAB { get; set; }
 
-        public int IDUser { get; set; }
+        public long IDUser { get; set; }
 
         public int IsAdmin { get; set; }
 

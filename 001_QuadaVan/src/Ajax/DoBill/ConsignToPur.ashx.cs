@@ -78,7 +78,7 @@ namespace QuadaVan.Ajax.DoBill
                 tBill.FDeliveryNO = tConsign.FDeliveryNO;
                 tBill.FPackingListNO = tConsign.FPackingListNO;
                 tBill.FIDAcctBalance = tConsign.FIDAcctBalance;
-                DBContext.TBill.AddObject(tBill);
+                DBContext.AddToTBill(tBill);
                 Int32 result = DBContext.SaveChanges();
                 Int64 FIDBill = tBill.FIDBill;
                 foreach (var item in cur)
@@ -106,7 +106,7 @@ namespace QuadaVan.Ajax.DoBill
                     tBillEntryAccount.FDiscount = item.FDiscount;
                     tBillEntryAccount.FDisAmount = item.FDisAmount;
                     tBillEntryAccount.FVoucherNo = item.FVoucherNo;
-                    DBContext.TBillEntryAccount.AddObject(tBillEntryAccount);
+                    DBContext.AddToTBillEntryAccount(tBillEntryAccount);
                     DBContext.SaveChanges();
 
                 }
@@ -155,7 +155,7 @@ namespace QuadaVan.Ajax.DoBill
                     TBillEntryInv.FIDOrderEntryInv = item.FIDOrderEntryInv;
 
 
-                    DBContext.TBillEntryInv.AddObject(TBillEntryInv);
+                    DBContext.AddToTBillEntryInv(TBillEntryInv);
                     DBContext.SaveChanges();
                     
                 }

@@ -91,7 +91,7 @@ namespace QuadaVan.Ajax.DoBill
                 querykey.NoTo = context.Request["NoTo"].Trim();
             }
 
-                List<Zero.Core.Model.Bill> list = billService.GetBillCategoryList(querykey, ref _getListQueryKey).ToList();
+                List<Zero.Core.Model.Bill> list = billService.GetBillCategoryList(querykey, out _getListQueryKey).ToList();
                 ArrayList rowlist = new ArrayList();
                 int jj = 0;
 

@@ -90,7 +90,7 @@ namespace QuadaVan.Ajax.DoBill
                 query.NoTo = context.Request["NoTo"].Trim();
             }
 
-            List<Bill> list = billService.GetBillColorList(query, ref queryKey).ToList();
+            List<Bill> list = billService.GetBillColorList(query, out queryKey).ToList();
             
             ArrayList ArrContent = new ArrayList();
             int countRecord = 0;//记录数量统计器

@@ -39,7 +39,7 @@ namespace QuadaVan.Ajax.Soft
             }
             else
             {
-                context.Response.Write(Json.Get(JsonHelper.GetErrorJson(QuadaVan.Resources.InventoryText.MsgInvalidPassword, "")));
+                context.Response.Write(Json.Get(JsonHelper.GetErrorJson(Resources.InventoryText.MsgInvalidPassword, "")));
             }
         }
 
