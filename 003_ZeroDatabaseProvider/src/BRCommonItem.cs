@@ -16,10 +16,6 @@ namespace Zero.DatabaseProvider
         public string desc;             //摘要
         public string bigAcct;          //对方科目
 
-        public BRCommonItem()
-        {
-        }
-
         public BRCommonItem(long fidab, long fidacct, string fbilltype, string fname, DateTime datetime, decimal amount, string desc, string bigAcct)
         {
             this.fidab = fidab;

@@ -1,0 +1,76 @@
+#!/usr/bin/env bash
+# Starts and stops QuadaVan on this machine, everything on 127.0.0.1:
+# the database (scripts/db.sh: PostgreSQL and the SQL Server stand-in), the mail stand-in (stubs/SmtpSink, port 2525,
+# mails written to .data/mail), the web application under fastcgi-mono-server4 (port 9001) and nginx (port 8080).
+#
+#   scripts/site.sh start     build, start everything, print the site's address (idempotent)
+#   scripts/site.sh stop      stop everything
+set -euo pipefail
+
+ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
+DATA="$ROOT/.data"
+SITE="$ROOT/001_QuadaVan/src"
+WEBPORT=8080
+FCGIPORT=9001
+SMTPPORT=2525
+
+say() { echo "site.sh: $*"; }
+
+port_open() {
+    (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null
+}
+
+wait_port() {
+    for _ in $(seq 1 120); do
+        port_open "$1" && return 0
+        sleep 0.5
+    done
+    say "nothing answers on 127.0.0.1:$1 (see $DATA/*.log)" >&2
+    return 1
+}
+
+stop_pid() {
+    if [ -f "$1" ]; then
+        kill "$(cat "$1")" 2>/dev/null || true
+        rm -f "$1"
+    fi
+}
+
+start() {
+    mkdir -p "$DATA/mail" "$DATA/nginx" "$SITE/Upload"
+    "$ROOT/scripts/db.sh" start
+    dotnet build "$ROOT/QuadaVan.sln" -nologo -v q
+    if ! port_open $SMTPPORT; then
+        dotnet build "$ROOT/stubs/SmtpSink" -c Release -nologo -v q
+        nohup dotnet "$ROOT/stubs/SmtpSink/bin/Release/net10.0/SmtpSink.dll" $SMTPPORT "$DATA/mail" > "$DATA/smtp.log" 2>&1 &
+        echo $! > "$DATA/smtp.pid"
+        wait_port $SMTPPORT
+    fi
+    if ! port_open $FCGIPORT; then
+        (cd "$SITE" && MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=tcp:127.0.0.1:$FCGIPORT \
+            /logfile="$DATA/fastcgi.log" /loglevels=Standard > "$DATA/fastcgi.out" 2>&1 & echo $! > "$DATA/fastcgi.pid")
+        wait_port $FCGIPORT
+    fi
+    if ! port_open $WEBPORT; then
+        sed -e "s|@DATA@|$DATA|g" -e "s|@SITE@|$SITE|g" -e "s|@WEBPORT@|$WEBPORT|g" -e "s|@FCGIPORT@|$FCGIPORT|g" \
+            "$ROOT/scripts/nginx.conf" > "$DATA/nginx/nginx.conf"
+        nginx -c "$DATA/nginx/nginx.conf" -p "$DATA/nginx"
+        wait_port $WEBPORT
+    fi
+    say "QuadaVan runs at http://127.0.0.1:$WEBPORT/ (mail lands in $DATA/mail)"
+}
+
+stop() {
+    if [ -f "$DATA/nginx/nginx.pid" ]; then
+        nginx -c "$DATA/nginx/nginx.conf" -p "$DATA/nginx" -s stop 2>/dev/null || true
+    fi
+    stop_pid "$DATA/fastcgi.pid"
+    stop_pid "$DATA/smtp.pid"
+    "$ROOT/scripts/db.sh" stop
+}
+
+case "${1:-}" in
+    start) start ;;
+    stop) stop ;;
+    *) echo "usage: scripts/site.sh start|stop" >&2; exit 2 ;;
+esac
