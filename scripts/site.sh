@@ -47,14 +47,14 @@ start() {
         wait_port $SMTPPORT
     fi
     if ! port_open $FCGIPORT; then
-        (cd "$SITE" && MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=tcp:127.0.0.1:$FCGIPORT \
+        (cd "$SITE" && nohup fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=tcp:127.0.0.1:$FCGIPORT \
             /logfile="$DATA/fastcgi.log" /loglevels=Standard > "$DATA/fastcgi.out" 2>&1 & echo $! > "$DATA/fastcgi.pid")
         wait_port $FCGIPORT
     fi
     if ! port_open $WEBPORT; then
         sed -e "s|@DATA@|$DATA|g" -e "s|@SITE@|$SITE|g" -e "s|@WEBPORT@|$WEBPORT|g" -e "s|@FCGIPORT@|$FCGIPORT|g" \
             "$ROOT/scripts/nginx.conf" > "$DATA/nginx/nginx.conf"
-        nginx -c "$DATA/nginx/nginx.conf" -p "$DATA/nginx"
+        nginx -c "$DATA/nginx/nginx.conf" -p "$DATA/nginx" > "$DATA/nginx/start.log" 2>&1 < /dev/null
         wait_port $WEBPORT
     fi
     say "QuadaVan runs at http://127.0.0.1:$WEBPORT/ (mail lands in $DATA/mail)"

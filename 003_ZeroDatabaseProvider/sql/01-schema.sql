@@ -650,7 +650,18 @@ create table if not exists tsalescust
     fidab bigint not null default 0,
     fidbe integer not null default 0,
     fidemp bigint not null default 0,
-    frate numeric(18,4) not null default 0
+    frate numeric(18,4) not null default 0,
+    -- commission bands of the salesman commission report (SQLGetData.SalesCust): below FRangeN the rate is FRateN %
+    frange1 numeric(18,2) not null default 0,
+    frate1 numeric(18,4) not null default 0,
+    frange2 numeric(18,2),
+    frate2 numeric(18,4),
+    frange3 numeric(18,2),
+    frate3 numeric(18,4),
+    frange4 numeric(18,2),
+    frate4 numeric(18,4),
+    frange5 numeric(18,2),
+    frate5 numeric(18,4)
 );
 create index if not exists ix_tsalescust_fidab on tsalescust (fidab);
 

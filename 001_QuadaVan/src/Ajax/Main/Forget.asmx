@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="QuadaVan.Ajax.Main.Forget" %>

@@ -1,0 +1,29 @@
+// Sends a form to its handler and shows the answer: a list of {Key, Value, ControlName} (Key "url" = go there),
+// or {result: "error", message}, or {type, message}.
+function postForm(form, messageId) {
+    var request = new XMLHttpRequest();
+    request.open("POST", form.getAttribute("action"));
+    request.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
+    request.onload = function () {
+        var answer = JSON.parse(request.responseText);
+        var list = answer instanceof Array ? answer : [answer.message && answer.message.Key !== undefined ? answer.message : { Key: answer.result, Value: answer.message }];
+        var texts = [];
+        for (var i = 0; i < list.length; i++) {
+            if (list[i].Key === "url") {
+                window.location = list[i].Value;
+                return;
+            }
+            texts.push(list[i].Value);
+        }
+        document.getElementById(messageId).innerHTML = texts.join("<br/>");
+    };
+    var fields = [];
+    for (var i = 0; i < form.elements.length; i++) {
+        var e = form.elements[i];
+        if (e.name && (e.type !== "radio" && e.type !== "checkbox" || e.checked)) {
+            fields.push(encodeURIComponent(e.name) + "=" + encodeURIComponent(e.value));
+        }
+    }
+    request.send(fields.join("&"));
+    return false;
+}
