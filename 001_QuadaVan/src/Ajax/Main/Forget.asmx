@@ -1,1 +1,1 @@
-<%@ WebService Language="C#" Class="QuadaVan.Ajax.Main.Forget" %>
+<%@ WebHandler Language="C#" Class="QuadaVan.Ajax.Main.Forget" %>
