@@ -61,11 +61,11 @@ namespace QuadaVan.Tests
         {
             public Bill Saved;
 
-            public long SaveBill(Bill bill, bool isConsign) { Saved = bill; return 7; }
+            public long SaveBill(Bill bill) { Saved = bill; return 7; }
             public long SaveBillRecurring(Bill bill, bool isConsign) { Saved = bill; return 8; }
 
             public Bill GetBillById(long IDAB, long id) { throw new NotImplementedException(); }
-            public long SaveBill(Bill bill) { throw new NotImplementedException(); }
+            public long SaveBill(Bill bill, bool isConsign) { throw new NotImplementedException(); }
             public long SaveBillRecurring(Bill bill) { throw new NotImplementedException(); }
             public void EditBill(Bill bill) { throw new NotImplementedException(); }
             public void DeleteBill(long IDAB, long id) { throw new NotImplementedException(); }

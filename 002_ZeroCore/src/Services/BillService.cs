@@ -181,7 +181,15 @@ namespace Zero.Core.Services
                 return 0;
             }
             Bill bill = container.Resolve<ITransformBill<T>>().TransformBill(model);
-            long id = bill.IsRecurring == 1 ? repository.SaveBillRecurring(bill, isConsign) : repository.SaveBill(bill, isConsign);
+            long id;
+            if (isConsign)
+            {
+                id = bill.IsRecurring == 1 ? repository.SaveBillRecurring(bill, true) : repository.SaveBill(bill, true);
+            }
+            else
+            {
+                id = bill.IsRecurring == 1 ? repository.SaveBillRecurring(bill) : repository.SaveBill(bill);
+            }
             message = GetSuccessMessage(id);
             return id;
         }
@@ -198,7 +206,7 @@ namespace Zero.Core.Services
                 return 0;
             }
             Bill bill = container.Resolve<ITransformBill<T>>().TransformBill(entity);
-            long id = repository.SaveSettle(bill, isConsign);
+            long id = isConsign ? repository.SaveSettle(bill, true) : repository.SaveSettle(bill);
             message = GetSuccessMessage(id);
             return id;
         }
