@@ -350,8 +350,9 @@ insert into tcurrency (fidab, fcur, fname, frate, ftype)
 select 1, 'USD', 'US Dollar', 1, 1
 where not exists (select 1 from tcurrency where fidab = 1 and ftype = 1);
 
+-- Companies 1 and 2 get the same enterprise seed.
 insert into taccount (fidab, fdc, fno, fname, fnonature, fisdefault)
-select 1, 1, v.fno, v.fname, v.fnonature, v.fisdefault
+select c.fidab, 1, v.fno, v.fname, v.fnonature, v.fisdefault
 from (values
     ('1000', 'Investment', 'NonCurrentAssets', 0),
     ('2000', 'Current Assets', 'CurrentAssets', 0),
@@ -386,50 +387,58 @@ from (values
     ('8300', 'Bad Debts Written Off', 'Expenses', 0),
     ('9000', 'Other Expenses', 'OtherExpenses', 0)
 ) as v(fno, fname, fnonature, fisdefault)
-where not exists (select 1 from taccount a where a.fidab = 1);
+cross join (values (1), (2)) as c(fidab)
+where not exists (select 1 from taccount a where a.fidab = c.fidab);
 
 insert into temployee (fidab, fno, fname, ftype, ftel, fmobile, fbirthday)
-select 1, 'SA001', 'Mr. Salesman', 1, '356-12345678', '356-23456789', '1988-05-01'
-where not exists (select 1 from temployee where fidab = 1);
+select c.fidab, 'SA001', 'Mr. Salesman', 1, '356-12345678', '356-23456789', '1988-05-01'
+from (values (1), (2)) as c(fidab)
+where not exists (select 1 from temployee where fidab = c.fidab);
 
 insert into tlocation (fidab, fno, fname)
-select 1, null, v.fname
+select c.fidab, null, v.fname
 from (values ('Warehouse A'), ('Warehouse B')) as v(fname)
-where not exists (select 1 from tlocation where fidab = 1);
+cross join (values (1), (2)) as c(fidab)
+where not exists (select 1 from tlocation where fidab = c.fidab);
 
 insert into tcategory (fidab, fno, fname)
-select 1, null, 'Network Systems'
-where not exists (select 1 from tcategory where fidab = 1);
+select c.fidab, null, 'Network Systems'
+from (values (1), (2)) as c(fidab)
+where not exists (select 1 from tcategory where fidab = c.fidab);
 
 insert into tcolor (fidab, fno, fname)
-select 1, '', v.fname
+select c.fidab, '', v.fname
 from (values ('Red'), ('Blue')) as v(fname)
-where not exists (select 1 from tcolor where fidab = 1);
+cross join (values (1), (2)) as c(fidab)
+where not exists (select 1 from tcolor where fidab = c.fidab);
 
 insert into tsize (fidab, fno, fname)
-select 1, '', v.fname
+select c.fidab, '', v.fname
 from (values ('Large'), ('Small')) as v(fname)
-where not exists (select 1 from tsize where fidab = 1);
+cross join (values (1), (2)) as c(fidab)
+where not exists (select 1 from tsize where fidab = c.fidab);
 
 insert into tbusinessentity (fidab, fno, fname, ftype, fcontact, ftel, fmobile, fcorraddress, fdeliaddress, ffax, femail, fcreditlimit, fcreditterm, fidreturnaccount)
-select 1, v.fno, v.fname, v.ftype, v.fcontact, v.ftel, v.fmobile, v.faddr, v.faddr, v.ffax, v.femail, v.flimit, v.fterm,
-       coalesce((select min(a.fidacct) from taccount a where a.fidab = 1 and a.fnonature = v.freturn), 0)
+select c.fidab, v.fno, v.fname, v.ftype, v.fcontact, v.ftel, v.fmobile, v.faddr, v.faddr, v.ffax, v.femail, v.flimit, v.fterm,
+       coalesce((select min(a.fidacct) from taccount a where a.fidab = c.fidab and a.fnonature = v.freturn), 0)
 from (values
     ('C001', 'Customer A', -1, 'Mr. A', '123-12345678', '123-23456789', 'Customer Address', '123-34567890', 'a@a.com', 10000, 30, 'SalesReturn'),
     ('S001', 'Supplier A', 1, 'Mr. SA', '321-87654321', '321-9876543', 'Supplier Address', '321-0987654', 'sa@sa.com', 20000, 45, 'PurchasesReturn'),
     ('V001', 'Vendor A', 2, 'Mr. VA', '246-12341234', '246-23452345', 'Vendor Address', '246-34563456', 'va@va.com', 30000, 60, '')
 ) as v(fno, fname, ftype, fcontact, ftel, fmobile, faddr, ffax, femail, flimit, fterm, freturn)
-where not exists (select 1 from tbusinessentity where fidab = 1);
+cross join (values (1), (2)) as c(fidab)
+where not exists (select 1 from tbusinessentity where fidab = c.fidab);
 
 insert into tinventory (fidab, fno, fname, fspec, fidcategory, fidlocation, fperiodfrom, fperiodto, fidcolor, fidsize)
-select 1, v.fno, v.fname, v.fspec,
-       (select min(fidcategory) from tcategory where fidab = 1),
-       (select min(fidlocation) from tlocation where fidab = 1),
+select c.fidab, v.fno, v.fname, v.fspec,
+       (select min(fidcategory) from tcategory where fidab = c.fidab),
+       (select min(fidlocation) from tlocation where fidab = c.fidab),
        '1900-01-01', '1900-01-01',
-       (select min(fidcolor) from tcolor where fidab = 1),
-       (select min(fidsize) from tsize where fidab = 1)
+       (select min(fidcolor) from tcolor where fidab = c.fidab),
+       (select min(fidsize) from tsize where fidab = c.fidab)
 from (values ('I001', 'Inventory A', 'Product Development'), ('I002', 'Inventory B', 'Finished Goods')) as v(fno, fname, fspec)
-where not exists (select 1 from tinventory where fidab = 1);
+cross join (values (1), (2)) as c(fidab)
+where not exists (select 1 from tinventory where fidab = c.fidab);
 
 insert into taccountbook (fidab, fname, fcontact, fcontactno, femail, fcpafirm, fregisttype, fotherindus, fcountry, fisvalid, fvalidcode, fjoindate, findustry, furl, ftype)
 overriding system value
@@ -448,87 +457,6 @@ where not exists (select 1 from tuseraccount where fidab = 2 and fiduser = 2);
 insert into tcurrency (fidab, fcur, fname, frate, ftype)
 select 2, 'USD', 'US Dollar', 1, 1
 where not exists (select 1 from tcurrency where fidab = 2 and ftype = 1);
-
-insert into taccount (fidab, fdc, fno, fname, fnonature, fisdefault)
-select 2, 1, v.fno, v.fname, v.fnonature, v.fisdefault
-from (values
-    ('1000', 'Investment', 'NonCurrentAssets', 0),
-    ('2000', 'Current Assets', 'CurrentAssets', 0),
-    ('2100', 'Accounts Receivable', 'AccountsReceivable', 0),
-    ('1100', 'Fixed Assets', 'FixedAssets', 0),
-    ('1200', 'Accumulated Depreciation', 'AccumulatedDepreciation', 0),
-    ('2200', 'Provision for Bad Debts', 'CurrentAssets', 0),
-    ('2300', 'Deposits and Prepayments', 'CurrentAssets', 0),
-    ('2400', 'Inventory', 'Inventory', 1),
-    ('2500', 'Cash at Bank', 'Cash', 0),
-    ('2600', 'Cash on Hand', 'Cash', 0),
-    ('2700', 'Tax Receivable', 'TaxReceivable', 0),
-    ('3000', 'Current Liabilities', 'CurrentLiabilities', 0),
-    ('3100', 'Accounts Payable', 'AccountsPayable', 0),
-    ('3200', 'Accrued Expenses', 'AccruedExpenses', 1),
-    ('3300', 'Tax Payable', 'TaxPayable', 0),
-    ('4000', 'Long-term Loan', 'NonCurrentLiabilities', 0),
-    ('5000', 'Share Capital', 'Equity', 0),
-    ('5100', 'Shareholders'' Fund', 'Equity', 0),
-    ('5200', 'Retained Earnings', 'RetainedEarnings', 0),
-    ('6000', 'Sales', 'Revenue', 0),
-    ('6100', 'Sales Return', 'SalesReturn', 1),
-    ('6200', 'Bank Interest Income', 'OtherIncome', 0),
-    ('6300', 'Gain/Loss on Exchange Difference', 'OtherIncome', 0),
-    ('7000', 'Cost of Sales', 'COGS', 0),
-    ('7100', 'Opening Inventory', 'COGS', 0),
-    ('7200', 'Purchase Return', 'PurchasesReturn', 1),
-    ('7300', 'Closing Inventory', 'COGS', 0),
-    ('8000', 'Expenses', 'Expenses', 0),
-    ('8100', 'Travelling Expenses', 'Expenses', 0),
-    ('8200', 'Provision for Bad Debts', 'Expenses', 0),
-    ('8300', 'Bad Debts Written Off', 'Expenses', 0),
-    ('9000', 'Other Expenses', 'OtherExpenses', 0)
-) as v(fno, fname, fnonature, fisdefault)
-where not exists (select 1 from taccount a where a.fidab = 2);
-
-insert into temployee (fidab, fno, fname, ftype, ftel, fmobile, fbirthday)
-select 2, 'SA001', 'Mr. Salesman', 1, '356-12345678', '356-23456789', '1988-05-01'
-where not exists (select 1 from temployee where fidab = 2);
-
-insert into tlocation (fidab, fno, fname)
-select 2, null, v.fname
-from (values ('Warehouse A'), ('Warehouse B')) as v(fname)
-where not exists (select 1 from tlocation where fidab = 2);
-
-insert into tcategory (fidab, fno, fname)
-select 2, null, 'Network Systems'
-where not exists (select 1 from tcategory where fidab = 2);
-
-insert into tcolor (fidab, fno, fname)
-select 2, '', v.fname
-from (values ('Red'), ('Blue')) as v(fname)
-where not exists (select 1 from tcolor where fidab = 2);
-
-insert into tsize (fidab, fno, fname)
-select 2, '', v.fname
-from (values ('Large'), ('Small')) as v(fname)
-where not exists (select 1 from tsize where fidab = 2);
-
-insert into tbusinessentity (fidab, fno, fname, ftype, fcontact, ftel, fmobile, fcorraddress, fdeliaddress, ffax, femail, fcreditlimit, fcreditterm, fidreturnaccount)
-select 2, v.fno, v.fname, v.ftype, v.fcontact, v.ftel, v.fmobile, v.faddr, v.faddr, v.ffax, v.femail, v.flimit, v.fterm,
-       coalesce((select min(a.fidacct) from taccount a where a.fidab = 2 and a.fnonature = v.freturn), 0)
-from (values
-    ('C001', 'Customer A', -1, 'Mr. A', '123-12345678', '123-23456789', 'Customer Address', '123-34567890', 'a@a.com', 10000, 30, 'SalesReturn'),
-    ('S001', 'Supplier A', 1, 'Mr. SA', '321-87654321', '321-9876543', 'Supplier Address', '321-0987654', 'sa@sa.com', 20000, 45, 'PurchasesReturn'),
-    ('V001', 'Vendor A', 2, 'Mr. VA', '246-12341234', '246-23452345', 'Vendor Address', '246-34563456', 'va@va.com', 30000, 60, '')
-) as v(fno, fname, ftype, fcontact, ftel, fmobile, faddr, ffax, femail, flimit, fterm, freturn)
-where not exists (select 1 from tbusinessentity where fidab = 2);
-
-insert into tinventory (fidab, fno, fname, fspec, fidcategory, fidlocation, fperiodfrom, fperiodto, fidcolor, fidsize)
-select 2, v.fno, v.fname, v.fspec,
-       (select min(fidcategory) from tcategory where fidab = 2),
-       (select min(fidlocation) from tlocation where fidab = 2),
-       '1900-01-01', '1900-01-01',
-       (select min(fidcolor) from tcolor where fidab = 2),
-       (select min(fidsize) from tsize where fidab = 2)
-from (values ('I001', 'Inventory A', 'Product Development'), ('I002', 'Inventory B', 'Finished Goods')) as v(fno, fname, fspec)
-where not exists (select 1 from tinventory where fidab = 2);
 
 insert into taccountbook (fidab, fname, fcontact, fcontactno, femail, fcpafirm, fregisttype, fotherindus, fcountry, fisvalid, fvalidcode, fjoindate, findustry, furl, ftype)
 overriding system value
