@@ -47,7 +47,7 @@ start() {
         wait_port $SMTPPORT
     fi
     if ! port_open $FCGIPORT; then
-        (cd "$SITE" && nohup fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=tcp:127.0.0.1:$FCGIPORT \
+        (cd "$SITE" && MONO_THREADS_PER_CPU=16 nohup fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=tcp:127.0.0.1:$FCGIPORT \
             /logfile="$DATA/fastcgi.log" /loglevels=Standard > "$DATA/fastcgi.out" 2>&1 & echo $! > "$DATA/fastcgi.pid")
         wait_port $FCGIPORT
     fi

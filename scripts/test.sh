@@ -12,7 +12,7 @@ else
 fi
 RUNNER="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 set +e
-mono "$RUNNER" tests/bin/Debug/net48/QuadaVan.Tests.dll | tee .test.log
+MONO_THREADS_PER_CPU=16 mono "$RUNNER" tests/bin/Debug/net48/QuadaVan.Tests.dll | tee .test.log
 rc=${PIPESTATUS[0]}
 set -e
 if [ -n "$started" ]; then

@@ -1,6 +1,7 @@
 // Stand-in for Microsoft SQL Server (a small TDS server that runs every statement on PostgreSQL), written for QuadaVan.
 // This file: TDS 7.4 packets, token writing and payload reading.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
@@ -244,8 +245,49 @@ namespace TdsServer
         }
     }
 
-    /// <summary>One TDS connection's packets.</summary>
-    public sealed class TdsStream
+    /// <summary>Where a connection's requests come from and its replies go: the TCP stream itself (TdsStream), or one
+    /// MARS session multiplexed on it (SmpSession).</summary>
+    public interface ITdsChannel
+    {
+        /// <summary>Read one message (all packets up to EOM). Returns false at end of stream.</summary>
+        bool ReadMessage(out byte type, out byte firstStatus, out byte[] payload);
+
+        /// <summary>Send a message split into packets of at most the negotiated packet size.</summary>
+        void Send(byte type, byte[] payload);
+    }
+
+    public static class TdsPackets
+    {
+        /// <summary>A message as TDS packets (8-byte header each, EOM on the last) of at most packetSize bytes.</summary>
+        public static List<byte[]> Split(byte type, byte[] payload, int packetSize, ushort spid, ref byte packetId)
+        {
+            var list = new List<byte[]>();
+            int max = Math.Max(512, packetSize) - 8;
+            int off = 0;
+            do
+            {
+                int n = Math.Min(max, payload.Length - off);
+                bool last = off + n >= payload.Length;
+                int len = n + 8;
+                var p = new byte[len];
+                p[0] = type;
+                p[1] = last ? Tds.StatusEom : (byte)0;
+                p[2] = (byte)(len >> 8);
+                p[3] = (byte)len;
+                p[4] = (byte)(spid >> 8);
+                p[5] = (byte)spid;
+                p[6] = packetId++;
+                p[7] = 0;
+                Array.Copy(payload, off, p, 8, n);
+                list.Add(p);
+                off += n;
+            } while (off < payload.Length);
+            return list;
+        }
+    }
+
+    /// <summary>One TDS connection's packets (without MARS, and before MARS starts after the login).</summary>
+    public sealed class TdsStream : ITdsChannel
     {
         readonly NetworkStream net;
         public int PacketSize = 4096;
@@ -298,27 +340,9 @@ namespace TdsServer
         /// <summary>Send a message split into packets of at most PacketSize bytes.</summary>
         public void Send(byte type, byte[] payload)
         {
-            int max = Math.Max(512, PacketSize) - 8;
-            int off = 0;
             var packets = new MemoryStream();
-            do
-            {
-                int n = Math.Min(max, payload.Length - off);
-                bool last = off + n >= payload.Length;
-                int len = n + 8;
-                packets.WriteByte(type);
-                packets.WriteByte(last ? Tds.StatusEom : (byte)0);
-                packets.WriteByte((byte)(len >> 8));
-                packets.WriteByte((byte)len);
-                packets.WriteByte((byte)(Spid >> 8));
-                packets.WriteByte((byte)Spid);
-                packets.WriteByte(packetId++);
-                packets.WriteByte(0);
-                packets.Write(payload, off, n);
-                off += n;
-            } while (off < payload.Length);
-            var all = packets.GetBuffer();
-            net.Write(all, 0, (int)packets.Length);
+            foreach (var p in TdsPackets.Split(type, payload, PacketSize, Spid, ref packetId)) packets.Write(p, 0, p.Length);
+            net.Write(packets.GetBuffer(), 0, (int)packets.Length);
             net.Flush();
         }
     }

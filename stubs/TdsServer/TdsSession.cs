@@ -1,6 +1,7 @@
 // Stand-in for Microsoft SQL Server (a small TDS server that runs every statement on PostgreSQL), written for QuadaVan.
 // This file: one client connection: PRELOGIN, LOGIN7, SQL batches, RPC (sp_executesql), transaction-manager requests,
-// each on its own Npgsql connection.
+// each on its own Npgsql connection. With MARS (SmpMux.cs) the requests of all the connection's sessions come here and
+// share this state; one runs at a time (gate), and its reply is built in memory before it is sent.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +20,9 @@ namespace TdsServer
         TdsStream io;
         NpgsqlConnection pg;
         string loginDatabase = "";
+        bool mars;                                              // MARS agreed in PRELOGIN: SMP after the login
+        readonly object gate = new object();                    // one request at a time over all MARS sessions
+        List<byte[]> replies;                                   // the reply messages of the request being run
 
         // transaction state
         bool inTx;
@@ -46,35 +50,20 @@ namespace TdsServer
                     switch (type)
                     {
                         case Tds.PktPrelogin:
-                            Prelogin();
+                            Prelogin(payload);
                             break;
                         case Tds.PktLogin7:
                             if (!Login(payload)) return;
-                            break;
-                        case Tds.PktSqlBatch:
-                            Reset(status);
-                            Batch(payload);
-                            break;
-                        case Tds.PktRpc:
-                            Reset(status);
-                            Rpc(payload);
-                            break;
-                        case Tds.PktTransMgr:
-                            Reset(status);
-                            TransMgr(payload);
-                            break;
-                        case Tds.PktAttention:
+                            if (mars)
                             {
-                                // requests run to their end before the next packet is read: acknowledge the cancel
-                                if (Program.Opt.LogSql) Log.Write("#" + id + " attention");
-                                var o = new TdsOut();
-                                o.Done(Tds.TokDone, Tds.DoneAttn, 0, 0);
-                                io.Send(Tds.PktReply, o.ToArray());
-                                break;
+                                // from here on every packet is an SMP packet
+                                new SmpConnection(this, client.GetStream(), id, io.PacketSize, io.Spid).Run();
+                                return;
                             }
+                            break;
                         default:
-                            Log.Write("#" + id + " unsupported TDS packet type 0x" + type.ToString("X2") + "; closing");
-                            return;
+                            if (!Handle(io, type, status, payload)) return;
+                            break;
                     }
                 }
             }
@@ -87,15 +76,75 @@ namespace TdsServer
             }
             finally
             {
-                try { pg?.Dispose(); } catch (Exception) { }
+                lock (gate)
+                {
+                    try { pg?.Dispose(); } catch (Exception) { }
+                }
                 try { client.Dispose(); } catch (Exception) { }
             }
         }
 
+        /// <summary>One request message from the connection (no MARS) or from one MARS session. False: close the connection.</summary>
+        public bool Handle(ITdsChannel ch, byte type, byte status, byte[] payload)
+        {
+            switch (type)
+            {
+                case Tds.PktSqlBatch:
+                case Tds.PktRpc:
+                case Tds.PktTransMgr:
+                    {
+                        var outbox = new List<byte[]>();
+                        lock (gate)
+                        {
+                            // the whole request runs here, its PostgreSQL results read to the end; the reply is sent
+                            // after the gate is left, so that a session whose client does not read yet blocks no other
+                            if (pg == null) return false;
+                            replies = outbox;
+                            try
+                            {
+                                Reset(status);
+                                if (type == Tds.PktSqlBatch) Batch(payload);
+                                else if (type == Tds.PktRpc) Rpc(payload);
+                                else TransMgr(payload);
+                            }
+                            finally { replies = null; }
+                        }
+                        foreach (var r in outbox) ch.Send(Tds.PktReply, r);
+                        return true;
+                    }
+                case Tds.PktAttention:
+                    {
+                        // requests run to their end before the next message is read: acknowledge the cancel
+                        if (Program.Opt.LogSql) Log.Write("#" + id + " attention");
+                        var o = new TdsOut();
+                        o.Done(Tds.TokDone, Tds.DoneAttn, 0, 0);
+                        ch.Send(Tds.PktReply, o.ToArray());
+                        return true;
+                    }
+                case Tds.PktPrelogin:
+                case Tds.PktLogin7:
+                    Log.Write("#" + id + " PRELOGIN/LOGIN7 after the login; closing");
+                    return false;
+                default:
+                    Log.Write("#" + id + " unsupported TDS packet type 0x" + type.ToString("X2") + "; closing");
+                    return false;
+            }
+        }
+
+        /// <summary>A reply message of the request being run (sent when the request is done).</summary>
+        void Reply(TdsOut o) => replies.Add(o.ToArray());
+
         // ------------------------------------------------------------------ login
 
-        void Prelogin()
+        void Prelogin(byte[] payload)
         {
+            // the client's MARS option (token 4) is answered in kind: MARS on when it asks for it
+            mars = false;
+            for (int i = 0; i + 4 < payload.Length && payload[i] != 0xFF; i += 5)
+            {
+                int off = (payload[i + 1] << 8) | payload[i + 2], len = (payload[i + 3] << 8) | payload[i + 4];
+                if (payload[i] == 0x04 && len >= 1 && off < payload.Length) mars = payload[off] == 1;
+            }
             // options: VERSION, ENCRYPTION (NOT_SUP), INSTOPT, THREADID (empty), MARS, terminator
             var opts = new (byte token, byte[] data)[]
             {
@@ -103,7 +152,7 @@ namespace TdsServer
                 (0x01, new byte[] { 0x02 }),
                 (0x02, new byte[] { 0x00 }),
                 (0x03, new byte[0]),
-                (0x04, new byte[] { 0x00 }),
+                (0x04, new byte[] { (byte)(mars ? 1 : 0) }),
             };
             var o = new TdsOut();
             int offset = opts.Length * 5 + 1;
@@ -156,7 +205,7 @@ namespace TdsServer
             o.Done(Tds.TokDone, Tds.DoneFinal, 0, 0);
             io.Send(Tds.PktReply, o.ToArray());
             io.PacketSize = packetSize;
-            if (Program.Opt.LogSql) Log.Write("#" + id + " login " + user + " (" + app + ") database " + dbName + " → " + pgDb);
+            if (Program.Opt.LogSql) Log.Write("#" + id + " login " + user + " (" + app + ") database " + dbName + " → " + pgDb + (mars ? ", MARS" : ""));
             return true;
         }
 
@@ -287,7 +336,7 @@ namespace TdsServer
                                     ? "The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION."
                                     : "The ROLLBACK TRANSACTION request has no corresponding BEGIN TRANSACTION.");
                                 o.Done(Tds.TokDone, Tds.DoneError, 0, 0);
-                                io.Send(Tds.PktReply, o.ToArray());
+                                Reply(o);
                                 return;
                             }
                             if (type == 7) CommitTx(o); else RollbackTx(o);
@@ -309,7 +358,7 @@ namespace TdsServer
                     default:    // GET_DTC_ADDRESS, PROPAGATE, PROMOTE
                         o.Error(8501, "MSDTC is not available: the SQL Server stand-in has no distributed transactions (request " + type + ").");
                         o.Done(Tds.TokDone, Tds.DoneError, 0, 0);
-                        io.Send(Tds.PktReply, o.ToArray());
+                        Reply(o);
                         return;
                 }
                 o.Done(Tds.TokDone, Tds.DoneFinal, 0, 0);
@@ -320,7 +369,7 @@ namespace TdsServer
                 WriteError(o, e, null);
                 o.Done(Tds.TokDone, Tds.DoneError, 0, 0);
             }
-            io.Send(Tds.PktReply, o.ToArray());
+            Reply(o);
         }
 
         // ------------------------------------------------------------------ SQL batch
@@ -332,7 +381,7 @@ namespace TdsServer
             string sql = Encoding.Unicode.GetString(payload, r.Pos, payload.Length - r.Pos);
             var o = new TdsOut();
             RunStatements(o, sql, null, inProc: false);
-            io.Send(Tds.PktReply, o.ToArray());
+            Reply(o);
         }
 
         // ------------------------------------------------------------------ RPC
@@ -372,7 +421,7 @@ namespace TdsServer
             {
                 WriteError(o, e, null);
                 o.Done(Tds.TokDone, Tds.DoneError, 0, 0);
-                io.Send(Tds.PktReply, o.ToArray());
+                Reply(o);
                 return;
             }
 
@@ -421,7 +470,7 @@ namespace TdsServer
                 if (ok) o.ReturnStatus(0);
                 o.Done(Tds.TokDoneProc, (ushort)((ok ? 0 : Tds.DoneError) | (more ? Tds.DoneMore : 0)), 0, 0);
             }
-            io.Send(Tds.PktReply, o.ToArray());
+            Reply(o);
         }
 
         static List<string> DeclaredNames(string declaration)
