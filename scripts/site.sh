@@ -34,6 +34,10 @@ stop_pid() {
         kill "$(cat "$1")" 2>/dev/null || true
         rm -f "$1"
     fi
+    for _ in $(seq 1 40); do
+        port_open "$2" || return 0
+        sleep 0.25
+    done
 }
 
 start() {
@@ -42,13 +46,15 @@ start() {
     dotnet build "$ROOT/QuadaVan.sln" -nologo -v q
     if ! port_open $SMTPPORT; then
         dotnet build "$ROOT/stubs/SmtpSink" -c Release -nologo -v q
-        nohup dotnet "$ROOT/stubs/SmtpSink/bin/Release/net10.0/SmtpSink.dll" $SMTPPORT "$DATA/mail" > "$DATA/smtp.log" 2>&1 &
+        nohup dotnet "$ROOT/stubs/SmtpSink/bin/Release/net10.0/SmtpSink.dll" $SMTPPORT "$DATA/mail" > "$DATA/smtp.log" 2>&1 < /dev/null &
         echo $! > "$DATA/smtp.pid"
         wait_port $SMTPPORT
     fi
     if ! port_open $FCGIPORT; then
-        (cd "$SITE" && MONO_THREADS_PER_CPU=16 nohup fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=tcp:127.0.0.1:$FCGIPORT \
-            /logfile="$DATA/fastcgi.log" /loglevels=Standard > "$DATA/fastcgi.out" 2>&1 & echo $! > "$DATA/fastcgi.pid")
+        (cd "$SITE" || exit 1
+         MONO_THREADS_PER_CPU=16 nohup fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=tcp:127.0.0.1:$FCGIPORT \
+            /logfile="$DATA/fastcgi.log" /loglevels=Standard > "$DATA/fastcgi.out" 2>&1 < /dev/null &
+         echo $! > "$DATA/fastcgi.pid")
         wait_port $FCGIPORT
     fi
     if ! port_open $WEBPORT; then
@@ -64,8 +70,8 @@ stop() {
     if [ -f "$DATA/nginx/nginx.pid" ]; then
         nginx -c "$DATA/nginx/nginx.conf" -p "$DATA/nginx" -s stop 2>/dev/null || true
     fi
-    stop_pid "$DATA/fastcgi.pid"
-    stop_pid "$DATA/smtp.pid"
+    stop_pid "$DATA/fastcgi.pid" $FCGIPORT
+    stop_pid "$DATA/smtp.pid" $SMTPPORT
     "$ROOT/scripts/db.sh" stop
 }
 
