@@ -68,6 +68,10 @@ namespace QuadaVan.Tests
 
             Site standard = new Site();
             Assert.Equal("/Main/Index_SE.aspx", Site.Location(standard.Get("/Main/ValuedTrip.aspx?IsStandard=1")));
+
+            Site personal = new Site();
+            Assert.Equal("/Soft/PersonalIndex.aspx", Site.Location(personal.Get("/Main/ValuedTrip.aspx?IsPersonal=1")));
+            Assert.Contains("Demo Personal Accounts", personal.GetText("/Soft/PersonalIndex.aspx"));
         }
 
         [Fact]
