@@ -165,7 +165,7 @@ namespace Zero.DatabaseProvider
                     bill.IDRecurringBy = IDRecurring;
                     bill.IsRecurring = 2;
                     bill.IDBill = -1;
-                    this.SaveBill(bill);
+                    this.SaveBill(bill, true);
                     i++;
                     if (bill.Frequency == "monthly")
                     {

@@ -21,7 +21,7 @@ namespace Zero.DatabaseProvider
             {
                 nature = AccountNature.AccountsReceivable;
                 taxNature = AccountNature.TaxPayable;
-                beType = 0;
+                beType = -1;
             }
             else if (type == BusinessType.Purchase)
             {

@@ -18,6 +18,8 @@ namespace TdsServer
         RollbackTran,   // Name set: rollback to that savepoint when it is one
         SaveTran,
         IdentityInsert, // SET IDENTITY_INSERT t ON|OFF: Name = table, On
+        Backup,         // BACKUP DATABASE d TO DISK = path: Name = the path literal, or ParamOrder[0] = its @parameter
+        Restore,        // RESTORE DATABASE d FROM DISK = path: the same
     }
 
     public sealed class Statement
@@ -294,6 +296,18 @@ namespace TdsServer
             if (w0.IsAny("use", "print"))
             {
                 st.Kind = StmtKind.Ignore;
+                return true;
+            }
+            if (w0.IsAny("backup", "restore") && w1 != null && w1.Is("database"))
+            {
+                // BACKUP DATABASE [d] TO DISK = 'path' | @path [WITH …], RESTORE DATABASE [d] FROM DISK = … [WITH …]
+                int k = ts.FindIndex(t => t.Is("disk"));
+                Tok path = k > 0 && k + 2 < ts.Count && ts[k + 1].Kind == TokKind.Op && ts[k + 1].Text == "=" ? ts[k + 2] : null;
+                if (path == null || (path.Kind != TokKind.Str && path.Kind != TokKind.Param))
+                    throw new SqlRewriteException("Incorrect syntax near '" + w0.Text + "': only " + w0.Text.ToUpperInvariant() + " DATABASE … DISK = path is supported.", 102);
+                st.Kind = w0.Is("backup") ? StmtKind.Backup : StmtKind.Restore;
+                if (path.Kind == TokKind.Str) st.Name = path.Text;
+                else st.ParamOrder.Add(path.Lower);
                 return true;
             }
             return false;

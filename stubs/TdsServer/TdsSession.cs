@@ -632,6 +632,13 @@ namespace TdsServer
                             };
                             if (!Query(o, reseed, tableParam, inProc, more, discardRows: true)) return false;
                             break;
+                        case StmtKind.Backup:
+                        case StmtKind.Restore:
+                            string file = st.Name ?? prms[st.ParamOrder[0]].Value as string;
+                            if (st.Kind == StmtKind.Backup) Backup(file);
+                            else Restore(file);
+                            o.Done(doneTok, moreBit, 0, 0);
+                            break;
                         default:
                             if (!Query(o, st, prms, inProc, more, discardRows: false)) return false;
                             break;
@@ -723,6 +730,77 @@ namespace TdsServer
                     o.Done(doneTok, (ushort)(Tds.DoneError | (inProc ? Tds.DoneMore : 0)), st.CurCmd, 0);
                     return false;
                 }
+            }
+        }
+
+        // ------------------------------------------------------------------ BACKUP / RESTORE DATABASE
+
+        // The tables of the database: every table of schema public, with its columns in order.
+        List<(string table, string columns)> PublicTables()
+        {
+            var list = new List<(string, string)>();
+            using var cmd = new NpgsqlCommand("SELECT format('%I', c.relname), " +
+                "(SELECT string_agg(format('%I', a.attname), ', ' ORDER BY a.attnum) FROM pg_attribute a WHERE a.attrelid = c.oid AND a.attnum > 0 AND NOT a.attisdropped) " +
+                "FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace WHERE n.nspname = 'public' AND c.relkind = 'r' ORDER BY c.relname", pg);
+            using var rd = cmd.ExecuteReader();
+            while (rd.Read()) list.Add((rd.GetString(0), rd.GetString(1)));
+            return list;
+        }
+
+        /// <summary>BACKUP DATABASE … TO DISK = path: the rows of every table, as COPY text, into one file (overwritten).
+        /// The schema is not in it: it is the application's (003_ZeroDatabaseProvider/sql).</summary>
+        void Backup(string path)
+        {
+            if (string.IsNullOrEmpty(path)) throw new SqlRewriteException("BACKUP DATABASE: no file name.", 3201);
+            var tables = PublicTables();
+            using var w = new StreamWriter(path, false, new UTF8Encoding(false)) { NewLine = "\n" };
+            w.WriteLine("-- QuadaVan SQL Server stand-in backup: for each table a line 'table name (columns)', its rows as COPY text, '\\.'");
+            foreach (var (table, columns) in tables)
+            {
+                w.WriteLine("table " + table + " (" + columns + ")");
+                using (var r = pg.BeginTextExport("COPY " + table + " (" + columns + ") TO STDOUT"))
+                {
+                    string line;
+                    while ((line = r.ReadLine()) != null) w.WriteLine(line);
+                }
+                w.WriteLine("\\.");
+            }
+            Log.Write("#" + id + " BACKUP DATABASE to " + path + ": " + tables.Count + " tables");
+        }
+
+        /// <summary>RESTORE DATABASE … FROM DISK = path: every table emptied, the file's rows loaded, the identities moved
+        /// past them; all or nothing (in the client's transaction under a savepoint, else in a transaction of its own).</summary>
+        void Restore(string path)
+        {
+            if (string.IsNullOrEmpty(path) || !File.Exists(path)) throw new SqlRewriteException("RESTORE DATABASE: cannot open backup device '" + path + "'.", 3201);
+            Exec(inTx ? "SAVEPOINT tds_restore" : "BEGIN");
+            try
+            {
+                if (!inTx) Exec("SET LOCAL lock_timeout = '30s'");
+                var tables = PublicTables();
+                if (tables.Count > 0) Exec("TRUNCATE " + string.Join(", ", tables.Select(t => t.table)) + " RESTART IDENTITY");
+                int loaded = 0;
+                using (var r = new StreamReader(path, new UTF8Encoding(false)))
+                {
+                    string line;
+                    while ((line = r.ReadLine()) != null)
+                    {
+                        if (!line.StartsWith("table ", StringComparison.Ordinal)) continue;
+                        using (var w = pg.BeginTextImport("COPY " + line.Substring(6) + " FROM STDIN"))
+                        {
+                            while ((line = r.ReadLine()) != null && line != "\\.") w.Write(line + "\n");
+                        }
+                        loaded++;
+                    }
+                }
+                Exec("SELECT tsql_reseed_all_identities()");
+                Exec(inTx ? "RELEASE SAVEPOINT tds_restore" : "COMMIT");
+                Log.Write("#" + id + " RESTORE DATABASE from " + path + ": " + loaded + " tables");
+            }
+            catch (Exception)
+            {
+                Exec(inTx ? "ROLLBACK TO SAVEPOINT tds_restore" : "ROLLBACK");
+                throw;
             }
         }
 
