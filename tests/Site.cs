@@ -48,13 +48,8 @@ namespace QuadaVan.Tests
         // the path a redirect points to
         public static string Location(HttpResponseMessage response)
         {
-            Assert302(response);
-            return response.Headers.Location.IsAbsoluteUri ? response.Headers.Location.PathAndQuery : response.Headers.Location.OriginalString;
-        }
-
-        private static void Assert302(HttpResponseMessage response)
-        {
             Xunit.Assert.Equal(HttpStatusCode.Found, response.StatusCode);
+            return response.Headers.Location.IsAbsoluteUri ? response.Headers.Location.PathAndQuery : response.Headers.Location.OriginalString;
         }
 
         public static string NewEmail()
@@ -88,11 +83,11 @@ namespace QuadaVan.Tests
             string folder = Path.Combine(RepositoryRoot(), ".data", "mail");
             for (int i = 0; i < 50; i++)
             {
-                string file = Directory.GetFiles(folder, "*.eml").OrderByDescending(File.GetLastWriteTimeUtc)
-                    .FirstOrDefault(f => File.ReadAllText(f).Contains("To: " + to));
-                if (file != null)
+                string mail = Directory.GetFiles(folder, "*.eml").OrderByDescending(File.GetLastWriteTimeUtc)
+                    .Select(File.ReadAllText).FirstOrDefault(text => text.Contains("To: " + to));
+                if (mail != null)
                 {
-                    return File.ReadAllText(file);
+                    return mail;
                 }
                 Thread.Sleep(100);
             }

@@ -12,17 +12,19 @@ namespace Zero.DatabaseProvider
         /// </summary>
         public AccessRight GetAccessRight(long IDAB, long IDUser, string objectNO, string operate)
         {
-            AccessRight accessRight = entities.TAccessRight.Where(c => c.FIDAB == IDAB && c.FIDUser == IDUser && c.FObjectNO == objectNO && c.FOperate == operate)
-                .Select(c => new AccessRight { IDAB = c.FIDAB, IDUser = c.FIDUser, ObjectNO = c.FObjectNO, Operate = c.FOperate, IsAccessRight = c.FIsAccessRight })
-                .FirstOrDefault();
+            AccessRight accessRight = Query(IDAB, IDUser).FirstOrDefault(c => c.ObjectNO == objectNO && c.Operate == operate);
             return accessRight ?? new AccessRight { IDAB = IDAB, IDUser = IDUser, ObjectNO = objectNO, Operate = operate, IsAccessRight = 1 };
         }
 
         public IList<AccessRight> GetAccessRights(long IDAB, long IDUser)
         {
+            return Query(IDAB, IDUser).ToList();
+        }
+
+        private IQueryable<AccessRight> Query(long IDAB, long IDUser)
+        {
             return entities.TAccessRight.Where(c => c.FIDAB == IDAB && c.FIDUser == IDUser)
-                .Select(c => new AccessRight { IDAB = c.FIDAB, IDUser = c.FIDUser, ObjectNO = c.FObjectNO, Operate = c.FOperate, IsAccessRight = c.FIsAccessRight })
-                .ToList();
+                .Select(c => new AccessRight { IDAB = c.FIDAB, IDUser = c.FIDUser, ObjectNO = c.FObjectNO, Operate = c.FOperate, IsAccessRight = c.FIsAccessRight });
         }
 
         public void Save(AccessRight accessRight)

@@ -14,18 +14,9 @@ namespace Zero.DatabaseProvider
         {
             using (TransactionScope scope = new TransactionScope())
             {
-                foreach (TBillEntryAccount entry in entities.TBillEntryAccount.Where(c => c.FIDAB == IDAB && c.FIDBill == id))
-                {
-                    entities.DeleteObject(entry);
-                }
-                foreach (TBillEntryInv entry in entities.TBillEntryInv.Where(c => c.FIDAB == IDAB && c.FIDBill == id))
-                {
-                    entities.DeleteObject(entry);
-                }
-                foreach (TBill tbill in entities.TBill.Where(c => c.FIDAB == IDAB && c.FIDBill == id))
-                {
-                    entities.DeleteObject(tbill);
-                }
+                DeleteAll(entities.TBillEntryAccount.Where(c => c.FIDAB == IDAB && c.FIDBill == id));
+                DeleteAll(entities.TBillEntryInv.Where(c => c.FIDAB == IDAB && c.FIDBill == id));
+                DeleteAll(entities.TBill.Where(c => c.FIDAB == IDAB && c.FIDBill == id));
                 entities.SaveChanges();
                 scope.Complete();
             }
@@ -40,18 +31,9 @@ namespace Zero.DatabaseProvider
             }
             using (TransactionScope scope = new TransactionScope())
             {
-                foreach (TConsignEntryAccount entry in entities.TConsignEntryAccount.Where(c => c.FIDAB == IDAB && c.FIDBill == id))
-                {
-                    entities.DeleteObject(entry);
-                }
-                foreach (TConsignEntryInv entry in entities.TConsignEntryInv.Where(c => c.FIDAB == IDAB && c.FIDBill == id))
-                {
-                    entities.DeleteObject(entry);
-                }
-                foreach (TConsign tbill in entities.TConsign.Where(c => c.FIDAB == IDAB && c.FIDBill == id))
-                {
-                    entities.DeleteObject(tbill);
-                }
+                DeleteAll(entities.TConsignEntryAccount.Where(c => c.FIDAB == IDAB && c.FIDBill == id));
+                DeleteAll(entities.TConsignEntryInv.Where(c => c.FIDAB == IDAB && c.FIDBill == id));
+                DeleteAll(entities.TConsign.Where(c => c.FIDAB == IDAB && c.FIDBill == id));
                 entities.SaveChanges();
                 scope.Complete();
             }
@@ -61,20 +43,20 @@ namespace Zero.DatabaseProvider
         {
             using (TransactionScope scope = new TransactionScope())
             {
-                foreach (TOrderEntryAccount entry in entities.TOrderEntryAccount.Where(c => c.FIDAB == IDAB && c.FIDOrder == id))
-                {
-                    entities.DeleteObject(entry);
-                }
-                foreach (TOrderEntryInv entry in entities.TOrderEntryInv.Where(c => c.FIDAB == IDAB && c.FIDOrder == id))
-                {
-                    entities.DeleteObject(entry);
-                }
-                foreach (TOrder order in entities.TOrder.Where(c => c.FIDAB == IDAB && c.FIDOrder == id))
-                {
-                    entities.DeleteObject(order);
-                }
+                DeleteAll(entities.TOrderEntryAccount.Where(c => c.FIDAB == IDAB && c.FIDOrder == id));
+                DeleteAll(entities.TOrderEntryInv.Where(c => c.FIDAB == IDAB && c.FIDOrder == id));
+                DeleteAll(entities.TOrder.Where(c => c.FIDAB == IDAB && c.FIDOrder == id));
                 entities.SaveChanges();
                 scope.Complete();
+            }
+        }
+
+        //标记删除 (SaveChanges 时执行)
+        private void DeleteAll<T>(IQueryable<T> rows)
+        {
+            foreach (T row in rows)
+            {
+                entities.DeleteObject(row);
             }
         }
 
