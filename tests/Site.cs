@@ -72,6 +72,12 @@ namespace QuadaVan.Tests
             Xunit.Assert.Equal("/Main/Index.aspx", Location(Get(WebUtility.HtmlDecode(link))));
         }
 
+        // starts the free 3-month trial of the signed-in company, as the home page's link does
+        public void StartTrial()
+        {
+            Xunit.Assert.Contains("/Main/Index.aspx", Post("/Ajax/SubscribeHandle/SaveTrial.ashx"));
+        }
+
         public static string PasswordIn(string mail)
         {
             return Regex.Match(mail, @"password=(\d{6})").Groups[1].Value;

@@ -1,8 +1,20 @@
 // Sends a form to its handler and shows the answer: a list of {Key, Value, ControlName} (Key "url" = go there),
 // or {result: "error", message}, or {type, message}.
 function postForm(form, messageId) {
+    var fields = [];
+    for (var i = 0; i < form.elements.length; i++) {
+        var e = form.elements[i];
+        if (e.name && (e.type !== "radio" && e.type !== "checkbox" || e.checked)) {
+            fields.push(encodeURIComponent(e.name) + "=" + encodeURIComponent(e.value));
+        }
+    }
+    return postFields(form.getAttribute("action"), fields.join("&"), messageId);
+}
+
+// Posts url-encoded fields to a handler and shows its answer as postForm does.
+function postFields(url, body, messageId) {
     var request = new XMLHttpRequest();
-    request.open("POST", form.getAttribute("action"));
+    request.open("POST", url);
     request.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
     request.onload = function () {
         var answer = JSON.parse(request.responseText);
@@ -17,13 +29,6 @@ function postForm(form, messageId) {
         }
         document.getElementById(messageId).innerHTML = texts.join("<br/>");
     };
-    var fields = [];
-    for (var i = 0; i < form.elements.length; i++) {
-        var e = form.elements[i];
-        if (e.name && (e.type !== "radio" && e.type !== "checkbox" || e.checked)) {
-            fields.push(encodeURIComponent(e.name) + "=" + encodeURIComponent(e.value));
-        }
-    }
-    request.send(fields.join("&"));
+    request.send(body);
     return false;
 }

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="QuadaVan.Soft.Index_SE" %>
 <!DOCTYPE html>
 <html>
-<head><title>DraviNex</title></head>
+<head><title>DraviNex</title><script src="/Scripts/post.js"></script></head>
 <body style="font-family: <%= fontType %>; font-size: <%= fsize %>;">
     <p>
         <%= Session[Zero.Core.Infrastructure.SessionName.CompanyName] %> |
@@ -20,6 +20,7 @@
         </ul>
         <p><%= ReportZone %></p>
         <p><%= UserZone %></p>
+        <!-- #include virtual="/Shared/Menu.inc" -->
         <% if (FacebookUsersCount > 0) { %>
         <h3>Facebook users</h3>
         <ul><% foreach (var user in FacebookUsers) { %><li><%= user.FLastName %></li><% } %></ul>

@@ -1,0 +1,50 @@
+// Fills a plain table from a jqGrid handler's JSON: {page, total, records, rows: [{id, cell: [...]}], userdata}.
+// The table keeps its first (heading) row; each row's cells follow in order, then what links(row) returns
+// (open / delete links), and a pager row under the table. query: extra "a=b&c=d" parameters.
+function loadGrid(tableId, url, query, links, page) {
+    page = page || 1;
+    var request = new XMLHttpRequest();
+    request.open("GET", url + "?rows=20&page=" + page + (query ? "&" + query : ""));
+    request.onload = function () {
+        var data = JSON.parse(request.responseText);
+        var table = document.getElementById(tableId);
+        while (table.rows.length > 1) {
+            table.deleteRow(1);
+        }
+        var rows = data.rows || [];
+        for (var i = 0; i < rows.length; i++) {
+            var tr = table.insertRow(-1);
+            for (var j = 0; j < rows[i].cell.length; j++) {
+                tr.insertCell(-1).innerHTML = rows[i].cell[j] === null ? "" : rows[i].cell[j];
+            }
+            if (links) {
+                tr.insertCell(-1).innerHTML = links(rows[i]);
+            }
+        }
+        if (data.userdata) {
+            var foot = table.insertRow(-1);
+            for (var key in data.userdata) {
+                foot.insertCell(-1).innerHTML = key + ": " + data.userdata[key];
+            }
+        }
+        var pager = table.insertRow(-1).insertCell(-1);
+        pager.colSpan = 20;
+        var last = data.total || 1;
+        pager.innerHTML = "Page " + page + " of " + last + " (" + (data.records || 0) + ")";
+        if (page > 1) {
+            pager.appendChild(pageLink(" previous", function () { loadGrid(tableId, url, query, links, page - 1); }));
+        }
+        if (page < last) {
+            pager.appendChild(pageLink(" next", function () { loadGrid(tableId, url, query, links, page + 1); }));
+        }
+    };
+    request.send();
+}
+
+function pageLink(text, go) {
+    var a = document.createElement("a");
+    a.href = "#";
+    a.innerHTML = text;
+    a.onclick = function () { go(); return false; };
+    return a;
+}
