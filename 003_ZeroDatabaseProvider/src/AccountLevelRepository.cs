@@ -63,6 +63,7 @@ namespace Zero.DatabaseProvider
             {
                 TAccountLevel = new TAccountLevel();
                 TAccountLevel.FIDAB = accountLevel.IDAB;
+                TAccountLevel.FNO = accountLevel.NO;
                 TAccountLevel.FName = accountLevel.Name;
                 entities.AddToTAccountLevel(TAccountLevel);
                 entities.SaveChanges();

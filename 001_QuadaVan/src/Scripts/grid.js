@@ -48,3 +48,19 @@ function pageLink(text, go) {
     a.onclick = function () { go(); return false; };
     return a;
 }
+
+// Fills a select from a DDLData handler's list [{id, label}] (value id, text label), then selects "selected".
+function fillSelect(select, url, selected) {
+    var request = new XMLHttpRequest();
+    request.open("GET", url);
+    request.onload = function () {
+        var list = JSON.parse(request.responseText);
+        select.options.length = 0;
+        select.options.add(new Option("", "0"));
+        for (var i = 0; i < list.length; i++) {
+            select.options.add(new Option(list[i].label, list[i].id));
+        }
+        select.value = selected || "0";
+    };
+    request.send();
+}

@@ -10,6 +10,7 @@
     </p>
     <h3>Items and settings</h3>
     <ul>
+        <li><a href="/Base/PersonalItemList.aspx">Personal items</a></li>
     </ul>
     <h3>Personal accounts</h3>
     <ul>
