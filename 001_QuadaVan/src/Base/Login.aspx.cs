@@ -33,5 +33,20 @@ namespace QuadaVan.Base
             Page.Culture = Language;
             Page.UICulture = Language;
         }
+
+        /// <summary>
+        /// 寄出咨询: 主题, 姓名, 邮箱及内容, 经站点的 SMTP 寄给管理员
+        /// </summary>
+        protected void btnOK_Click(object sender, EventArgs e)
+        {
+            SmtpClient smtp = new SmtpClient();
+            smtp.Host = "127.0.0.1";
+            MailMessage message = new MailMessage();
+            message.From = new MailAddress("noreply@dravinex.example", "DraviNex");
+            message.To.Add(new MailAddress("admin@dravinex.example", "Admin"));
+            message.Subject = Resources.WebText.Enquiry + ": " + ddlsubject.SelectedValue;
+            message.Body = string.Format("{0} <{1}>\n\n{2}", Request.Form["txtName"], Request.Form["txtEmail"], Request.Form["txtContent"]);
+            smtp.Send(message);
+        }
     }
 }

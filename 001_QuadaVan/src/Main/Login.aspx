@@ -48,6 +48,12 @@
         <p>E-mail <input type="text" name="txtUser" /> <input type="submit" value="Send" /></p>
         <p id="forgetMessage"></p>
     </form>
+    <p>
+        <a href="/Main/newsupdate.aspx">News</a> | <a href="/Main/Order.aspx">How to order</a> | <a href="/Main/Contact.aspx">Contact us</a> |
+        <a href="/Base/Login.aspx">Enquiry</a> | <a href="/Base/Donation.aspx">Donation</a> |
+        <a href="/Main/cpa_alliance.aspx">CPA Alliance</a> (<a href="/Main/cpa.aspx">CPA sign-in</a>, <a href="/Main/CPARegist.aspx">register</a>) |
+        <a href="/Reseller/Alliance.aspx">Reseller sign-in</a> (<a href="/Reseller/Regist.aspx">register</a>)
+    </p>
     <script>
         function setLanguage(l) {
             var request = new XMLHttpRequest();

@@ -26,7 +26,7 @@ namespace QuadaVan.Main
             }
             if (CPAID <= 0)
             {
-                Response.Redirect(RequestHelper.GetPath() + "Main/Reseller.aspx");
+                Response.Redirect(RequestHelper.GetPath() + "Reseller/Alliance.aspx");
             }
 
             CPAID = commonInformation.GetSessionIDABReseller();

@@ -1,0 +1,9 @@
+<%@ Page Language="C#" MasterPageFile="~/Shared/Reseller.Master" AutoEventWireup="true" Inherits="QuadaVan.Reseller.POStatus" %>
+<asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+    <h2>Order status</h2>
+    <table id="purchases" border="1">
+        <tr><th>Date</th><th>Name</th><th>Edition</th><th>Users</th><th>Currency</th><th>Amount</th><th>Status</th></tr>
+    </table>
+    <script>var purchasesUrl = "/Ajax/Reseller/GetPurchaseInforReseller.ashx";</script>
+    <!-- #include virtual="/Shared/Purchases.inc" -->
+</asp:Content>
