@@ -1,9 +1,11 @@
 #!/usr/bin/env bash
 # Starts and stops QuadaVan on this machine, everything on 127.0.0.1:
 # the database (scripts/db.sh: PostgreSQL and the SQL Server stand-in), the mail stand-in (stubs/SmtpSink, port 2525,
-# mails written to .data/mail), the web application under fastcgi-mono-server4 (port 9001) and nginx (port 8080).
+# mails written to .data/mail), the PayPal and official-site stand-ins (stubs/OuterSites, ports 8082 and 8081), the web
+# application under fastcgi-mono-server4 (port 9001) and nginx (port 8080).
 #
-#   scripts/site.sh start     build, start everything, print the site's address (idempotent)
+#   scripts/site.sh start [KEY=VALUE...]   build, start everything, print the site's address (idempotent); the
+#                                          settings given go into the untracked 001_QuadaVan/src/Local.config
 #   scripts/site.sh stop      stop everything
 set -euo pipefail
 
@@ -13,6 +15,8 @@ SITE="$ROOT/001_QuadaVan/src"
 WEBPORT=8080
 FCGIPORT=9001
 SMTPPORT=2525
+OFFICIALPORT=8081
+PAYPALPORT=8082
 
 say() { echo "site.sh: $*"; }
 
@@ -40,8 +44,20 @@ stop_pid() {
     done
 }
 
+# Web.config's <appSettings file="Local.config"> adds this untracked file: a fresh CPAPassword known to nobody, and the
+# KEY=VALUE settings given to start (e.g. IsWebSite=false). The site reads it when it starts.
+settings() {
+    { echo "<appSettings>"
+      echo "  <add key=\"CPAPassword\" value=\"$(head -c 24 /dev/urandom | base64 | tr -d '/+=')\" />"
+      for setting in "$@"; do
+          echo "  <add key=\"${setting%%=*}\" value=\"${setting#*=}\" />"
+      done
+      echo "</appSettings>"; } > "$SITE/Local.config"
+}
+
 start() {
-    mkdir -p "$DATA/mail" "$DATA/nginx" "$SITE/Upload"
+    mkdir -p "$DATA/mail" "$DATA/nginx" "$DATA/lib" "$SITE/Upload"
+    settings "$@"
     "$ROOT/scripts/db.sh" start
     dotnet build "$ROOT/QuadaVan.sln" -nologo -v q
     if ! port_open $SMTPPORT; then
@@ -50,9 +66,17 @@ start() {
         echo $! > "$DATA/smtp.pid"
         wait_port $SMTPPORT
     fi
+    if ! port_open $PAYPALPORT; then
+        dotnet build "$ROOT/stubs/OuterSites" -c Release -nologo -v q
+        nohup dotnet "$ROOT/stubs/OuterSites/bin/Release/net10.0/OuterSites.dll" $PAYPALPORT $OFFICIALPORT "http://127.0.0.1:$WEBPORT" \
+            > "$DATA/outersites.log" 2>&1 < /dev/null &
+        echo $! > "$DATA/outersites.pid"
+        wait_port $PAYPALPORT
+    fi
     if ! port_open $FCGIPORT; then
+        gcc -shared -fPIC -o "$DATA/lib/libwininet.so" "$ROOT/stubs/Wininet/wininet.c"
         (cd "$SITE" || exit 1
-         MONO_THREADS_PER_CPU=16 nohup fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=tcp:127.0.0.1:$FCGIPORT \
+         LD_LIBRARY_PATH="$DATA/lib" MONO_THREADS_PER_CPU=16 nohup fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=tcp:127.0.0.1:$FCGIPORT \
             /logfile="$DATA/fastcgi.log" /loglevels=Standard > "$DATA/fastcgi.out" 2>&1 < /dev/null &
          echo $! > "$DATA/fastcgi.pid")
         wait_port $FCGIPORT
@@ -72,11 +96,12 @@ stop() {
     fi
     stop_pid "$DATA/fastcgi.pid" $FCGIPORT
     stop_pid "$DATA/smtp.pid" $SMTPPORT
+    stop_pid "$DATA/outersites.pid" $PAYPALPORT
     "$ROOT/scripts/db.sh" stop
 }
 
 case "${1:-}" in
-    start) start ;;
+    start) shift; start "$@" ;;
     stop) stop ;;
-    *) echo "usage: scripts/site.sh start|stop" >&2; exit 2 ;;
+    *) echo "usage: scripts/site.sh start [KEY=VALUE...]|stop" >&2; exit 2 ;;
 esac
