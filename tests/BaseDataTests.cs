@@ -90,5 +90,94 @@ namespace QuadaVan.Tests
             Assert.Contains("V001", site.GetText("/Ajax/DDLData/Vendor.ashx?term=&Add=All"));
             Assert.Contains("Suppliers", site.GetText("/Base/EditSalesCust.aspx?type=1"));
         }
+        [Fact]
+        public void J17_SalesmenAreValidatedSavedAndKeptWhileUsed()
+        {
+            long IDAB;
+            Site site = Company(out IDAB);
+            string invalid = site.Post("/Ajax/Base/SaveEmployee.ashx", "ID", "0", "NO", "", "Name", "");
+            Assert.Contains("Please input the No.", invalid);
+            Assert.Contains("Please input the name.", invalid);
+            Assert.Contains("/Base/EmployeeList.aspx", site.Post("/Ajax/Base/SaveEmployee.ashx", "ID", "0", "NO", "E01", "Name", "Sam"));
+            Assert.Contains("/Base/EmployeeList.aspx", site.Post("/Ajax/Base/SaveEmployee.ashx", "ID", "0", "NO", "E02", "Name", "Kim"));
+            long sam = Id("select FIDEmp from TEmployee where FIDAB = @p0 and FNO = 'E01'", IDAB);
+            long kim = Id("select FIDEmp from TEmployee where FIDAB = @p0 and FNO = 'E02'", IDAB);
+            site.Post("/Ajax/Base/SaveEmployee.ashx", "ID", kim.ToString(), "NO", "E02", "Name", "Kim Lee");
+            Assert.Contains("\"E02\",\"Kim Lee\"", site.GetText("/Ajax/Base/Employees.ashx"));
+            Assert.Contains("Salesmen and purchasers", site.GetText("/Base/EmployeeList.aspx"));
+
+            Site.Scalar("insert into TBill (FIDAB, FIDEmp, FBillType) values (@p0, @p1, 'inv')", IDAB, sam);
+            Assert.Contains("in use", site.Post("/Ajax/Base/DeleteEmployee.ashx", "ID", sam.ToString(), "type", "s"));
+            Assert.Contains("/Base/EmployeeList.aspx", site.Post("/Ajax/Base/DeleteEmployee.ashx", "ID", kim.ToString(), "type", "p"));
+            Assert.Equal(0, Id("select count(*) from TEmployee where FIDEmp = @p0", kim));
+        }
+
+        [Fact]
+        public void J18_ProjectsAreSavedListedAndLookedUp()
+        {
+            long IDAB;
+            Site site = Company(out IDAB);
+            Assert.Contains("/Base/ProjectEdit.aspx", site.Post("/Ajax/Base/SaveProject.ashx", "ID", "0", "NO", "P01", "Name", "Roof", "BudgetRevenue", "1000", "BudgetCost", "400", "Start", "01/02/2025", "Desc", "New roof"));
+            long project = Id("select FIDProj from TProject where FIDAB = @p0", IDAB);
+            site.Post("/Ajax/Base/SaveProject.ashx", "ID", project.ToString(), "NO", "P01", "Name", "Roof and walls", "BudgetRevenue", "1500", "Desc", "");
+            Assert.Contains("\"P01\",\"Roof and walls\",1500.00,0.00", site.GetText("/Ajax/Base/Project.asmx?searchType=rangeNo&NoFrom=P&NoTo=P9"));
+            Assert.Contains("P01 Roof and walls", site.GetText("/Ajax/DDLData/Project.ashx?term=walls&add=All"));
+            Assert.Contains("Projects", site.GetText("/Base/ProjectEdit.aspx"));
+        }
+
+        [Fact]
+        public void J19_ItemsTakeTheKeptDefaultsAndTheirDefaultLocation()
+        {
+            long IDAB;
+            Site site = Company(out IDAB);
+            long category = Id("select FIDCategory from TCategory where FIDAB = @p0", IDAB);
+            long location = Id("select max(FIDLocation) from TLocation where FIDAB = @p0", IDAB);
+            site.Post("/Ajax/Base/SetInventorySession.ashx", "invID", "", "cate", "", "loca", "", "cateD", category.ToString(), "locaD", location.ToString());
+            Assert.Contains("\"" + location + "\");", site.GetText("/Base/InvEdit.aspx"));
+
+            Assert.Contains("/Base/InvList.aspx", site.Post("/Ajax/Base/SaveInventory.ashx", "IDInv", "0", "NO", "I003", "Name", "Hammer", "Spec", "steel", "Unit", "pc", "IDCategory", category.ToString(), "IDLocation", location.ToString()));
+            long item = Id("select FIDInv from TInventory where FIDAB = @p0 and FNO = 'I003'", IDAB);
+            Assert.Contains("\"I003\",\"Hammer\",\"steel\",\"pc\"," + category + "," + location, site.GetText("/Ajax/Base/Inventories.ashx?no=Ham"));
+            Assert.Contains("I003 Hammer", site.GetText("/Ajax/DDLData/Inventory.ashx?term=ham&add=All"));
+            Assert.Contains(category + ":", site.GetText("/Base/InvList.aspx"));
+
+            long other = Id("select min(FIDLocation) from TLocation where FIDAB = @p0", IDAB);
+            site.Post("/Ajax/Base/SetDefaultLocation.ashx", "InvID", item.ToString(), "IDLoca", other.ToString());
+            Assert.Equal(other, Id("select FIDLocation from TInventory where FIDInv = @p0", item));
+            Assert.Contains("value=\"Hammer\"", site.GetText("/Base/InvEdit.aspx?ID=" + item));
+        }
+
+        [Fact]
+        public void J20_J21_J22_CategoriesLocationsAndSizesInUseAreKept()
+        {
+            long IDAB;
+            Site site = Company(out IDAB);
+            Assert.Contains("/Base/InvEdit.aspx", site.Post("/Ajax/Base/SaveCategory.ashx", "ID", "0", "Name", "Tools"));
+            Assert.Contains("Tools", site.GetText("/Ajax/DDLData/Categories.ashx?term=too"));
+            Assert.Contains("/Base/InvEdit.aspx", site.Post("/Ajax/Base/SaveLocation.ashx", "txtID", "0", "txtName", "Van", "cbxIsCon", "1"));
+            Assert.Contains("\"Van-ConsignOut\",\"Yes\"", site.GetText("/Ajax/Base/Locations.ashx"));
+            Assert.Contains("Van-ConsignOut", site.GetText("/Ajax/DDLData/Locations.ashx?term=&isconsign=1"));
+            Assert.Contains("/Base/SizeEdit.aspx", site.Post("/Ajax/Base/SaveSize.ashx", "ID", "0", "NO", "XL", "Name", "Extra large"));
+            Assert.Contains("\"XL\",\"Extra large\"", site.GetText("/Ajax/Base/Sizes.ashx"));
+            foreach (string page in new[] { "/Base/LocationEdit.aspx", "/Base/SizeEdit.aspx" })
+            {
+                Assert.Equal(System.Net.HttpStatusCode.OK, site.Get(page).StatusCode);
+            }
+
+            long tools = Id("select FIDCategory from TCategory where FIDAB = @p0 and FName = 'Tools'", IDAB);
+            long van = Id("select FIDLocation from TLocation where FIDAB = @p0 and FName = 'Van-ConsignOut'", IDAB);
+            long xl = Id("select FIDSize from TSize where FIDAB = @p0 and FNO = 'XL'", IDAB);
+            long used = Id("select FIDInv from TInventory where FIDAB = @p0 and FNO = 'I001'", IDAB);
+            Site.Scalar("update TInventory set FIDCategory = @p1, FIDLocation = @p2, FIDSize = @p3 where FIDInv = @p0", used, tools, van, xl);
+            Assert.Contains("in use", site.Post("/Ajax/Base/DeleteCategory.ashx", "ID", tools.ToString()));
+            Assert.Contains("in use", site.Post("/Ajax/Base/DeleteLocation.ashx", "ID", van.ToString()));
+            Assert.Contains("in use", site.Post("/Ajax/Base/DeleteSize.ashx", "ID", xl.ToString()));
+
+            Site.Scalar("delete from TInventory where FIDInv = @p0", used);
+            Assert.Contains("/Base/InvEdit.aspx", site.Post("/Ajax/Base/DeleteCategory.ashx", "ID", tools.ToString()));
+            Assert.Contains("/Base/InvEdit.aspx", site.Post("/Ajax/Base/DeleteLocation.ashx", "ID", van.ToString()));
+            Assert.Contains("/Base/InvEdit.aspx", site.Post("/Ajax/Base/DeleteSize.ashx", "ID", xl.ToString()));
+            Assert.Equal(0, Id("select count(*) from TSize where FIDSize = @p0", xl));
+        }
     }
 }

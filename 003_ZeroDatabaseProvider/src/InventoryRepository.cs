@@ -46,7 +46,20 @@ namespace Zero.DatabaseProvider {
             return result;
         }
         public void Save(Core.Model.Inventory inventory) {
-
+            var entity = entities.TInventory.FirstOrDefault(c => c.FIDAB == inventory.IDAB && c.FIDInv == inventory.IDInv);
+            if (entity == null) {
+                entity = new TInventory { FIDAB = inventory.IDAB, FPeriodFrom = new DateTime(1900, 1, 1), FPeriodTo = new DateTime(1900, 1, 1) };
+                entities.AddToTInventory(entity);
+            }
+            entity.FNO = inventory.NO;
+            entity.FName = inventory.Name;
+            entity.FSpec = inventory.Spec;
+            entity.FUnit = inventory.Unit;
+            entity.FIDCategory = inventory.IDCategory;
+            entity.FIDLocation = inventory.IDLocation;
+            entity.FIDColor = inventory.IDColor;
+            entity.FIDSize = inventory.IDSize;
+            entities.SaveChanges();
         }
         public IList<Core.Model.Inventory> GetInventoriesWithTotal(long IDAB,DateTime date) {
             List<Zero.Core.Model.Inventory> result=new List<Core.Model.Inventory>();

@@ -28,7 +28,7 @@ namespace Zero.DatabaseProvider
 
         public void Save(Core.Model.Project project)
         {
-            TProject entity = entities.TProject.FirstOrDefault(c => c.FIDProj == project.IDProj);
+            TProject entity = entities.TProject.FirstOrDefault(c => c.FIDProj == project.IDProj && c.FIDAB == project.IDAB);
             if (entity == null)
             {
                 entity = new TProject();
@@ -36,6 +36,12 @@ namespace Zero.DatabaseProvider
             }
             entity.FIDAB = project.IDAB;
             entity.FName = project.Name;
+            entity.FNO = project.NO;
+            entity.FBudgetRevenue = project.BudgetRevenue;
+            entity.FBudgetCost = project.BudgetCost;
+            entity.FStartDate = project.Start;
+            entity.FEndDate = project.End;
+            entity.FDesc = project.Desc;
             entities.SaveChanges();
         }
     }

@@ -1,6 +1,6 @@
 // Fills a plain table from a jqGrid handler's JSON: {page, total, records, rows: [{id, cell: [...]}], userdata}.
 // The table keeps its first (heading) row; each row's cells follow in order, then what links(row) returns
-// (open / delete links), and a pager row under the table. query: extra "a=b&c=d" parameters.
+// (open / delete links; it may also change the row's cells), and a pager row under the table. query: extra "a=b&c=d" parameters.
 function loadGrid(tableId, url, query, links, page) {
     page = page || 1;
     var request = new XMLHttpRequest();
@@ -14,11 +14,12 @@ function loadGrid(tableId, url, query, links, page) {
         var rows = data.rows || [];
         for (var i = 0; i < rows.length; i++) {
             var tr = table.insertRow(-1);
+            var extra = links ? links(rows[i]) : null;
             for (var j = 0; j < rows[i].cell.length; j++) {
                 tr.insertCell(-1).innerHTML = rows[i].cell[j] === null ? "" : rows[i].cell[j];
             }
             if (links) {
-                tr.insertCell(-1).innerHTML = links(rows[i]);
+                tr.insertCell(-1).innerHTML = extra;
             }
         }
         if (data.userdata) {
