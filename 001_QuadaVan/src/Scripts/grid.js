@@ -6,7 +6,7 @@ function loadGrid(tableId, url, query, links, page) {
     var request = new XMLHttpRequest();
     request.open("GET", url + "?rows=20&page=" + page + (query ? "&" + query : ""));
     request.onload = function () {
-        var data = JSON.parse(request.responseText);
+        var data = request.responseText ? JSON.parse(request.responseText) : {};
         var table = document.getElementById(tableId);
         while (table.rows.length > 1) {
             table.deleteRow(1);

@@ -8,7 +8,7 @@ namespace Zero.Core.Transform
         public Bill TransformBill(AccountingInput entity)
         {
             entity.BillType = BusinessType.Voucher;
-            return entity;
+            return BillLines.Voucher(entity, false);
         }
     }
 }

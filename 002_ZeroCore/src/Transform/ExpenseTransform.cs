@@ -8,7 +8,7 @@ namespace Zero.Core.Transform
         public Bill TransformBill(Expense entity)
         {
             entity.BillType = BusinessType.Expenses;
-            return entity;
+            return BillLines.Balance(entity, EntryDC.Debit, AccountNature.AccruedExpenses, AccountNature.TaxReceivable);
         }
     }
 }

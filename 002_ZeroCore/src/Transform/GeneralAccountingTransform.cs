@@ -8,7 +8,8 @@ namespace Zero.Core.Transform
         public Bill TransformBill(GeneralAccounting entity)
         {
             entity.IDBE = -1;
-            return entity;
+            entity.BillType = BusinessType.QTVoucher;
+            return BillLines.Voucher(entity, true);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Zero.Core.Transform
         public Bill TransformBill(Invoice entity)
         {
             entity.BillType = BusinessType.Invoice;
-            return entity;
+            return BillLines.Balance(entity, EntryDC.Credit, AccountNature.AccountsReceivable, AccountNature.TaxPayable);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Zero.Core.Transform
         public Bill TransformBill(PaymentExp entity)
         {
             entity.BillType = BusinessType.PaymentExp;
-            return entity;
+            return BillLines.Lines(entity, EntryDC.Debit);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Zero.Core.Transform
         public Bill TransformBill(Payment entity)
         {
             entity.BillType = BusinessType.Payment;
-            return entity;
+            return BillLines.Lines(entity, EntryDC.Debit);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Zero.Core.Transform
         public Order TransformOrder(PurchaseOrder entity)
         {
             entity.OrderType = BusinessType.PurchaseOrder;
-            return entity;
+            return BillLines.Order(entity, EntryDC.Debit);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Zero.Core.Transform
         public Bill TransformBill(Purchase entity)
         {
             entity.BillType = BusinessType.Purchase;
-            return entity;
+            return BillLines.Balance(entity, EntryDC.Debit, AccountNature.AccountsPayable, AccountNature.TaxReceivable);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Zero.Core.Transform
         public Bill TransformBill(Receipt entity)
         {
             entity.BillType = BusinessType.Receipt;
-            return entity;
+            return BillLines.Lines(entity, EntryDC.Credit);
         }
     }
 }

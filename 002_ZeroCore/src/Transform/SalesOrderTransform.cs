@@ -8,7 +8,7 @@ namespace Zero.Core.Transform
         public Order TransformOrder(SalesOrder entity)
         {
             entity.OrderType = BusinessType.Quotation;
-            return entity;
+            return BillLines.Order(entity, EntryDC.Credit);
         }
     }
 }

@@ -1,0 +1,79 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace QuadaVan.Tests
+{
+    // Enters documents through the site as the document pages (Bill/*.aspx) do: lines into the session through
+    // Ajax/DoBill/AddAcctEntries and AddInvEntries, then one save. Other areas' tests may use these.
+    public static class Documents
+    {
+        // a new enterprise company, signed in; IDAB its account book
+        public static Site Company(out long IDAB)
+        {
+            Site site = new Site();
+            string email = Site.NewEmail();
+            site.SignUpAndConfirm(email);
+            IDAB = (long)Site.Scalar("select FIDAB from TAccountBook where FEmail = @p0 and FIsValid = 1", email);
+            return site;
+        }
+
+        // the id of an account of the company by its number (the chart a new company gets: 2100 receivable, 2500 bank,
+        // 3100 payable, 3300 tax payable, 6000 sales, 7000 cost of sales, 8000 expenses, ...)
+        public static long Account(long IDAB, string no)
+        {
+            return (long)Site.Scalar("select FIDAcct from TAccount where FIDAB = @p0 and FNO = @p1", IDAB, no);
+        }
+
+        // a customer (FType -1), supplier (1) or vendor (2) of the company, or an item (FIDInv) by its number
+        public static long Id(string table, long IDAB, string no)
+        {
+            return (long)Site.Scalar("select " + (table == "TInventory" ? "FIDInv" : table == "TLocation" ? "FIDLocation" : "FIDBE") + " from " + table + " where FIDAB = @p0 and FNO = @p1", IDAB, no);
+        }
+
+        // a draft line of a document of the type (inv, pur, exp, vou, qtvou); a voucher's credit lines are negative
+        public static void Line(Site site, string type, long entryID, long IDAccount, decimal amount, string desc = "")
+        {
+            Assert.Contains("Success", site.Post("/Ajax/DoBill/AddAcctEntries.ashx", "type", type, "EntryID", entryID.ToString(), "IDAccount", IDAccount.ToString(),
+                "Amount", amount.ToString(), "Desc", desc));
+        }
+
+        // an item line under the draft line entryIDAcct (its amount then replaces the line's)
+        public static void Item(Site site, string type, long entryIDAcct, long idInv, decimal qty, decimal price, long idLocation = 0)
+        {
+            Assert.Contains("Success", site.Post("/Ajax/DoBill/AddInvEntries.ashx", "type", type, "entryIDAcct", entryIDAcct.ToString(), "idInv", idInv.ToString(),
+                "qty", qty.ToString(), "unit", price.ToString(), "idLocation", idLocation.ToString()));
+        }
+
+        // saves the draft as document no of the date (yyyy-MM-dd, 2000-2020 on the website); fields: more head fields in
+        // pairs, e.g. "IDBE", id (credit documents), "IDAcctSettle", id (cash documents), "gst", "6", "IDBill", id (edit).
+        // Returns the document's id, or throws with the page's error.
+        public static long Save(Site site, string type, string no, string date, params string[] fields)
+        {
+            return Answer(site.Post("/Ajax/DoBill/SaveBill.ashx", new[] { "type", type, "NO", no, "Date", date, "rate", "1" }.Concat(fields).ToArray()));
+        }
+
+        // a receipt (recpt), payment (pay) or expense payment (payexp) of the customer/supplier/vendor IDBE paid through
+        // account IDAcct; settles: pairs of bill id and amount
+        public static long Settle(Site site, string type, long IDBE, string no, string date, long IDAcct, params object[] settles)
+        {
+            var fields = new[] { "type", type, "IDBE", IDBE.ToString(), "NO", no, "Date", date, "rate", "1", "IDAcctSettle", IDAcct.ToString() }.ToList();
+            for (int i = 0; i < settles.Length; i += 2)
+            {
+                fields.AddRange(new[] { "pay_" + settles[i], settles[i + 1].ToString() });
+            }
+            return Answer(site.Post("/Ajax/DoBill/SaveSettle.ashx", fields.ToArray()));
+        }
+
+        public static long Answer(string answer)
+        {
+            Match id = Regex.Match(answer, "\"returnId\":\"(\\d+)\"");
+            if (!id.Success)
+            {
+                throw new InvalidOperationException(answer);
+            }
+            return long.Parse(id.Groups[1].Value);
+        }
+    }
+}
