@@ -41,7 +41,7 @@ namespace QuadaVan.Main
                 }
                 else
                 {
-                    Response.Redirect(ConfigurationManager.AppSettings["OfficalSite"].ToString() + "/download/" + Resources.CFText.File_P_1);
+                    Response.Redirect(ConfigurationManager.AppSettings["OfficalSite"].ToString() + "/download/" + Resources.CFText.File_P_5);
                 }
             }
             else

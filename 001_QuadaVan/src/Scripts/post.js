@@ -1,6 +1,11 @@
 // Sends a form to its handler and shows the answer: a list of {Key, Value, ControlName} (Key "url" = go there),
 // or {result: "error", message}, or {type, message}.
 function postForm(form, messageId) {
+    return postFields(form.getAttribute("action"), formFields(form), messageId);
+}
+
+// A form's named fields, url-encoded (radios and checkboxes only when checked).
+function formFields(form) {
     var fields = [];
     for (var i = 0; i < form.elements.length; i++) {
         var e = form.elements[i];
@@ -8,7 +13,7 @@ function postForm(form, messageId) {
             fields.push(encodeURIComponent(e.name) + "=" + encodeURIComponent(e.value));
         }
     }
-    return postFields(form.getAttribute("action"), fields.join("&"), messageId);
+    return fields.join("&");
 }
 
 // Posts url-encoded fields to a handler and shows its answer as postForm does.

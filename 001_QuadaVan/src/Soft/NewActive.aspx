@@ -4,7 +4,7 @@
 <head><title>DraviNex - Activation</title><script src="/Scripts/post.js"></script></head>
 <body>
     <h2>Activate the desktop edition</h2>
-    <form action="/Ajax/Soft/SaveActivation.ashx" onsubmit="return postForm(this, 'activeMessage')">
+    <form action="/Ajax/Soft/SaveActivation.ashx" onsubmit="return activate(this)">
         <p>Machine number <input type="text" name="no" value="<%= CPUID %>" readonly="readonly" size="40" /></p>
         <p>Users <input type="text" name="userno" value="<%= UserAccount %>" readonly="readonly" size="3" />
             Edition <input type="text" name="Edition" value="<%= Edition %>" readonly="readonly" size="2" />
@@ -16,5 +16,18 @@
         <p><input type="submit" value="Activate" /></p>
         <p id="activeMessage"></p>
     </form>
+    <script>
+        function activate(form) {
+            var fields = formFields(form);
+            var request = new XMLHttpRequest();
+            request.open("GET", form.getAttribute("action") + "?" + fields);
+            request.onload = function () {
+                var answer = JSON.parse(request.responseText);
+                document.getElementById("activeMessage").innerHTML = answer.Key === "Success" ? "The desktop edition is activated." : answer.message.Value;
+            };
+            request.send();
+            return false;
+        }
+    </script>
 </body>
 </html>

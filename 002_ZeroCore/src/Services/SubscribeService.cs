@@ -74,7 +74,7 @@ namespace Zero.Core.Services
         public DateTime GetExpiredDate(long IDAB, string type, DateTime date, out bool hasSubscribe)
         {
             List<Subscribe> subscribes = repository.Get(IDAB, DateTime.MinValue, DateTime.MaxValue);
-            hasSubscribe = subscribes.Exists(c => c.Type == type && c.IsPaid == 1);
+            hasSubscribe = subscribes.Exists(c => (c.Type == type || c.Type == SubscribeType.ReportAll) && c.IsPaid == 1);
             return Common.GetExpiredDate(subscribes, new Subscribe { Type = type, NO = -1, PayDate = date });
         }
     }
