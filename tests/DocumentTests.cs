@@ -47,6 +47,40 @@ namespace QuadaVan.Tests
             Assert.Equal(new[] { "7000 40.00", "2500 -42.40", "2700 2.40" }, Ledger(IDAB, purchase));
         }
 
+        // a credit sale of 5 x 20 and one of 50 (5% tax) to the company's customer
+        private static long[] CreditSales(Site site, long IDAB)
+        {
+            site.GetText("/Bill/InvoiceEdit.aspx?type=inv");
+            Documents.Line(site, "inv", 1, Documents.Account(IDAB, "6000"), 0);
+            Documents.Item(site, "inv", 1, Documents.Id("TInventory", IDAB, "I001"), 5, 20);
+            long first = Documents.Save(site, "inv", "CR1", "2020-04-01", "gst", "5", "IDBE", Documents.Id("TBusinessEntity", IDAB, "C001").ToString(), "CreditTerm", "30");
+            Documents.Line(site, "inv", 1, Documents.Account(IDAB, "6000"), 50);
+            long second = Documents.Save(site, "inv", "CR2", "2020-04-02", "gst", "5", "IDBE", Documents.Id("TBusinessEntity", IDAB, "C001").ToString());
+            return new[] { first, second };
+        }
+
+        [Fact]
+        public void ReceiptSettlesBillsInPartOrWholeAndTakesGoodsBackTheRestStaysOpen()
+        {
+            long IDAB;
+            Site site = Documents.Company(out IDAB);
+            long[] sales = CreditSales(site, IDAB);
+            long customer = Documents.Id("TBusinessEntity", IDAB, "C001"), bank = Documents.Account(IDAB, "2500");
+            Assert.Equal(new[] { "6000 -100.00", "3300 -5.00", "2100 105.00" }, Ledger(IDAB, sales[0]));
+
+            long receipt = Documents.Settle(site, "recpt", customer, "R1", "2020-04-10", bank, sales[0], 60, sales[1], 52.5);
+            Assert.Equal(new[] { "2100 -60.00", "2100 -52.50", "2500 112.50" }, Ledger(IDAB, receipt));
+            string page = site.GetText("/Bill/Settlement.aspx?type=recpt&IDBE=" + customer);
+            Assert.Contains("<td>60.00</td><td>45.00</td>", page.Replace(" ", "").Replace("\n", ""));
+            Assert.DoesNotContain("CR2", page);
+
+            // one item back: 20 and its tax 1 come off what is owed
+            Documents.Settle(site, "recpt", customer, "R2", "2020-04-11", bank, "ret_" + Site.Scalar("select FIDBillEntryInv from TBillEntryInv where FIDBill = @p0", sales[0]), 1);
+            Assert.Contains("<td>81.00</td><td>24.00</td>", site.GetText("/Bill/Settlement.aspx?type=recpt&IDBE=" + customer).Replace(" ", "").Replace("\n", ""));
+            Assert.Equal(81m, Site.Scalar("select sum(FCurAmount) from TBillEntryAccount where FIDSettle = @p0 and FIsPay = 1", sales[0]));
+            Assert.Contains("Please input receipt details.", site.Post("/Ajax/DoBill/SaveSettle.ashx", "type", "recpt", "IDBE", customer.ToString(), "NO", "R3", "Date", "2020-04-12"));
+        }
+
         [Fact]
         public void SaveRefusesARepeatedNumberADateOutsideTheWindowAndNoLines()
         {

@@ -55,13 +55,13 @@ namespace QuadaVan.Tests
         }
 
         // a receipt (recpt), payment (pay) or expense payment (payexp) of the customer/supplier/vendor IDBE paid through
-        // account IDAcct; settles: pairs of bill id and amount
+        // account IDAcct; settles: pairs of bill id and amount, or of "ret_" + an item line's FIDBillEntryInv and the quantity back
         public static long Settle(Site site, string type, long IDBE, string no, string date, long IDAcct, params object[] settles)
         {
             var fields = new[] { "type", type, "IDBE", IDBE.ToString(), "NO", no, "Date", date, "rate", "1", "IDAcctSettle", IDAcct.ToString() }.ToList();
             for (int i = 0; i < settles.Length; i += 2)
             {
-                fields.AddRange(new[] { "pay_" + settles[i], settles[i + 1].ToString() });
+                fields.AddRange(new[] { (settles[i] is string ? "" : "pay_") + settles[i], settles[i + 1].ToString() });
             }
             return Answer(site.Post("/Ajax/DoBill/SaveSettle.ashx", fields.ToArray()));
         }

@@ -272,6 +272,7 @@ namespace Zero.DatabaseProvider
                         consignEntryAccount.FRefNo = accountEntryOld.FNoBill;
                         consignEntryAccount.FIDSettle = (accountEntry.IDBill);
                         consignExist.FPayAmount += accountEntry.CurAmount;
+                        consignEntryAccount.FIsPay = 1;     // 账龄表扣除的收付款
                         consign.FCurAmount += accountEntry.CurAmount;
                         entities.AddToTBillEntryAccount(consignEntryAccount);
                     }
@@ -367,6 +368,7 @@ namespace Zero.DatabaseProvider
                             //归属
                             consignEntryAccount = new TBillEntryAccount();
                             consignEntryAccount.FNoNature = (entryAmountNature);
+                            consignEntryAccount.FType = bill.BillType == BusinessType.Receipt ? DocType.RecEntry : DocType.PayEntry;   // 退货金额, 不计入已收付
                             consignEntryAccount.FDate = bill.Date;
                             consignEntryAccount.FIDAB = bill.IDAB;
                             consignEntryAccount.FIDBill = consign.FIDBill;
@@ -393,6 +395,7 @@ namespace Zero.DatabaseProvider
                             {
                                 consignEntryAccount = new TBillEntryAccount();
                                 consignEntryAccount.FNoNature = (taxAccountNature);
+                                consignEntryAccount.FType = bill.BillType == BusinessType.Receipt ? DocType.RecEntry : DocType.PayEntry;
                                 consignEntryAccount.FDate = bill.Date;
                                 consignEntryAccount.FIDAB = bill.IDAB;
                                 consignEntryAccount.FIDBill = consign.FIDBill;
@@ -425,6 +428,7 @@ namespace Zero.DatabaseProvider
                             consignEntryAccount.FNoBill = consign.FNoBill;
                             consignEntryAccount.FIDAcct = bill.IDAcctARAP;
                             consignEntryAccount.FEntryType = EntryType.ReturnCommon;
+                            consignEntryAccount.FIsPay = 1;
                             consignEntryAccount.FCur = bill.NatureCur;
                             consignEntryAccount.FRate = 1;
                             consignEntryAccount.FCurAmount = entry.CurAmount + entry.Tax;
