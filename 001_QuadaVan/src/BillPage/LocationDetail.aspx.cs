@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Zero.WebHelper;
 using Zero.Core.Services;
 using Zero.Core.Repositories;
@@ -22,6 +23,7 @@ namespace QuadaVan.BillPage
             IDAB = commonInformation.GetSessionIDAB();
             long InvID = RequestHelper.GetLong("InvID", 0);
             DateTime date = RequestHelper.GetDateTime("date", DateTime.Now.Date);
+            inventries = new Entities().TBillEntryInv.Where(c => c.FIDAB == IDAB && c.FIDInv == InvID && c.FIsConsignment == 1 && c.FDate <= date).OrderBy(c => c.FDate).ToList();
 
             Label lbTitle = (Label)Page.Master.FindControl("lbTitle");
             lbTitle.Text = "Consignment In";

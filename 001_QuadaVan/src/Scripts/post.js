@@ -16,8 +16,8 @@ function formFields(form) {
     return fields.join("&");
 }
 
-// Posts url-encoded fields to a handler and shows its answer as postForm does.
-function postFields(url, body, messageId) {
+// Posts url-encoded fields to a handler and shows its answer as postForm does; then calls done(answer), if given.
+function postFields(url, body, messageId, done) {
     var request = new XMLHttpRequest();
     request.open("POST", url);
     request.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
@@ -33,6 +33,9 @@ function postFields(url, body, messageId) {
             texts.push(list[i].Value);
         }
         document.getElementById(messageId).innerHTML = texts.join("<br/>");
+        if (done) {
+            done(answer);
+        }
     };
     request.send(body);
     return false;

@@ -1,0 +1,36 @@
+<%@ Page Language="C#" MasterPageFile="~/Torvelix/Net/Web/Views/Shared/Bill.Master" AutoEventWireup="true" Inherits="QuadaVan.BillPage.CategoryEdit" %>
+<%@ Import Namespace="Zero.DatabaseProvider" %>
+<%@ Import Namespace="System.Collections.Generic" %>
+<%@ Import Namespace="System.Linq" %>
+<asp:Content ContentPlaceHolderID="head" runat="server"><script src="/Scripts/post.js"></script><script src="/Scripts/allocation.js"></script></asp:Content>
+<asp:Content ContentPlaceHolderID="BillContent" runat="server">
+    <% var mine = Session["TBillCategoryEntry"] as List<TBillCategoryEntry> ?? new List<TBillCategoryEntry>(); %>
+    <div id="bill">
+        <input type="hidden" name="IDBill" value="<%= Model.IDBill %>" />
+        <p><%= Resources.InventoryText.CategoryAllocationNo %> <input name="NO" value="<%= Model.NO %>" />
+            Date <input name="Date" id="Date" value="<%= Model.Date.ToShortDateString() %>" />
+            <a href="#" onclick="window.location = '?ID=<%= Model.IDBill %>&Date=' + encodeURIComponent(document.getElementById('Date').value); return false;">Show at this date</a></p>
+        <table border="1">
+            <tr><th>Item</th><th>Name</th><th>Qty</th><th>Category</th>
+                <% foreach (var c in Model.Categorys) { %><th colspan="2"><%= c.Name %> (to date / this bill)</th><% } %><th></th></tr>
+            <% foreach (var inv in Model.Inventories) { %>
+            <tr><td><%= inv.NO %></td><td><%= inv.Name %></td><td><%= inv.TotalQty.ToString("0.##") %></td>
+                <td><select name="txt_<%= inv.IDInv %>"><% foreach (var c in Model.Categorys) { %><option value="<%= c.IDCategory %>"<%= c.IDCategory == inv.IDCategory ? " selected" : "" %>><%= c.Name %></option><% } %></select></td>
+                <% foreach (var c in Model.Categorys) { %>
+                <td id="t_<%= inv.IDInv %>_<%= c.IDCategory %>"><%= Model.BillEntries.Where(e => e.FIDInv == inv.IDInv && e.FIDCategory == c.IDCategory).Select(e => e.FQty.ToString("0.##")).FirstOrDefault() %></td>
+                <td><input size="5" data-inv="<%= inv.IDInv %>" data-id="<%= c.IDCategory %>" value="<%= mine.Where(e => e.FIDInv == inv.IDInv && e.FIDCategory == c.IDCategory).Select(e => (e.FQty * e.FInOut).ToString("0.##")).FirstOrDefault() %>" /></td>
+                <% } %>
+                <td><button type="button" onclick="saveQty('/Ajax/DoBill/SaveInoutQtyCategory.ashx', <%= inv.IDInv %>, <%= Model.IDBill %>, 'message')">Set quantities</button></td></tr>
+            <% } %>
+        </table>
+        <% if (Model.ConsignmentInventories.Count > 0) { %>
+        <h3>Consignment stock</h3>
+        <table border="1"><tr><th>Item</th><th>Name</th><th>Qty</th></tr>
+            <% foreach (var inv in Model.ConsignmentInventories) { %><tr><td><%= inv.NO %></td><td><%= inv.Name %></td><td><%= (inv.TotalQty * inv.Inout).ToString("0.##") %></td></tr><% } %>
+        </table>
+        <% } %>
+        <p><button type="button" onclick="saveBill('/Ajax/DoBill/SaveCategoryBill.ashx', 'bill', 'message', '/Bill/AllList.aspx?type=Category')">Save</button>
+            <a href="/Bill/AllList.aspx?type=Category">List</a></p>
+        <p id="message"></p>
+    </div>
+</asp:Content>

@@ -1,0 +1,27 @@
+// The allocation pages (Bill/CategoryEdit, ColorEdit, SizeEdit and the location edits).
+// One stock item's quantities go to the session through the page's quantity handler as "id,qty" values
+// (the inputs marked data-inv = the item, data-id = the category, colour, size or location).
+function saveQty(url, idInv, idBill, messageId, isCon) {
+    var inputs = document.querySelectorAll("input[data-inv='" + idInv + "']" + (isCon === undefined ? "" : "[data-con='" + isCon + "']"));
+    var body = [];
+    for (var i = 0; i < inputs.length; i++) {
+        if (inputs[i].value !== "") {
+            body.push("q" + i + "=" + encodeURIComponent(inputs[i].getAttribute("data-id") + "," + inputs[i].value));
+        }
+    }
+    return postFields(url + "?IDInv=" + idInv + "&IDBill=" + idBill + (isCon === undefined ? "" : "&IsCon=" + isCon), body.join("&"), messageId);
+}
+
+// Posts the named fields inside the element boxId to the save handler; on success goes to listUrl.
+function saveBill(url, boxId, messageId, listUrl) {
+    var fields = document.getElementById(boxId).querySelectorAll("input[name], select[name]");
+    var body = [];
+    for (var i = 0; i < fields.length; i++) {
+        body.push(encodeURIComponent(fields[i].name) + "=" + encodeURIComponent(fields[i].value));
+    }
+    return postFields(url, body.join("&"), messageId, function (answer) {
+        if (answer.type === "Success") {
+            window.location = listUrl;
+        }
+    });
+}
