@@ -75,7 +75,8 @@ namespace QuadaVan.Tests
         [Fact]
         public void J41_AllocatesStockByCategory()
         {
-            Site.Scalar("insert into TCategory (FIDAB, FName) values (@p0, 'Spare parts')", IDAB);
+            site.StartTrial();
+            Ok(site.Post("/Ajax/Base/SaveCategory.ashx", "ID", "0", "Name", "Spare parts"));
             Allocate("Category", "TCategory", "FIDCategory", "SaveInoutQtyCategory", "SaveCategoryBill", "DeleteCategoryBill", "AlLocationCate");
         }
 
@@ -134,7 +135,11 @@ namespace QuadaVan.Tests
             site.StartTrial();
             long inv = Id("select min(FIDInv) from TInventory where FIDAB = @p0"), category = Id("select min(FIDCategory) from TCategory where FIDAB = @p0"),
                 colour = Id("select min(FIDColor) from TColor where FIDAB = @p0");
-            string[] dates = { "01/12/2026", "05/12/2026" }, quantities = { "5", "-2" };
+            site.GetText("/Bill/InvoiceGeneral.aspx?type=pur");
+            Documents.Line(site, "pur", 1, Documents.Account(IDAB, "7000"), 0);
+            Documents.Item(site, "pur", 1, inv, 10, 4);
+            Documents.Save(site, "pur", "P001", "2020-03-08", "IDAcctSettle", Documents.Account(IDAB, "2500").ToString());
+            string[] dates = { "01/12/2020", "05/12/2020" }, quantities = { "5", "-2" };
             for (int i = 0; i < 2; i++)
             {
                 site.GetText("/Bill/CategoryEdit.aspx");
@@ -147,9 +152,12 @@ namespace QuadaVan.Tests
             foreach (string kind in new[] { "Category", "Color" })
             {
                 string id = "t_" + inv + "_" + (kind == "Category" ? category : colour);
-                Assert.Equal("", Cell(site.GetText("/Bill/" + kind + "Edit.aspx?Date=30/11/2026"), id));
-                Assert.Equal("5", Cell(site.GetText("/Bill/" + kind + "Edit.aspx?Date=04/12/2026"), id));
-                Assert.Equal("3", Cell(site.GetText("/Bill/" + kind + "Edit.aspx?Date=05/12/2026"), id));
+                Assert.Equal("0", Cell(site.GetText("/Bill/" + kind + "Edit.aspx?Date=01/03/2020"), "q_" + inv));
+                string page = site.GetText("/Bill/" + kind + "Edit.aspx?Date=30/11/2020");
+                Assert.Equal("10", Cell(page, "q_" + inv));
+                Assert.Equal("", Cell(page, id));
+                Assert.Equal("5", Cell(site.GetText("/Bill/" + kind + "Edit.aspx?Date=04/12/2020"), id));
+                Assert.Equal("3", Cell(site.GetText("/Bill/" + kind + "Edit.aspx?Date=05/12/2020"), id));
             }
         }
 

@@ -5,7 +5,7 @@
 <asp:Content ContentPlaceHolderID="head" runat="server"><script src="/Scripts/post.js"></script><script src="/Scripts/allocation.js"></script></asp:Content>
 <asp:Content ContentPlaceHolderID="BillContent" runat="server">
     <% var mine = Session["TBillColorEntry"] as List<TBillColorEntry> ?? new List<TBillColorEntry>(); %>
-    <div id="bill">
+    <fieldset id="bill">
         <input type="hidden" name="IDBill" value="<%= Model.IDBill %>" />
         <p><%= Resources.InventoryText.ColorAllocationNo %> <input name="NO" value="<%= Model.NO %>" />
             Date <input name="Date" id="Date" value="<%= Model.Date.ToShortDateString() %>" />
@@ -14,7 +14,7 @@
             <tr><th>Item</th><th>Name</th><th>Qty</th><th>Colour</th>
                 <% foreach (var c in Model.Colors) { %><th colspan="2"><%= c.FName %> (to date / this bill)</th><% } %><th></th></tr>
             <% foreach (var inv in Model.Inventories) { %>
-            <tr><td><%= inv.NO %></td><td><%= inv.Name %></td><td><%= inv.TotalQty.ToString("0.##") %></td>
+            <tr><td><%= inv.NO %></td><td><%= inv.Name %></td><td id="q_<%= inv.IDInv %>"><%= inv.TotalQty.ToString("0.##") %></td>
                 <td><select name="txt_<%= inv.IDInv %>"><% foreach (var c in Model.Colors) { %><option value="<%= c.FIDColor %>"<%= c.FIDColor == inv.IDColor ? " selected" : "" %>><%= c.FName %></option><% } %></select></td>
                 <% foreach (var c in Model.Colors) { %>
                 <td id="t_<%= inv.IDInv %>_<%= c.FIDColor %>"><%= Model.BillEntries.Where(e => e.FIDInv == inv.IDInv && e.FIDColor == c.FIDColor).Select(e => e.FQty.ToString("0.##")).FirstOrDefault() %></td>
@@ -26,5 +26,5 @@
         <p><button type="button" onclick="saveBill('/Ajax/DoBill/SaveColorBill.ashx', 'bill', 'message', '/Bill/AllList.aspx?type=Color')">Save</button>
             <a href="/Bill/AllList.aspx?type=Color">List</a></p>
         <p id="message"></p>
-    </div>
+    </fieldset>
 </asp:Content>

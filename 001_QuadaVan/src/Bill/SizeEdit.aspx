@@ -5,7 +5,7 @@
 <asp:Content ContentPlaceHolderID="head" runat="server"><script src="/Scripts/post.js"></script><script src="/Scripts/allocation.js"></script></asp:Content>
 <asp:Content ContentPlaceHolderID="BillContent" runat="server">
     <% var mine = Session["TBillSizeEntry"] as List<TBillSizeEntry> ?? new List<TBillSizeEntry>(); %>
-    <div id="bill">
+    <fieldset id="bill">
         <input type="hidden" name="IDBill" value="<%= Model.IDBill %>" />
         <p><%= Resources.InventoryText.SizeAllocationNo %> <input name="NO" value="<%= Model.NO %>" />
             Date <input name="Date" id="Date" value="<%= Model.Date.ToShortDateString() %>" />
@@ -14,7 +14,7 @@
             <tr><th>Item</th><th>Name</th><th>Qty</th><th>Size</th>
                 <% foreach (var c in Model.Sizes) { %><th colspan="2"><%= c.FName %> (to date / this bill)</th><% } %><th></th></tr>
             <% foreach (var inv in Model.Inventories) { %>
-            <tr><td><%= inv.NO %></td><td><%= inv.Name %></td><td><%= inv.TotalQty.ToString("0.##") %></td>
+            <tr><td><%= inv.NO %></td><td><%= inv.Name %></td><td id="q_<%= inv.IDInv %>"><%= inv.TotalQty.ToString("0.##") %></td>
                 <td><select name="txt_<%= inv.IDInv %>"><% foreach (var c in Model.Sizes) { %><option value="<%= c.FIDSize %>"<%= c.FIDSize == inv.IDSize ? " selected" : "" %>><%= c.FName %></option><% } %></select></td>
                 <% foreach (var c in Model.Sizes) { %>
                 <td id="t_<%= inv.IDInv %>_<%= c.FIDSize %>"><%= Model.BillEntries.Where(e => e.FIDInv == inv.IDInv && e.FIDSize == c.FIDSize).Select(e => e.FQty.ToString("0.##")).FirstOrDefault() %></td>
@@ -26,5 +26,5 @@
         <p><button type="button" onclick="saveBill('/Ajax/DoBill/SaveSizeBill.ashx', 'bill', 'message', '/Bill/AllList.aspx?type=Size')">Save</button>
             <a href="/Bill/AllList.aspx?type=Size">List</a></p>
         <p id="message"></p>
-    </div>
+    </fieldset>
 </asp:Content>

@@ -12,14 +12,9 @@ function saveQty(url, idInv, idBill, messageId, isCon) {
     return postFields(url + "?IDInv=" + idInv + "&IDBill=" + idBill + (isCon === undefined ? "" : "&IsCon=" + isCon), body.join("&"), messageId);
 }
 
-// Posts the named fields inside the element boxId to the save handler; on success goes to listUrl.
+// Posts the named fields of the fieldset boxId to the save handler; on success goes to listUrl.
 function saveBill(url, boxId, messageId, listUrl) {
-    var fields = document.getElementById(boxId).querySelectorAll("input[name], select[name]");
-    var body = [];
-    for (var i = 0; i < fields.length; i++) {
-        body.push(encodeURIComponent(fields[i].name) + "=" + encodeURIComponent(fields[i].value));
-    }
-    return postFields(url, body.join("&"), messageId, function (answer) {
+    return postFields(url, formFields(document.getElementById(boxId)), messageId, function (answer) {
         if (answer.type === "Success") {
             window.location = listUrl;
         }
