@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -14,6 +17,21 @@ namespace QuadaVan.Tests
             string mail = Site.Mail(email);
             Assert.Equal(home, Site.Location(site.Get(WebUtility.HtmlDecode(Regex.Match(mail, @"http://127\.0\.0\.1:8080(/Ajax/" + portal + @"/Regist\.ashx\?[^""<]+)").Groups[1].Value))));
             return Regex.Match(mail, @"code=(\d{6})").Groups[1].Value;
+        }
+
+        // a referred purchase made with the order form; a paid one gets its serial through PayPal's verified IPN (the test marks it paid)
+        private static void Purchase(string name, string no, int isCPA, bool paid)
+        {
+            Site buyer = new Site();
+            string answer = buyer.Post("/Ajax/Soft/SavePurchase.ashx", "txtName", name, "txtAddr", "1 Road", "txtConPer", "Lee", "txtConNO", "555", "txtEmail", Site.NewEmail(),
+                "ddlCountry", "United States", "userCount", "5", "txtAmount", "100", "IsCPA", isCPA.ToString(), "Edition", "P", "ddlCurrency", "USD", "CPANO", no);
+            if (paid)
+            {
+                var ipn = new Dictionary<string, string> { { "option_selection1", Regex.Match(answer, @"""value"":(\d+)").Groups[1].Value }, { "option_selection2", "en-gb" },
+                    { "payment_status", "Completed" }, { "txn_id", System.Guid.NewGuid().ToString() } };
+                Assert.Equal("COMPLETED", new HttpClient().PostAsync("http://127.0.0.1:8082/complete", new FormUrlEncodedContent(ipn)).Result.Content.ReadAsStringAsync().Result);
+                buyer.Post("/Ajax/Paypal/PurchaseSoft.ashx", ipn.SelectMany(field => new[] { field.Key, field.Value }).ToArray());
+            }
         }
 
         [Fact]
@@ -81,6 +99,35 @@ namespace QuadaVan.Tests
             profile.CopyTo(fields, 0);
             new[] { "txtOldPassword", oldPassword, "txtNewPassword", newPassword, "txtConPassword", retyped }.CopyTo(fields, profile.Length);
             return fields;
+        }
+
+        [Fact]
+        public void J81_J84_EachPortalListsOnlyItsOwnReferredPurchasesWithASerial()
+        {
+            Site cpa = new Site();
+            Site reseller = new Site();
+            string cpaEmail = Site.NewEmail();
+            string resellerEmail = Site.NewEmail();
+            RegisterAndConfirm(cpa, "CPA", cpaEmail, "/CPA/Infor.aspx");
+            RegisterAndConfirm(reseller, "Reseller", resellerEmail, "/Reseller/Index.aspx");
+            string cpaNo = (string)Site.Scalar("select FNO from TAccountBookCPA where FEmail = @p0", cpaEmail);
+            string resellerNo = (string)Site.Scalar("select FNO from TAccountBookReseller where FEmail = @p0", resellerEmail);
+            string tag = System.Guid.NewGuid().ToString("N");
+            foreach (string no in new[] { cpaNo, resellerNo })
+            {
+                Purchase(no + " CPA " + tag, no, 0, true);
+                Purchase(no + " reseller " + tag, no, 2, true);
+                Purchase(no + " unpaid " + tag, no, no == cpaNo ? 0 : 2, false);
+            }
+
+            string list = cpa.GetText("/Ajax/CPA/GetPurchaseInfor.ashx");
+            Assert.Contains("\"records\":1,", list);
+            Assert.Contains("\"" + cpaNo + " CPA " + tag + "\",\"Professional\"", list);
+            Assert.Contains("\"138.00\",\"(38.00)\",\"100.00\"", list);
+            list = reseller.GetText("/Ajax/Reseller/GetPurchaseInforReseller.ashx");
+            Assert.Contains("\"records\":1,", list);
+            Assert.Contains("\"" + resellerNo + " reseller " + tag + "\"", list);
+            Assert.Contains("\"100.00\",\"Delivered\"", list);
         }
 
         [Fact]
