@@ -82,6 +82,62 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
+        public void J28_ExpenseOfAVendorIsOwedUntilPaidAndACashExpenseIsPaidAtOnce()
+        {
+            long IDAB;
+            Site site = Documents.Company(out IDAB);
+            long bank = Documents.Account(IDAB, "2500"), travel = Documents.Account(IDAB, "8100");
+            site.GetText("/Bill/Expense.aspx");
+            Documents.Line(site, "exp", 1, travel, 80);
+            long owed = Documents.Save(site, "exp", "E1", "2020-05-01", "BEName", "Vendor A");
+            Assert.Equal(new[] { "8100 80.00", "3200 -80.00" }, Ledger(IDAB, owed));
+            long payment = Documents.Settle(site, "payexp", Documents.Id("TBusinessEntity", IDAB, "V001"), "PE1", "2020-05-02", bank, owed, 80);
+            Assert.Equal(new[] { "3200 80.00", "2500 -80.00" }, Ledger(IDAB, payment));
+
+            Assert.Contains("Expenses (Cash)", site.GetText("/Bill/ExpenseGeneral.aspx"));
+            Documents.Line(site, "exp", 1, travel, 25);
+            Assert.Equal(new[] { "8100 25.00", "2500 -25.00" }, Ledger(IDAB, Documents.Save(site, "exp", "E2", "2020-05-03", "IDAcctSettle", bank.ToString())));
+        }
+
+        [Fact]
+        public void J29_AllInOneEntryBooksEachLineAgainstTheBalanceAccountAndAVoucherMustBalance()
+        {
+            long IDAB;
+            Site site = Documents.Company(out IDAB);
+            long bank = Documents.Account(IDAB, "2500");
+            site.GetText("/Bill/AccountingEdit.aspx");
+            Documents.Line(site, "qtvou", 1, Documents.Account(IDAB, "6000"), -70);
+            Documents.Line(site, "qtvou", 2, Documents.Account(IDAB, "8000"), 30);
+            long entry = Documents.Save(site, "qtvou", "G1", "2020-05-03", "IDAcctBalance", bank.ToString());
+            Assert.Equal(new[] { "6000 -70.00", "8000 30.00", "2500 70.00", "2500 -30.00" }, Ledger(IDAB, entry));
+
+            Assert.Contains("value=\"T-001\"", site.GetText("/Bill/VoucherEdit.aspx"));
+            Documents.Line(site, "vou", 1, bank, 500);
+            Documents.Line(site, "vou", 2, Documents.Account(IDAB, "5000"), -400);
+            Assert.Contains("The amounts in and out must be equal.", site.Post("/Ajax/DoBill/SaveBill.ashx", "type", "vou", "NO", "T-001", "Date", "2020-05-02"));
+            Documents.Line(site, "vou", 3, Documents.Account(IDAB, "5000"), -100);
+            Assert.Equal(new[] { "2500 500.00", "5000 -400.00", "5000 -100.00" }, Ledger(IDAB, Documents.Save(site, "vou", "T-001", "2020-05-02")));
+        }
+
+        [Fact]
+        public void J30_PersonalIncomeExpenseAndRecordingsBookWithoutTax()
+        {
+            long IDAB;
+            Site site = Documents.Company(out IDAB, "p");
+            long bank = Documents.Account(IDAB, "400");
+            Assert.Contains("Salary or Income", site.GetText("/Bill/PersonalInvoice.aspx"));
+            Documents.Line(site, "inv", 1, Documents.Account(IDAB, "100"), 3000);
+            Assert.Equal(new[] { "100 -3000.00", "400 3000.00" }, Ledger(IDAB, Documents.Save(site, "inv", "S1", "2020-06-30", "IDAcctSettle", bank.ToString())));
+            Assert.Contains("Personal Expenses", site.GetText("/Bill/PersonalExpense.aspx"));
+            Documents.Line(site, "exp", 1, Documents.Account(IDAB, "201"), 40);
+            Assert.Equal(new[] { "201 40.00", "402 -40.00" }, Ledger(IDAB, Documents.Save(site, "exp", "X1", "2020-07-01", "IDAcctSettle", Documents.Account(IDAB, "402").ToString())));
+            Assert.Contains("Other Recordings", site.GetText("/Bill/PersonalVoucher.aspx"));
+            Documents.Line(site, "vou", 1, Documents.Account(IDAB, "401"), 100);
+            Documents.Line(site, "vou", 2, bank, -100);
+            Assert.Equal(new[] { "401 100.00", "400 -100.00" }, Ledger(IDAB, Documents.Save(site, "vou", "T-001", "2020-07-02")));
+        }
+
+        [Fact]
         public void SaveRefusesARepeatedNumberADateOutsideTheWindowAndNoLines()
         {
             long IDAB;

@@ -9,12 +9,13 @@ namespace QuadaVan.Tests
     // Ajax/DoBill/AddAcctEntries and AddInvEntries, then one save. Other areas' tests may use these.
     public static class Documents
     {
-        // a new enterprise company, signed in; IDAB its account book
-        public static Site Company(out long IDAB)
+        // a new company, signed in: enterprise (kind f) or personal (p); IDAB its account book
+        public static Site Company(out long IDAB, string kind = "f")
         {
             Site site = new Site();
             string email = Site.NewEmail();
-            site.SignUpAndConfirm(email);
+            string link = Regex.Match(site.SignUp(email, kind), @"http://127\.0\.0\.1:8080(/Main/CompleteRegist\.aspx\?[^""<]+)").Groups[1].Value;
+            site.Get(System.Net.WebUtility.HtmlDecode(link));
             IDAB = (long)Site.Scalar("select FIDAB from TAccountBook where FEmail = @p0 and FIsValid = 1", email);
             return site;
         }

@@ -1,3 +1,3 @@
 <%@ Page Language="C#" MasterPageFile="~/Torvelix/Net/Web/Views/Shared/Bill.Master" AutoEventWireup="true" Inherits="QuadaVan.BillPage.InvoiceGeneral" %>
-<asp:Content ContentPlaceHolderID="BillContent" runat="server"><% bool credit = false, items = true, voucher = false; %>
+<asp:Content ContentPlaceHolderID="BillContent" runat="server"><% bool credit = false, items = true, voucher = false, tax = true; %>
 <!-- #include virtual="/Bill/BillEdit.inc" --></asp:Content>

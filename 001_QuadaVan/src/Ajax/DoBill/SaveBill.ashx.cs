@@ -82,7 +82,6 @@ namespace QuadaVan.Ajax.DoBill
             bill.Amount = total.Total;
             bill.CurAmount = total.CurTotal;
             bill.TaxAmount = total.GSTTotal;
-            bill.IDBE = RequestHelper.GetLong("IDBE", 0);
             bill.IDAcctBalance = RequestHelper.GetLong("IDAcctBalance", 0);
             if (arapNature != "")
             {
@@ -139,6 +138,15 @@ namespace QuadaVan.Ajax.DoBill
             bill.DeliveryNO = RequestHelper.GetString("DeliveryNO", "");
             bill.PackingListNO = RequestHelper.GetString("PackingListNO", "");
             bill.UserNo = commonInformation.GetSessionUserNo();
+            // 往来单位: 其 id, 或其名称 (客户 -1, 供应商, 费用商)
+            bill.IDBE = RequestHelper.GetLong("IDBE", 0);
+            if (bill.IDBE <= 0 && RequestHelper.GetString("BEName", "") != "")
+            {
+                short type = bill.BillType == BusinessType.Invoice || bill.BillType == BusinessType.Receipt ? (short)-1
+                    : bill.BillType == BusinessType.Purchase || bill.BillType == BusinessType.Payment ? BusinessType.Supplier : BusinessType.Vendor;
+                BusinessEntity be = Helper.getContainer().Resolve<BusinessEntityService>().GetBusinessEntity(bill.IDAB, type, RequestHelper.GetString("BEName", ""));
+                bill.IDBE = be == null ? 0 : be.IDBE;
+            }
             bill.IsRecurring = RequestHelper.GetShort("IsRecurring", 0);
             bill.Frequency = RequestHelper.GetString("Frequency", "monthly");
             bill.RecurringDesc = RequestHelper.GetString("RecurringDesc", "");

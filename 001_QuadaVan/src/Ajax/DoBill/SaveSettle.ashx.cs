@@ -49,7 +49,6 @@ namespace QuadaVan.Ajax.DoBill
             bill.IDAB = commonInformation.GetSessionIDAB();
             bill.BillType = type;
             string error = SaveBill.ReadHead(bill, commonInformation, billService);
-            bill.IDBE = RequestHelper.GetLong("IDBE", 0);
             bill.IDAcctARAP = commonInformation.GetDefaultAccountID(bill.IDAB, arapNature);
             bill.IDAcctReturn = commonInformation.GetDefaultAccountID(bill.IDAB, returnNature);
             bill.IDAcctTax = commonInformation.GetDefaultAccountID(bill.IDAB, taxNature);
