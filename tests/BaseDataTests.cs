@@ -1,4 +1,7 @@
 using System;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace QuadaVan.Tests
@@ -6,12 +9,13 @@ namespace QuadaVan.Tests
     // The jobs of base data, settings, users and access rights, driven over HTTP on the running site.
     public class BaseDataTests
     {
-        // a new enterprise company, signed in
-        private static Site Company(out long IDAB)
+        // a new company of the given kind (f enterprise, p personal), confirmed and signed in
+        private static Site Company(out long IDAB, string kind = "f")
         {
             Site site = new Site();
             string email = Site.NewEmail();
-            site.SignUpAndConfirm(email);
+            string link = Regex.Match(site.SignUp(email, kind), @"http://127\.0\.0\.1:8080(/Main/CompleteRegist\.aspx\?[^""<]+)").Groups[1].Value;
+            Assert.Contains("Index", Site.Location(site.Get(WebUtility.HtmlDecode(link))));
             IDAB = (long)Site.Scalar("select FIDAB from TAccountBook where FEmail = @p0", email);
             return site;
         }
@@ -178,6 +182,154 @@ namespace QuadaVan.Tests
             Assert.Contains("/Base/InvEdit.aspx", site.Post("/Ajax/Base/DeleteLocation.ashx", "ID", van.ToString()));
             Assert.Contains("/Base/InvEdit.aspx", site.Post("/Ajax/Base/DeleteSize.ashx", "ID", xl.ToString()));
             Assert.Equal(0, Id("select count(*) from TSize where FIDSize = @p0", xl));
+        }
+        [Fact]
+        public void J12_PersonalItemsAreAccountsWithTheItemMessages()
+        {
+            long IDAB;
+            Site site = Company(out IDAB, "p");
+            Assert.Contains("/Base/PersonalItemList.aspx", site.GetText("/Soft/PersonalIndex.aspx"));
+            Assert.Contains("Personal items", site.GetText("/Base/PersonalItemList.aspx"));
+            Assert.Contains("Create Personal Item", site.GetText("/Base/PersonalItemEdit.aspx"));
+            long account = Id("select min(FIDAcct) from TAccount where FIDAB = @p0", IDAB);
+            string no = (string)Site.Scalar("select FNO from TAccount where FIDAcct = @p0", account);
+            Assert.Contains("Edit Personal Item", site.GetText("/Base/PersonalItemEdit.aspx?ID=" + account));
+            Assert.Contains("This item code already exists.", site.Post("/Ajax/Base/SaveAccount.ashx", "FIDAcct", "0", "FNO", no, "FName", "Again", "FNONature", "Expenses"));
+        }
+
+        [Fact]
+        public void J14_J15_OpeningBalancesAndTheBalanceAtADate()
+        {
+            long IDAB;
+            Site site = Company(out IDAB);
+            long supplier = Id("select FIDBE from TBusinessEntity where FIDAB = @p0 and FType = 1", IDAB);
+            long item = Id("select min(FIDInv) from TInventory where FIDAB = @p0", IDAB);
+            long account = Id("select FIDAcct from TAccount where FIDAB = @p0 and FNO = '1000'", IDAB);
+            long ar = Id("select FIDAcct from TAccount where FIDAB = @p0 and FNONature = 'AccountsReceivable'", IDAB);
+            Site.Scalar("insert into TBill (FIDAB, FIDBE, FBillType, FIsBalance, FNoBill, FAmount, FCur, FDate) values (@p0, @p1, 'pur', 1, 'OB1', 250, 'USD', '2025-01-01')", IDAB, supplier);
+            Site.Scalar("insert into TBillEntryInv (FIDAB, FIDInv, FIsBalance, FNoBill, FQty, FAmount, FDate) values (@p0, @p1, 1, 'OB2', 5, 50, '2025-01-01')", IDAB, item);
+            Site.Scalar("insert into TBillEntryAccount (FIDAB, FIDAcct, FBillType, FIsBalance, FAmount, FCurAmount, FDC, FDate) values (@p0, @p1, 'vou', 1, 300, 300, 1, '2025-01-01'), (@p0, @p1, 'vou', 0, 20, 20, -1, '2025-02-01'), (@p0, @p2, 'vou', 1, 70, 70, 1, '2025-01-01')", IDAB, account, ar);
+
+            Assert.Contains("<td>S001</td><td>Supplier A</td><td>OB1</td><td>01/01/2025</td><td>USD</td><td>250.00</td>", site.GetText("/Base/BalanceBE.aspx?type=1"));
+            Assert.DoesNotContain("OB1", site.GetText("/Base/BalanceBE.aspx?type=-1"));
+            Assert.Contains("<td>OB2</td><td>01/01/2025</td><td>5.0000</td><td>50.00</td>", site.GetText("/Base/BalanceInv.aspx"));
+            string balances = site.GetText("/Ajax/Base/AccountBalance.ashx");
+            Assert.Contains("\"1000 Investment\",300.00," + account, balances);
+            Assert.DoesNotContain("," + ar + "]", balances);
+
+            Assert.Equal("280.00", site.GetText("/Ajax/Base/GetAccountBalance.ashx?IDAcct=" + account + "&date=15/02/2025"));
+            Assert.Equal("300.00", site.GetText("/Ajax/Base/GetAccountBalance.ashx?IDAcct=" + account + "&date=15/01/2025"));
+            Assert.Equal("0.00", site.GetText("/Ajax/Base/GetAccountBalance.ashx?IDAcct=" + account + "&date=01/01/2025"));
+        }
+
+        [Fact]
+        public void J23_J24_FixedAssetsNeedTheFunctionsZoneAndKeepTheirCodes()
+        {
+            long IDAB;
+            Site site = Company(out IDAB);
+            Assert.StartsWith("/Main/SubscribeReport.aspx", Site.Location(site.Get("/Base/AddFixedAssetsNature.aspx")));
+            Assert.StartsWith("/Main/SubscribeReport.aspx", Site.Location(site.Get("/Base/AddFixedAssets.aspx")));
+            site.StartTrial();
+
+            Assert.Contains("<td>VEH</td><td>Vehicles</td><td>20.0000</td>", site.GetText("/Base/AddFixedAssetsNature.aspx?sql=1&code=VEH&name=Vehicles&rate=20&method=true"));
+            Assert.Contains("already exists", site.GetText("/Base/AddFixedAssetsNature.aspx?sql=1&code=VEH&name=Again&rate=10&method=false"));
+            Assert.Contains("Saved successfully", site.Post("/Base/AddFixedAssets.aspx", "sql", "1", "code", "CAR1", "nature", "VEH", "date", "15/03/2024", "cost", "12000", "desc", "Van", "rate", "0"));
+            Assert.Contains("already exists", site.Post("/Base/AddFixedAssets.aspx", "sql", "1", "code", "CAR1", "nature", "VEH", "date", "15/03/2024", "cost", "1", "desc", "", "rate", "0"));
+            Assert.Contains("in use and cannot be deleted", site.GetText("/Base/AddFixedAssetsNature.aspx?sql=0&code=VEH"));
+
+            Assert.Equal("/Base/SearchFixedAssets.aspx?range=ALL&range2=ALL", Site.Location(site.Get("/Base/EditFixedAssets.aspx?sql=2&code=CAR1&nature=VEH&date=16/03/2024&cost=11000&desc=Old+van&rate=25")));
+            Assert.Contains("<td>CAR1</td><td>VEH</td><td>16/03/2024</td>", site.GetText("/Base/SearchFixedAssets.aspx?range=ALL&range2=ALL"));
+            Assert.Contains("value=\"Old van\"", site.GetText("/Base/EditFixedAssets.aspx?code=CAR1&desc=Old+van"));
+            Assert.Equal(11000m, (decimal)Site.Scalar("select FAcquireCost from TFixedAssets where FIDAB = @p0", IDAB));
+            Site.Location(site.Get("/Base/EditFixedAssets.aspx?sql=0&code=CAR1"));
+            Assert.Equal("/Base/AddFixedAssetsNature.aspx", Site.Location(site.Get("/Base/AddFixedAssetsNature.aspx?sql=0&code=VEH")));
+            Assert.Equal(0, Id("select count(*) from TFixedAssetsNature where FIDAB = @p0", IDAB));
+        }
+
+        [Fact]
+        public void J25_J77_SettingsSaveTheYearStartTheCompanyAndItsLogo()
+        {
+            long IDAB;
+            Site site = Company(out IDAB);
+            HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = site.Cookies });
+            Func<string, string, string> upload = (url, type) =>
+            {
+                ByteArrayContent file = new ByteArrayContent(new byte[] { 71, 73, 70, 56, 57, 97, 1, 0, 1, 0, 0, 0, 0, 59 });
+                file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(type);
+                MultipartFormDataContent form = new MultipartFormDataContent { { file, "txtLogo", "logo.gif" } };
+                return client.PostAsync(Site.Root + url, form).Result.Content.ReadAsStringAsync().Result;
+            };
+            Assert.Contains("not supported", upload("/Ajax/Base/UploadFiles.ashx", "text/plain"));
+            string logo = Regex.Match(upload("/Ajax/Base/UploadFiles.ashx", "image/gif"), "\"url\":\"([^\"]+)\"").Groups[1].Value;
+            Assert.EndsWith(".gif", logo);
+            Assert.Equal(HttpStatusCode.OK, site.Get("/Upload/" + IDAB + "/" + logo).StatusCode);
+
+            Assert.Contains("Saved successfully", site.Post("/Ajax/Base/SaveSystem.ashx", "StartDay", "1", "StartMonth", "4", "StartYear", "2025", "Name", "Acme Ltd", "Address", "1 Road", "Logo", logo));
+            string settings = site.GetText("/Base/SetSystem.aspx");
+            Assert.Contains("name=\"StartMonth\" size=\"2\" value=\"4\"", settings);
+            Assert.Contains("src=\"/Upload/" + IDAB + "/" + logo + "\"", settings);
+            Assert.Equal("Acme Ltd", Site.Scalar("select FName from TAccountBook where FIDAB = @p0", IDAB));
+            Assert.Contains("Acme Ltd", site.GetText("/Main/Index.aspx"));
+
+            site.Post("/Ajax/Base/DeleteFiles.ashx", "name", logo);
+            Assert.Equal(HttpStatusCode.NotFound, site.Get("/Upload/" + IDAB + "/" + logo).StatusCode);
+            string shared = Regex.Match(upload("/Ajax/Base/UploadWAFiles.ashx", "image/png"), "\"url\":\"([^\"]+)\"").Groups[1].Value;
+            Assert.Equal(HttpStatusCode.OK, site.Get("/Upload/WA/" + shared).StatusCode);
+
+            long personal;
+            Site person = Company(out personal, "p");
+            Assert.Contains("/Base/SetSystem_Personal.aspx", person.GetText("/Soft/PersonalIndex.aspx"));
+            person.Post("/Ajax/Base/SaveSystem.ashx", "StartDay", "6", "StartMonth", "7", "StartYear", "2024", "Name", "My books");
+            Assert.Contains("name=\"StartDay\" size=\"2\" value=\"6\"", person.GetText("/Base/SetSystem_Personal.aspx"));
+        }
+
+        [Fact]
+        public void J26_LookupsTakeTheGroupRangeAndPastDescriptions()
+        {
+            long IDAB;
+            Site site = Company(out IDAB);
+            site.Post("/Ajax/Base/SaveGroup.ashx", "ID", "0", "NO", "G1", "Name", "One");
+            long group = Id("select FIDAccountLevel from TAccountLevel where FIDAB = @p0", IDAB);
+            site.Post("/Ajax/Base/SaveAccount.ashx", "FIDAcct", "0", "FIDAccountLevel", group.ToString(), "FNO", "1700", "FName", "In group", "FNONature", "CurrentAssets");
+            string lookup = site.GetText("/Ajax/DDLData/AccountGeneral.ashx?term=&add=All&From=G1&To=G1");
+            Assert.Contains("1700 In group", lookup);
+            Assert.DoesNotContain("1000 Investment", lookup);
+            Assert.Contains("1000 Investment", site.GetText("/Ajax/DDLData/AccountGeneral.ashx?term=invest"));
+
+            Site.Scalar("insert into TBill (FIDAB, FBillType, FDesc, FDate) values (@p0, 'pur', 'Paper', '2025-01-01'), (@p0, 'pur', 'Paper', '2025-01-02'), (@p0, 'inv', 'Sold', '2025-01-02')", IDAB);
+            Assert.Equal("[{\"id\":0,\"label\":\"Paper\",\"value\":null,\"tag\":null,\"NO\":null}]", site.GetText("/Ajax/Base/GetDesc.ashx?type=pur"));
+        }
+
+        [Fact]
+        public void J78_J79_J80_UsersGetRightsAndTheUnpaidCapRemovesThem()
+        {
+            long IDAB;
+            Site site = Company(out IDAB);
+            site.StartTrial();
+            string no = "U" + Guid.NewGuid().ToString("N").Substring(0, 8), email = Site.NewEmail();
+            Assert.Contains("/Base/UserList.aspx", site.Post("/Ajax/Base/SaveUser.ashx", "NO", no, "FristName", "Ann", "LastName", "Lee", "Email", email, "Password", "secret"));
+            Assert.Contains("repeated", site.Post("/Ajax/Base/SaveUser.ashx", "NO", no, "Email", Site.NewEmail()));
+            Assert.Contains("already registered", site.Post("/Ajax/Base/SaveUser.ashx", "NO", no + "x", "Email", email));
+            long user = Id("select FIDUser from TUser where FNO = @p0", no);
+
+            Assert.Contains("Access rights of " + no + " Ann Lee", site.GetText("/Base/AccessRights.aspx?id=" + user));
+            site.Post("/Ajax/Base/SaveAccessRight.ashx", "idUser", user.ToString(), "ObjectNO", "Account", "Operate", "All", "IsAccessRight", "0");
+            Assert.Contains("<td>Account</td><td>All</td><td>No</td>", site.GetText("/Base/AccessRights.aspx?id=" + user));
+            Site ann = new Site();
+            ann.Post("/Ajax/Main/Login.ashx", "txtEmail", email, "txtPassword", "secret");
+            Assert.Equal("/Main/NoAccessRight.aspx", Site.Location(ann.Get("/Base/AccountList.aspx")));
+            Assert.Equal(HttpStatusCode.OK, ann.Get("/Base/InvList.aspx").StatusCode);
+
+            Assert.Contains("\"Value\":\"0\"", site.GetText("/Ajax/SubscribeHandle/GetUserAccount.asmx"));
+            string users = site.GetText("/Ajax/Base/Users.ashx");
+            Assert.DoesNotContain(no, users);
+            Assert.Contains("Users", site.GetText("/Base/UserList.aspx"));
+            Assert.Equal(0, Id("select count(*) from TUser where FIDUser = @p0", user));
+
+            site.Post("/Ajax/Base/SaveUser.ashx", "NO", no + "d", "Email", Site.NewEmail(), "Password", "x");
+            long other = Id("select FIDUser from TUser where FNO = @p0", no + "d");
+            Assert.Contains("\"url\"", site.Post("/Ajax/Base/DeleteUser.asmx", "idUser", other.ToString()));
+            Assert.Equal(0, Id("select count(*) from TUserAccount where FIDUser = @p0", other));
         }
     }
 }

@@ -11,6 +11,7 @@
     <h3>Items and settings</h3>
     <ul>
         <li><a href="/Base/PersonalItemList.aspx">Personal items</a></li>
+        <li><a href="/Base/SetSystem_Personal.aspx">Settings</a></li>
     </ul>
     <h3>Personal accounts</h3>
     <ul>

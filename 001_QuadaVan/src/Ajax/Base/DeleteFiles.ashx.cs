@@ -42,7 +42,7 @@ namespace QuadaVan.Ajax.Base
                 string name = RequestHelper.GetString("name", "");
                 if (name != "")
                 {
-                    string ImgUploadDir = System.Configuration.ConfigurationManager.AppSettings["UploadDir"].ToString() + idab + "\\";
+                    string ImgUploadDir = System.Configuration.ConfigurationManager.AppSettings["UploadDir"].ToString() + idab + "/";
                     string ImgShowDirNew = ConfigurationManager.AppSettings["ShowDir"].ToString() + idab + "/" + name;
                     string fileName = Path.GetFileName(name);
                     if (System.IO.Directory.Exists(ImgUploadDir) == true)

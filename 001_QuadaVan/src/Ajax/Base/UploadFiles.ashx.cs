@@ -62,7 +62,7 @@ namespace QuadaVan.Ajax.Base
 
                 string uploadPath = time.Year.ToString() + time.Month.ToString() + time.Day.ToString() + time.Hour.ToString() + time.Minute.ToString() + time.Second.ToString() + ex;
 
-                string url = ConfigurationManager.AppSettings["UploadDir"].ToString() + IDAB + "\\";
+                string url = ConfigurationManager.AppSettings["UploadDir"].ToString() + IDAB + "/";
 
                 string showPath = ConfigurationManager.AppSettings["ShowDir"].ToString() + IDAB + "/" + uploadPath;
 

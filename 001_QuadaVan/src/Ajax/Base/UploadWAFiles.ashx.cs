@@ -58,7 +58,7 @@ namespace QuadaVan.Ajax.Base
                     + _time.Day.ToString() + _time.Hour.ToString()
                     + _time.Minute.ToString() + _time.Second.ToString() + _EXT;
 
-                string _rootDir = ConfigurationManager.AppSettings["UploadDir"].ToString() + @"WA\";
+                string _rootDir = ConfigurationManager.AppSettings["UploadDir"].ToString() + "WA/";
 
                 string _showDir = ConfigurationManager.AppSettings["ShowDir"].ToString() + @"WA/" + _Name;
 
