@@ -22,7 +22,7 @@ namespace QuadaVan.Report
             Model.BEName = Resources.Report.Customer;
 
             Model.BEUrl = RequestHelper.GetPath() + "Ajax/DDLData/Customer.ashx?Add=All";
-            Model.SearchUrl = RequestHelper.GetPath() + "Report/FlowReport.aspx";
+            Model.SearchUrl = RequestHelper.GetPath() + "Report/StocktakeReport.aspx";
         }
     }
 }

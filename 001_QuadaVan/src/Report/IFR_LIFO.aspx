@@ -1,0 +1,8 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="QuadaVan.Report.IFR_LIFO" %>
+<!DOCTYPE html>
+<html>
+<head><title>DraviNex - <%= Model.Title %></title></head>
+<body>
+    <!-- #include file="Flow.inc" -->
+</body>
+</html>
