@@ -66,10 +66,10 @@ namespace QuadaVan.Tests
             return Mail(email);
         }
 
-        public void SignUpAndConfirm(string email)
+        public void SignUpAndConfirm(string email, string kind = "f")
         {
-            string link = Regex.Match(SignUp(email), @"http://127\.0\.0\.1:8080(/Main/CompleteRegist\.aspx\?[^""<]+)").Groups[1].Value;
-            Xunit.Assert.Equal("/Main/Index.aspx", Location(Get(WebUtility.HtmlDecode(link))));
+            string link = Regex.Match(SignUp(email, kind), @"http://127\.0\.0\.1:8080(/Main/CompleteRegist\.aspx\?[^""<]+)").Groups[1].Value;
+            Xunit.Assert.Equal(kind == "p" ? "/Soft/PersonalIndex.aspx" : "/Main/Index.aspx", Location(Get(WebUtility.HtmlDecode(link))));
         }
 
         // starts the free 3-month trial of the signed-in company, as the home page's link does

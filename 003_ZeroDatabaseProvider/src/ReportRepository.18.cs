@@ -104,8 +104,8 @@ namespace Zero.DatabaseProvider
                     decimal PayAmount = 0;
                     decimal TaxPayAmount = 0;
                     Salesman = "";
-                    PayAmount = by.payEntries.Where(c => c.FCreditAccount == nonature).Sum(c => c.FCurAmount);
-                    TaxPayAmount = by.payEntries.Where(c => c.FCreditAccount == nonature2).Sum(c => c.FCurAmount);
+                    PayAmount = by.payEntries.Where(c => c.FNoNature == nonature).Sum(c => c.FCurAmount);
+                    TaxPayAmount = by.payEntries.Where(c => c.FNoNature == nonature2).Sum(c => c.FCurAmount);
                     if ((by.FCurAmount + by.FTaxAmount - by.FSettleAmount - PayAmount != 0 || (by.FCurAmount + by.FTaxAmount - by.FSettleAmount - PayAmount == 0 && TaxPayAmount != 0))
                         && (overDays == 0 || dtTo.Subtract(by.FDate.AddDays(by.FCreditTerm)).Days >= overDays))
                     {

@@ -21,6 +21,9 @@
     </ul>
     <h3>Reports</h3>
     <ul>
+        <li><a href="/Report/BLSearch_P.aspx">Bank balances</a></li>
+        <li><form method="get" action="/Report/PL_P.aspx">Monthly status: year <input name="year" value="<%= DateTime.Now.Year %>" size="4" /> month <input name="month" value="<%= DateTime.Now.Month %>" size="2" />
+            <input type="submit" value="Show" /> (comparison, detail by item and export from there)</form></li>
     </ul>
     <h3>Subscriptions</h3>
     <ul>

@@ -1,0 +1,263 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace QuadaVan.Tests
+{
+    // The report jobs (J45-J74) over HTTP, on documents entered through the site. The tests of this class share one
+    // enterprise company with the free trial started (Book): P001 2020-01-10 and P002 2020-02-10 buy 10 of item I001 at 5
+    // and at 7 from supplier S001 on credit, INV001 2020-03-05 sells 12 at 10 to customer C001 on credit, INV002
+    // 2020-03-20 is a cash sale of 30, EXP001 2020-03-25 a cash expense of 20, R001 2020-04-10 receives 50 of INV001.
+    public class ReportTests : IClassFixture<ReportTests.Book>
+    {
+        public class Book
+        {
+            public readonly Site Site;
+            public readonly long IDAB;
+
+            public Book()
+            {
+                Site = Documents.Company(out IDAB);
+                Site.StartTrial();
+                string bank = Documents.Account(IDAB, "2500").ToString(), supplier = Documents.Id("TBusinessEntity", IDAB, "S001").ToString();
+                long item = Documents.Id("TInventory", IDAB, "I001"), customer = Documents.Id("TBusinessEntity", IDAB, "C001");
+                Buy("pur", "P001", "2020-01-10", "2400", item, 10, 5, "IDBE", supplier);
+                Buy("pur", "P002", "2020-02-10", "2400", item, 10, 7, "IDBE", supplier);
+                long invoice = Buy("inv", "INV001", "2020-03-05", "6000", item, 12, 10, "IDBE", customer.ToString());
+                Documents.Line(Site, "inv", 1, Documents.Account(IDAB, "6000"), 30);
+                Documents.Save(Site, "inv", "INV002", "2020-03-20", "IDAcctSettle", bank);
+                Documents.Line(Site, "exp", 1, Documents.Account(IDAB, "8000"), 20);
+                Documents.Save(Site, "exp", "EXP001", "2020-03-25", "IDAcctSettle", bank);
+                Documents.Settle(Site, "recpt", customer, "R001", "2020-04-10", long.Parse(bank), invoice, 50);
+            }
+
+            // a credit document of one item line on the account numbered account
+            private long Buy(string type, string no, string date, string account, long item, decimal qty, decimal price, params string[] fields)
+            {
+                Documents.Line(Site, type, 1, Documents.Account(IDAB, account), 0);
+                Documents.Item(Site, type, 1, item, qty, price);
+                return Documents.Save(Site, type, no, date, fields);
+            }
+        }
+
+        private readonly Site site;
+        private readonly long IDAB;
+
+        public ReportTests(Book book)
+        {
+            site = book.Site;
+            IDAB = book.IDAB;
+        }
+
+        // the page's table rows as "cell|cell|...", each cell's text with its spaces trimmed
+        private static List<string> Rows(string html)
+        {
+            return Regex.Split(html, "<tr[^>]*>").Skip(1).Select(row => string.Join("|", Regex.Matches(row, "<t[dh][^>]*>(.*?)</t[dh]>", RegexOptions.Singleline).Cast<Match>()
+                .Select(cell => Regex.Replace(WebUtility.HtmlDecode(Regex.Replace(cell.Groups[1].Value, "<[^>]+>", "")), @"\s+", " ").Trim()))).ToList();
+        }
+
+        private List<string> Rows(Site site, string path)
+        {
+            return Rows(site.GetText(path));
+        }
+
+        // an export's lines, after checking that it is a UTF-8 CSV with its byte-order mark
+        private static List<string> Csv(Site site, string path)
+        {
+            var response = site.Get(path);
+            Assert.Equal("application/CSV", response.Content.Headers.ContentType.MediaType);
+            byte[] bytes = response.Content.ReadAsByteArrayAsync().Result;
+            Assert.Equal(new byte[] { 0xef, 0xbb, 0xbf }, bytes.Take(3).ToArray());
+            return System.Text.Encoding.UTF8.GetString(bytes, 3, bytes.Length - 3).Split('\n').Select(line => line.Trim()).ToList();
+        }
+
+        // the search page's form goes to the result page
+        private void Form(string search, string result)
+        {
+            Assert.Contains("action=\"" + result + "\"", site.GetText(search));
+        }
+
+        // a row of the page's table
+        private void Row(string path, string row)
+        {
+            Assert.Contains(row, Rows(site, path));
+        }
+
+        // the lines of a page's table (Rows) or of an export (Csv) hold each of the expected
+        private static void Has(List<string> lines, params string[] expected)
+        {
+            foreach (string line in expected)
+            {
+                Assert.Contains(line, lines);
+            }
+        }
+
+        private static void Gif(Site site, string path)
+        {
+            var response = site.Get(WebUtility.HtmlDecode(path));
+            Assert.Equal("image/gif", response.Content.Headers.ContentType.MediaType);
+            Assert.Equal("GIF8", System.Text.Encoding.ASCII.GetString(response.Content.ReadAsByteArrayAsync().Result, 0, 4));
+        }
+
+        private static string Image(string html, string page)
+        {
+            return Regex.Match(html, "src=\"(/Report/" + page + "\\.aspx[^\"]*)\"").Groups[1].Value;
+        }
+
+        [Fact]
+        public void EveryReportOfTheHomePageOpens()
+        {
+            string home = site.GetText("/Main/Index.aspx");
+            List<string> links = Regex.Matches(home, "href=\"(/Report/[^\"]+)\"").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToList();
+            Assert.Equal(39, links.Count);
+            foreach (string link in links)
+            {
+                var response = site.Get(link);
+                Assert.True(response.StatusCode == HttpStatusCode.OK, link);
+                Assert.DoesNotContain("Exception", response.Content.ReadAsStringAsync().Result);
+            }
+        }
+
+        [Fact]
+        public void WithoutASubscriptionTheReportSearchesSendToTheSubscription()
+        {
+            long other;
+            Site plain = Documents.Company(out other);
+            Assert.Equal("/Main/SubscribeReport.aspx?type=Various Analysis Reports", WebUtility.UrlDecode(Site.Location(plain.Get("/Report/BL_search.aspx"))));
+            Assert.Equal("/Main/SubscribeReport.aspx?type=Sales Analysis Reports", WebUtility.UrlDecode(Site.Location(plain.Get("/Report/AgingReportSearch.aspx?type=sales"))));
+            Assert.Equal("/Main/SubscribeReport.aspx?type=Purchases Analysis Reports", WebUtility.UrlDecode(Site.Location(plain.Get("/Report/CommonReportSearch.aspx?type=purchaserpt"))));
+        }
+
+        [Fact]
+        public void J45_TheBalanceSheetBalances()
+        {
+            Form("/Report/BL_search.aspx", "/Report/BL.aspx");
+            Has(Rows(site, "/Report/BL.aspx?Date=2020-12-31"), "2500 Cash at Bank|60.00|0.00", "2100 Accounts Receivable|70.00|0.00", "2400 Inventory|120.00|0.00",
+                "3100 Accounts Payable|120.00|0.00", "Net Assets (Liabilities)|130.00|0.00", "Profit (Loss) for the Year|130.00|0.00", "Total Shareholders Funds|130.00|0.00");
+        }
+
+        [Fact]
+        public void J47_J65_TheProfitIsTheSalesLessTheCostsAndTheExportHasTheSameRows()
+        {
+            Form("/Report/PLSearch.aspx", "/Report/PL.aspx");
+            Has(Rows(site, "/Report/PL.aspx?DateFrom=2020-01-01&DateTo=2020-12-31"), "6000 Sales|150.00|0.00", "8000 General Expenses|20.00|0.00", "Net Profit|130.00|0.00");
+            Has(Csv(site, "/Report/PLExport.aspx?DateFrom=2020-01-01&DateTo=2020-12-31"), "6000 Sales,150.00,,0", "8000 General Expenses,20.00,,0", "Net Profit,130.00,,0");
+        }
+
+        [Fact]
+        public void J48_J59_TheMonthIsMeasuredAgainstTheBudgetAndCharted()
+        {
+            Site.Scalar("insert into TBudget (FIDAB, FIDAcct, FYear, FMonth, FAmount) values (@p0, @p1, 2020, 1, 100)", IDAB, Documents.Account(IDAB, "6000"));
+            string page = site.GetText("/Report/PL_E.aspx?year=2020&month=3");
+            Assert.Contains("6000 Sales|150.00|100.00", Rows(page));
+            Assert.Contains("Net Profit|130.00|100.00|", Rows(page));
+            string chart = Image(page, "ChartNormal_E");
+            Assert.Contains("num1=150&amp;num2=100&amp;num3=0&amp;num4=0&amp;num5=20&amp;num6=0", chart);
+            Gif(site, chart);
+            Gif(site, Image(page, "ChartDetail_E"));
+        }
+
+        [Fact]
+        public void J50_J51_J68_TheVouchersAreSummedUpByKind()
+        {
+            List<string> rows = Rows(site, "/Report/TS.aspx?DateFrom=2020-04-01&DateTo=2020-04-30");
+            Assert.Equal(new[] { "2020-04-10|R001|2500 Cash at Bank||50.00||", "2020-04-10|R001|2100 Accounts Receivable|||50.00|" }, rows.Where(row => row.Contains("R001")));
+            Assert.Contains("Receipts from customers", site.GetText("/Report/AVS.aspx?DateFrom=2020-04-01&DateTo=2020-04-30"));
+            Assert.DoesNotContain("R001", site.GetText("/Report/AVS.aspx?DateFrom=2020-04-01&DateTo=2020-04-30&acct=2"));
+            List<string> csv = Csv(site, "/Report/TSExport.aspx?DateFrom=2020-04-01&DateTo=2020-04-30");
+            Assert.Contains("10/04/2020,R001,2500 Cash at Bank,,,,USD  50.00,,,,", csv);
+            Assert.Contains(",,2100 Accounts Receivable,,,,,,,USD  50.00,", csv);
+        }
+
+        [Fact]
+        public void J53_J69_TheAgingShowsWhatThePartialReceiptLeavesOpen()
+        {
+            Form("/Report/AgingReportSearch.aspx?type=sales", "/Report/AgingReport.aspx");
+            Row("/Report/AgingReport.aspx?type=sales&Date=2020-03-31", "C001 Customer A|INV001|2020-03-05|2020-03-05|120.00||120.00||||");
+            Row("/Report/AgingReport.aspx?type=sales&Date=2020-12-31", "C001 Customer A|INV001|2020-03-05|2020-03-05|70.00||||||70.00");
+            Assert.Contains("INV001 ,05/03/2020,05/03/2020,70.00,0,0,0,0,0,70.00", Csv(site, "/Report/AgingReportExport.aspx?type=inv&Date=2020-12-31"));
+            Row("/Report/AgingReport.aspx?type=purchase&Date=2020-03-01", "S001 Supplier A|P002|2020-02-10|2020-02-10|70.00||70.00||||");
+        }
+
+        [Fact]
+        public void J54_SalesByCustomerWithTheirCostAndMovements()
+        {
+            Row("/Report/ByBEReport.aspx?type=sales&DateFrom=2020-01-01&DateTo=2020-12-31&ddlCost=FIFO", "C001 Customer A|I001 Inventory A|2020-03-05|INV001||12.00|10.00|120.00|64.00|56.00");
+            Row("/Report/CommonReport.aspx?type=sales&DateFrom=2020-01-01&DateTo=2020-12-31", "C001 Customer A||2020-03-05|INV001|6000 Sales|USD|1.000000|120.00");
+            Row("/Report/MovementReport.aspx?type=sales&DateFrom=2020-01-01&DateTo=2020-12-31", "C001 Customer A|2020-04-10|recpt|R001|||50.00|70.00");
+        }
+
+        [Fact]
+        public void J55_SalesByItemAtTheLIFOCost()
+        {
+            Form("/Report/ByInventoryReportSearch.aspx?type=sales&cost=LIFO", "/Report/ByInventoryReport.aspx");
+            Row("/Report/ByInventoryReport.aspx?type=sales&DateFrom=2020-01-01&DateTo=2020-12-31&ddlCost=LIFO", "I001 Inventory A|C001 Customer A|2020-03-05|INV001||12.00|10.00|120.00|80.00|40.00");
+        }
+
+        [Fact]
+        public void J56_J70_TheFlowReportCostsTheSaleByEachRule()
+        {
+            Form("/Report/FRCSearch.aspx?type=IFR_FIFO", "/Report/IFR_FIFO.aspx");
+            Row("/Report/FlowReport.aspx?DateFrom=2020-01-01&DateTo=2020-12-31", "Warehouse A|Network Systems|I001 Inventory A|2020-03-05|inv|INV001|-12.00|10.00|120.00|8.00|72.00|64.00|80.00|48.00");
+            Row("/Report/IFR_FIFO.aspx?DateFrom=2020-01-01&DateTo=2020-12-31&ddlCost=FIFO", "Warehouse A|Network Systems|I001 Inventory A|2020-03-05|inv|INV001|-12.00|10.00|120.00|8.00|64.00|56.00");
+            List<string> csv = Csv(site, "/Report/ILRExport.aspx?DateFrom=2020-01-01&DateTo=2020-12-31");
+            Assert.Equal(new[] { ",,P001,10/01/2020", ",,P002,10/02/2020", ",,INV001,05/03/2020" }, csv.Where(line => line.StartsWith(",,") && line.Split(',')[2] != "").Select(line => string.Join(",", line.Split(',').Take(4))));
+            Assert.Contains("Total Value of I001,,,,,,56.00,,", csv);
+        }
+
+        [Fact]
+        public void J57_TheMovementOfEachItemInAndOut()
+        {
+            Row("/Report/IMR.aspx?DateFrom=2020-01-01&DateTo=2020-12-31", "Warehouse A|Network Systems|I001 Inventory A||20.00|6.00|120.00|12.00|10.00|120.00|8.00|0.00|0.00");
+        }
+
+        [Fact]
+        public void J58_J71_TheStocktakeValuesWhatIsLeftAndGoodsNotesListTheBills()
+        {
+            Form("/Report/StocktakeReportSearch.aspx", "/Report/StocktakeReport.aspx");
+            Row("/Report/StocktakeReport.aspx?DateTo=2020-12-31&ddlCost=FIFO", "Warehouse A|Network Systems|I001 Inventory A|8.00|56.00");
+            Row("/Report/StocktakeReport.aspx?DateTo=2020-12-31&ddlCost=LIFO", "Warehouse A|Network Systems|I001 Inventory A|8.00|40.00");
+            Assert.Contains("I001,Inventory A,8.00,7,56.00", Csv(site, "/Report/StocktakeReportExport.aspx?DateTo=2020-12-31&ddlCost=FIFO"));
+            Assert.Equal(3, Rows(site, "/Report/GRNGDN.aspx?DateFrom=2020-01-01&DateTo=2020-12-31").Count(row => row.Contains("I001 Inventory A")));
+        }
+
+        [Fact]
+        public void J60_J72_TheMonthlyStatementShowsWhatIsPaidAndOpen()
+        {
+            long customer = Documents.Id("TBusinessEntity", IDAB, "C001");
+            Row("/Report/SalesMonthlyStatement.aspx?IDBE=" + customer + "&Date=2020-12-31&cur=USD", "2020-03-05|2020-03-05|INV001|||||120.00|50.00|70.00");
+            Assert.Contains(",05/03/2020,05/03/2020,INV001,,,,,120,50,70", Csv(site, "/Report/MonthlyReportExport.aspx?IDBE=" + customer + "&Date=2020-12-31&cur=USD"));
+        }
+
+        [Fact]
+        public void J46_J49_J66_J67_APersonalBookShowsItsBankBalancesAndTheMonthAgainstItsBudget()
+        {
+            Site personal = new Site();
+            string email = Site.NewEmail();
+            personal.SignUpAndConfirm(email, "p");
+            long book = (long)Site.Scalar("select FIDAB from TAccountBook where FEmail = @p0 and FIsValid = 1", email);
+            string savings = Documents.Account(book, "400").ToString();
+            Documents.Line(personal, "inv", 1, Documents.Account(book, "100"), 1000);
+            Documents.Save(personal, "inv", "S1", "2020-03-01", "IDAcctSettle", savings);
+            Documents.Line(personal, "exp", 1, Documents.Account(book, "200"), 200);
+            Documents.Save(personal, "exp", "E1", "2020-03-02", "IDAcctSettle", savings);
+            Site.Scalar("insert into TBudget (FIDAB, FIDAcct, FYear, FMonth, FAmount) values (@p0, @p1, 2020, 3, 900), (@p0, @p2, 2020, 3, 100)", book, Documents.Account(book, "100"), Documents.Account(book, "200"));
+
+            Assert.Contains("/Report/BLSearch_P.aspx", personal.GetText("/Soft/PersonalIndex.aspx"));
+            Assert.Contains("400 Bank Savings Account|800.00|0.00", Rows(personal, "/Report/BL_P.aspx?Date=2020-12-31"));
+            Assert.Contains("400 Bank Savings Account,800.00,,0", Csv(personal, "/Report/BLExport_P.aspx?Date=2020-12-31"));
+            string page = personal.GetText("/Report/PL_P.aspx?year=2020&month=3");
+            Assert.Contains("100 Salary|1,000.00|900.00", Rows(page));
+            Assert.Contains("Savings (Overpaid)|800.00|800.00|", Rows(page));
+            Assert.Contains("num1=1000&amp;num2=900&amp;num3=200&amp;num4=100", Image(page, "ChartNormal"));
+            Gif(personal, Image(page, "ChartNormal"));
+            Assert.Contains("Savings (Overpaid)|800.00|800.00|", Rows(personal, "/Report/PLC_P.aspx?year=2020&month=3"));
+            string detail = personal.GetText("/Report/PLCD_P.aspx?year=2020&month=3&showtype=e");
+            Assert.Contains("numbers=200|100&amp;title=200", Image(detail, "ChartDetail"));
+            Gif(personal, Image(detail, "ChartDetail"));
+            Assert.Contains("Savings (Overpaid),800.00,,800.00,,0.00", Csv(personal, "/Report/PLExport_P.aspx?year=2020&month=3"));
+        }
+    }
+}
