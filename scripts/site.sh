@@ -6,6 +6,8 @@
 #
 #   scripts/site.sh start [KEY=VALUE...]   build, start everything, print the site's address (idempotent); the
 #                                          settings given go into the untracked 001_QuadaVan/src/Local.config
+#   scripts/site.sh start desktop [KEY=VALUE...]   the same as the installed desktop product: IsWebSite=false, OfficalSite
+#                                          at the official-site stand-in, UploadDir (backups) the site's Upload folder
 #   scripts/site.sh stop      stop everything
 set -euo pipefail
 
@@ -56,6 +58,10 @@ settings() {
 }
 
 start() {
+    if [ "${1:-}" = desktop ]; then
+        shift
+        set -- IsWebSite=false OfficalSite=http://127.0.0.1:$OFFICIALPORT UploadDir="$SITE/Upload/" "$@"
+    fi
     mkdir -p "$DATA/mail" "$DATA/nginx" "$DATA/lib" "$SITE/Upload"
     settings "$@"
     "$ROOT/scripts/db.sh" start
@@ -103,5 +109,5 @@ stop() {
 case "${1:-}" in
     start) shift; start "$@" ;;
     stop) stop ;;
-    *) echo "usage: scripts/site.sh start [KEY=VALUE...]|stop" >&2; exit 2 ;;
+    *) echo "usage: scripts/site.sh start [desktop] [KEY=VALUE...]|stop" >&2; exit 2 ;;
 esac

@@ -5,7 +5,7 @@
 <body style="font-family: <%= fontType %>; font-size: <%= fsize %>;">
     <p>
         <%= Session[Zero.Core.Infrastructure.SessionName.CompanyName] %> |
-        <%= Session[Zero.Core.Infrastructure.SessionName.UserName] %> |
+        <%= Session[Zero.Core.Infrastructure.SessionName.Email] %> |
         <a href="<%= IndexURL %>">Home</a> |
         <a href="/Main/Logout.aspx">Sign out</a>
     </p>

@@ -5,7 +5,7 @@
 <body style="font-family: Arial; font-size: 12px;">
     <p>
         <%= Session[Zero.Core.Infrastructure.SessionName.CompanyName] %> |
-        <%= Session[Zero.Core.Infrastructure.SessionName.UserName] %> |
+        <%= Session[Zero.Core.Infrastructure.SessionName.Email] %> |
         <a href="/Main/Logout.aspx">Sign out</a>
     </p>
     <h3>Items and settings</h3>

@@ -40,6 +40,7 @@ namespace QuadaVan.Ajax.Base
             int page = RequestHelper.GetInt("page", 1);
             int rows = RequestHelper.GetInt("rows", 10);
 
+            int records = accountBookService.GetCompanies().Count();
             IEnumerable<AccountBook> companies = accountBookService.GetCompanies().OrderBy(a => a.Name).Skip((page - 1) * rows).Take(rows);
 
             ArrayList arrayList = new ArrayList();
@@ -59,7 +60,7 @@ namespace QuadaVan.Ajax.Base
                 jsonRows.Add(new JsonRow { id = (i + 1).ToString(), cell = arrayList });
                 i++;
             }
-            context.Response.Write(Json.Get(new { page = page, records = 1, total = companies.Count(), rows = jsonRows, userdata = new { CompanyName = 100 } }));
+            context.Response.Write(Json.Get(new { page = page, records = records, total = (int)Math.Ceiling((double)records / rows), rows = jsonRows, userdata = new { CompanyName = 100 } }));
         }
 
         public bool IsReusable

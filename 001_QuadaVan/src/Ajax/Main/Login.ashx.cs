@@ -13,6 +13,7 @@ namespace QuadaVan.Ajax.Main
 {
     /// <summary>
     /// 用邮箱和密码登录, 写入与 CompleteRegist 相同的登录会话; Keep=yes 时写入 Keep/IDAB/IDUser cookie
+    /// 安装版 (Soft/Login.aspx, Soft/LoginPersonal.aspx) 带 IDAB: 只登录该公司
     /// </summary>
     public class Login : IHttpHandler, IRequiresSessionState
     {
@@ -22,10 +23,11 @@ namespace QuadaVan.Ajax.Main
             ICommonInformation comm = Helper.getContainer().Resolve<CommonInformation>();
             string email = RequestHelper.GetString("txtEmail");
             string password = RequestHelper.GetString("txtPassword");
+            long IDAB = RequestHelper.GetLong("IDAB", 0);
 
             Entities db = new Entities();
             TUser user = db.TUser.FirstOrDefault(c => c.FEmail == email);
-            TUserAccount userAccount = user == null || user.FPassword != password ? null : db.TUserAccount.FirstOrDefault(c => c.FIDUser == user.FIDUser);
+            TUserAccount userAccount = user == null || user.FPassword != password ? null : db.TUserAccount.FirstOrDefault(c => c.FIDUser == user.FIDUser && (IDAB == 0 || c.FIDAB == IDAB));
             TAccountBook accountBook = userAccount == null ? null : db.TAccountBook.FirstOrDefault(c => c.FIDAB == userAccount.FIDAB && c.FIsValid == 1);
             if (accountBook == null)
             {
@@ -37,6 +39,10 @@ namespace QuadaVan.Ajax.Main
             session[SessionName.IDAB] = userAccount.FIDAB;
             session[SessionName.UserNO] = user.FNO;
             session[SessionName.UserName] = user.FLastName;
+            if (!comm.IsWebSite())
+            {
+                session[SessionName.UserName] = Helper.getContainer().Resolve<UserService>().GetUser(userAccount.FIDAB, userAccount.FIDUser);
+            }
             session[SessionName.IsAdmin] = userAccount.FIsAdmin;
             session[SessionName.IDUser] = userAccount.FIDUser;
             session[SessionName.CompanyName] = accountBook.FName;
