@@ -138,6 +138,104 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
+        public void J31_J33_J34_ListsPrintOpensAndDeletesABillWithItsSettlements()
+        {
+            long IDAB;
+            Site site = Documents.Company(out IDAB);
+            long[] sales = CreditSales(site, IDAB);
+            long receipt = Documents.Settle(site, "recpt", Documents.Id("TBusinessEntity", IDAB, "C001"), "R1", "2020-04-10", Documents.Account(IDAB, "2500"), sales[0], 50);
+            Assert.Contains("\"CR1\",\"2020-04-01\",\"Customer A\",100.00,5.00", site.GetText("/Ajax/DoBill/GetBillList.ashx?type=inv&showBE=yes&rows=20&page=1"));
+            Assert.Contains("Invoice List", site.GetText("/Bill/List.aspx?type=Sal"));
+
+            string invoice = site.GetText("/Bill/InvoicePrint.aspx?ID=" + sales[0]);
+            Assert.Contains("I001 Inventory A", invoice);
+            Assert.Contains("Total 105.00 USD", invoice);
+            string delivery = site.GetText("/Bill/InvoicePrint.aspx?type=d&ID=" + sales[0]);
+            Assert.Contains("Delivery Note", delivery);
+            Assert.DoesNotContain("Total", delivery);
+
+            Assert.Equal("/Bill/InvoiceEdit.aspx?type=inv&ID=" + sales[0], Site.Location(site.Get("/Bill/BillRedit.aspx?ID=" + sales[0])));
+            site.GetText("/Bill/InvoiceGeneral.aspx?type=inv");
+            Documents.Line(site, "inv", 1, Documents.Account(IDAB, "6000"), 10);
+            long cash = Documents.Save(site, "inv", "CS1", "2020-04-03", "IDAcctSettle", Documents.Account(IDAB, "2500").ToString());
+            Assert.Equal("/Bill/InvoiceGeneral.aspx?type=inv&ID=" + cash, Site.Location(site.Get("/Bill/BillRedit.aspx?ID=" + cash)));
+
+            Assert.Contains("\"url\"", site.Post("/Ajax/DoBill/DeleteBillAll.ashx", "type", "Sal", "id", sales[0].ToString()));
+            Assert.Equal(0, (int)Site.Scalar("select count(*) from TBill where FIDBill in (@p0, @p1)", sales[0], receipt));
+            Assert.Equal(0, (int)Site.Scalar("select count(*) from TBillEntryAccount where FIDBill in (@p0, @p1)", sales[0], receipt));
+            Assert.Equal(1, (int)Site.Scalar("select count(*) from TBill where FIDBill = @p0", sales[1]));
+        }
+
+        [Fact]
+        public void J36_J38_RecurringInvoiceRepeatsUntilItsEndAndStopsOnlyWhenNoRepeatIsSettled()
+        {
+            long IDAB;
+            Site site = Documents.Company(out IDAB);
+            site.GetText("/Bill/InvoiceEdit.aspx?type=inv");
+            Documents.Line(site, "inv", 1, Documents.Account(IDAB, "6000"), 100);
+            long rent = Documents.Save(site, "inv", "RENT", "2020-01-31", "IDBE", Documents.Id("TBusinessEntity", IDAB, "C001").ToString(),
+                "IsRecurring", "1", "Frequency", "monthly", "End", "2020-04-30", "RecurringDesc", "office rent");
+            Assert.Equal(3, (int)Site.Scalar("select count(*) from TBill where FIDRecurringBy = @p0 and FIsRecurring = 2", rent));
+            Assert.Contains("Find Recurring", site.GetText("/Bill/RecurringList.aspx?type=Sal"));
+            Assert.Contains("\"RENT\",\"office rent\",\"Monthly\"", site.GetText("/Ajax/DoBill/GetRecurringList.ashx?type=inv&showBE=yes&rows=20&page=1"));
+
+            long march = (long)Site.Scalar("select FIDBill from TBill where FNoBill = 'RENT@02' and FIDAB = @p0", IDAB);
+            long receipt = Documents.Settle(site, "recpt", Documents.Id("TBusinessEntity", IDAB, "C001"), "R1", "2020-04-01", Documents.Account(IDAB, "2500"), march, 100);
+            Assert.Contains("\"Error\"", site.Post("/Ajax/DoBill/DeleteRecurring.ashx", "type", "Sal", "id", rent.ToString()));
+            Assert.Equal(3, (int)Site.Scalar("select count(*) from TBill where FIDRecurringBy = @p0 and FIsRecurring = 2", rent));
+
+            site.Post("/Ajax/DoBill/DeleteBillAll.ashx", "type", "Rec", "id", receipt.ToString());
+            Assert.Contains("Success", site.Post("/Ajax/DoBill/DeleteRecurring.ashx", "type", "Sal", "id", rent.ToString()));
+            Assert.Equal(0, (int)Site.Scalar("select count(*) from TBill where FIDRecurringBy = @p0", rent));
+            Assert.Equal(0, (int)(short)Site.Scalar("select FIsRecurring from TBill where FIDBill = @p0", rent));
+        }
+
+        [Fact]
+        public void J40_J32_J37_J39_QuotationItemLinesSavePrintRepeatAndStop()
+        {
+            long IDAB;
+            Site site = Documents.Company(out IDAB);
+            long item = Documents.Id("TInventory", IDAB, "I001");
+            Assert.Contains("Quotation", site.GetText("/Bill/OrderEdit.aspx?type=so"));
+            Assert.Contains("Success", site.Post("/Ajax/DoBill/DoOrderAcct.ashx?oper=Add", "type", "so", "EntryID", "1", "IDAccount", Documents.Account(IDAB, "6000").ToString()));
+            site.Post("/Ajax/DoBill/DoOrderInv.ashx?oper=Add", "type", "so", "entryID", "1", "entryIDAcct", "1", "idInv", item.ToString(), "qty", "4", "unit", "20");
+            site.Post("/Ajax/DoBill/DoOrderInv.ashx?oper=Add", "type", "so", "entryID", "2", "entryIDAcct", "1", "idInv", item.ToString(), "qty", "1", "unit", "5");
+            // the first line 10% off, the second taken out
+            site.Post("/Ajax/DoBill/DoOrderInv.ashx?oper=Edit", "type", "so", "entryID", "1", "entryIDAcct", "1", "idInv", item.ToString(), "qty", "4", "unit", "20", "discount", "10");
+            Assert.Contains("\"Total\":72", site.Post("/Ajax/DoBill/DoOrderInv.ashx?oper=Delete", "type", "so", "EntryID", "2", "rate", "1", "gst", "6"));
+            long quotation = Documents.Answer(site.Post("/Ajax/DoBill/SaveOrder.ashx", "type", "so", "NO", "Q001", "Date", "2020-02-03", "rate", "1", "gst", "6", "BEName", "Customer A",
+                "IsRecurring", "1", "Frequency", "weekly", "End", "2020-02-17"));
+
+            TOrder order = new Entities().TOrder.Single(c => c.FIDOrder == quotation);
+            Assert.Equal(new object[] { Documents.Id("TBusinessEntity", IDAB, "C001"), 72m, 4.32m }, new object[] { order.FIDBE, order.FCurAmount, order.FTaxAmount });
+            Assert.Contains("Total 76.32 USD", site.GetText("/Bill/OrderPrint.aspx?ID=" + quotation));
+            Assert.Contains("value=\"Q002\"", site.GetText("/Bill/OrderEdit.aspx?type=so"));
+            Assert.Contains("\"Q001\"", site.GetText("/Ajax/DoBill/GetBillList.ashx?type=so&rows=20&page=1"));
+
+            Assert.Equal(2, (int)Site.Scalar("select count(*) from TOrder where FIDRecurringBy = @p0 and FIsRecurring = 2", quotation));
+            Assert.Contains("\"Q001\",\"\",\"Weekly\"", site.GetText("/Ajax/DoBill/GetOrderRecurringList.ashx?type=so&showBE=yes&rows=20&page=1"));
+            Assert.Contains("Success", site.Post("/Ajax/DoBill/DeleteOrderRecurring.ashx", "type", "So", "id", quotation.ToString()));
+            Assert.Equal(0, (int)Site.Scalar("select count(*) from TOrder where FIDRecurringBy = @p0", quotation));
+        }
+
+        [Fact]
+        public void J35_AConsignmentInTurnsIntoAPurchase()
+        {
+            long IDAB;
+            Site site = Documents.Company(out IDAB);
+            Assert.Contains("consignment in", site.GetText("/Bill/InvoiceEdit.aspx?type=con"));
+            Documents.Line(site, "pur", 1, Documents.Account(IDAB, "7000"), 0);
+            Documents.Item(site, "pur", 1, Documents.Id("TInventory", IDAB, "I001"), 10, 3);
+            long consignment = Documents.Save(site, "pur", "C1", "2020-03-01", "consign", "1", "BEName", "Supplier A");
+            Assert.Equal("C1", Site.Scalar("select FNoBill from TConsign where FIDBill = @p0 and FIDAB = @p1", consignment, IDAB));
+            Assert.Equal(0, (int)Site.Scalar("select count(*) from TBill where FIDAB = @p0", IDAB));
+
+            long purchase = Documents.Answer(site.Post("/Ajax/DoBill/ConsignToPur.ashx", "consignId", consignment.ToString()));
+            Assert.Equal(new[] { "7000 30.00", "3100 -30.00" }, Ledger(IDAB, purchase));
+            Assert.Equal(10m, Site.Scalar("select FQty from TBillEntryInv where FIDBill = @p0", purchase));
+        }
+
+        [Fact]
         public void SaveRefusesARepeatedNumberADateOutsideTheWindowAndNoLines()
         {
             long IDAB;

@@ -1,6 +1,9 @@
 // The document pages (Bill/*.aspx): the lines stay in the session through the Ajax/DoBill handlers until one save.
 // Each page has a fieldset "billHead" (type, rate, gst, ...), fieldsets for a line and an item, and tables for both.
-var billLine = 0, billItemLine = 0;
+var billLine = 0, billItemLine = 0, billItem = -1;
+// the handlers of a bill's lines; an order's page points them at DoOrderAcct and DoOrderInv (and numbers its items: billItem)
+var billUrls = { line: "/Ajax/DoBill/AddAcctEntries.ashx", lines: "/Ajax/DoBill/GetAcctEntries.ashx", deleteLine: "/Ajax/DoBill/DeleteAcctEntries.ashx",
+    item: "/Ajax/DoBill/AddInvEntries.ashx", items: "/Ajax/DoBill/GetInvEntries.ashx", deleteItem: "/Ajax/DoBill/DeleteInvEntries.ashx" };
 
 function billFields(id) {
     var fields = [], set = document.getElementById(id).elements;
@@ -13,12 +16,13 @@ function billFields(id) {
     return fields.join("&");
 }
 
-function billPost(url, body, then) {
-    var request = new XMLHttpRequest();
+// posts to a handler with the head's type, rate and gst (the totals' inputs), or with the whole head (whole)
+function billPost(url, body, then, whole) {
+    var head = document.getElementById("billHead").elements, request = new XMLHttpRequest();
     request.open("POST", url);
     request.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
     request.onload = function () { then(request.responseText ? JSON.parse(request.responseText) : {}); };
-    request.send(body + "&" + billFields("billHead"));
+    request.send(whole ? billFields("billHead") : body + "&type=" + head.type.value + "&rate=" + head.rate.value + "&gst=" + (head.gst ? head.gst.value : 0));
     return false;
 }
 
@@ -33,8 +37,9 @@ function billShow(answer) {
         document.getElementById("billMessage").innerHTML = total.Value;
     }
     document.getElementById("billTotal").innerHTML = "Total " + (total.Total || 0) + " | Tax " + (total.GSTTotal || 0) + " | In the system currency " + (total.CurTotal || 0);
-    loadGrid("billLines", "/Ajax/DoBill/GetAcctEntries.ashx", "type=" + billType(), function (row) {
-        return "<a href='#' onclick='return billDelete(\"DeleteAcctEntries\", " + row.id + ")'>delete</a> <a href='#' onclick='return billItems(" + row.id + ")'>items</a>";
+    billGrid("billLines", billUrls.lines, "", function (row) {
+        return (billUrls.deleteLine ? "<a href='#' onclick='return billDelete(billUrls.deleteLine, " + row.id + ")'>delete</a> " : "") +
+            (document.getElementById("billItems") ? "<a href='#' onclick='return billItems(" + row.id + ")'>items</a>" : "");
     });
     if (document.getElementById("billItems")) {
         billItems(billItemLine);
@@ -42,40 +47,50 @@ function billShow(answer) {
 }
 
 function billAddLine() {
-    var set = document.getElementById("billLine").elements, body = billFields("billLine") + "&EntryID=" + (++billLine);
+    // the items that follow go under the new line
+    var set = document.getElementById("billLine").elements, body = billFields("billLine") + "&EntryID=" + (billItemLine = ++billLine);
     if (set.sign) {
         body += "&Amount=" + set.sign.value * set.Value.value;
     }
-    return billPost("/Ajax/DoBill/AddAcctEntries.ashx", body, billShow);
+    return billPost(billUrls.line, body, billShow);
 }
 
 function billAddItem() {
     billItemLine = document.getElementById("billItem").elements.entryIDAcct.value;
-    return billPost("/Ajax/DoBill/AddInvEntries.ashx", billFields("billItem"), billShow);
+    return billPost(billUrls.item, billFields("billItem") + (billItem < 0 ? "" : "&entryID=" + (++billItem)), billShow);
 }
 
 function billItems(line) {
     billItemLine = line;
     document.getElementById("billItem").elements.entryIDAcct.value = line;
-    loadGrid("billItems", "/Ajax/DoBill/GetInvEntries.ashx", "type=" + billType() + "&itemEntryID=" + line, function (row) {
-        return "<a href='#' onclick='return billDelete(\"DeleteInvEntries\", " + row.id + ")'>delete</a>";
+    billGrid("billItems", billUrls.items, "itemEntryID=" + line, function (row) {
+        return "<a href='#' onclick='return billDelete(billUrls.deleteItem, " + row.id + ")'>delete</a>";
     });
     return false;
 }
 
-function billDelete(handler, id) {
-    return billPost("/Ajax/DoBill/" + handler + ".ashx", "EntryID=" + id, billShow);
+function billDelete(url, id) {
+    return billPost(url, "EntryID=" + id, billShow);
+}
+
+// a table of the lines or items: url may carry a query of its own (oper=Get)
+function billGrid(table, url, query, links) {
+    var parts = url.split("?");
+    loadGrid(table, parts[0], (parts[1] ? parts[1] + "&" : "") + query + "&type=" + billType(), links);
 }
 
 // saves the document and opens it again (its page with ID) or shows the first error
 function billSave() {
     return billPost(document.getElementById("billHead").getAttribute("action"), "", function (answer) {
-        if (answer.type === "Success") {
+        if (answer.type === "Success" && document.getElementById("billHead").elements.consign) {
+            document.getElementById("billMessage").innerHTML = "Saved. <a href='#' onclick='return postFields(\"/Ajax/DoBill/ConsignToPur.ashx\", \"consignId=" +
+                answer.message.returnId + "\", \"billMessage\")'>Turn it into a purchase</a>";
+        } else if (answer.type === "Success") {
             window.location = window.location.pathname + "?type=" + billType() + "&ID=" + answer.message.returnId;
         } else {
             document.getElementById("billMessage").innerHTML = answer.message.Value;
         }
-    });
+    }, true);
 }
 
 // fills each select that has a data-list "id:name;id:name" (the models' dropdown strings) and picks its data-value

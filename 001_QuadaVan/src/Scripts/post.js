@@ -1,5 +1,5 @@
 // Sends a form to its handler and shows the answer: a list of {Key, Value, ControlName} (Key "url" = go there),
-// or {result: "error", message}, or {type, message}.
+// or {result: "error", message}, or {type, message}, or {code, data}, or one {Key, Value}.
 function postForm(form, messageId) {
     return postFields(form.getAttribute("action"), formFields(form), messageId);
 }
@@ -23,7 +23,8 @@ function postFields(url, body, messageId, done) {
     request.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
     request.onload = function () {
         var answer = JSON.parse(request.responseText);
-        var list = answer instanceof Array ? answer : [answer.message && answer.message.Key !== undefined ? answer.message : { Key: answer.result, Value: answer.message }];
+        var message = answer.Key !== undefined ? answer : answer.message || answer.data;
+        var list = answer instanceof Array ? answer : [message && message.Key !== undefined ? message : { Key: answer.result || answer.code, Value: message }];
         var texts = [];
         for (var i = 0; i < list.length; i++) {
             if (list[i].Key === "url") {

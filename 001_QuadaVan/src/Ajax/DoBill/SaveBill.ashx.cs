@@ -11,7 +11,7 @@ using Zero.WebHelper;
 namespace QuadaVan.Ajax.DoBill
 {
     /// <summary>
-    /// 保存单据: type = inv / pur (销售、采购; IDAcctSettle 为现金单的收付款科目), exp 费用, vou 凭证, qtvou 一站式记账.
+    /// 保存单据: type = inv / pur (销售、采购; IDAcctSettle 为现金单的收付款科目; consign = 1 为寄售), exp 费用, vou 凭证, qtvou 一站式记账.
     /// 单头来自表单, 分录来自 Session (AddAcctEntries / AddInvEntries)
     /// </summary>
     public class SaveBill : IHttpHandler, IRequiresSessionState
@@ -63,7 +63,7 @@ namespace QuadaVan.Ajax.DoBill
             long IDAB = commonInformation.GetSessionIDAB();
             bill.IDAB = IDAB;
             bill.BillType = type;
-            string error = ReadHead(bill, commonInformation, billService);
+            string error = ReadHead(bill, commonInformation, () => Repeated(bill, billService));
             bill.AccountEntries = commonInformation.GetAccountEntries(type);
             bill.InventoryEntries = commonInformation.GetInventoryEntries(type);
             BillJson total = commonInformation.GetBillTotal(type, bill.Rate, bill.TaxRate, 0);
@@ -103,7 +103,7 @@ namespace QuadaVan.Ajax.DoBill
             }
             bool isNew = bill.IDBill <= 0;
             MessageJson message;
-            long id = billService.SaveBill(bill, out message);
+            long id = billService.SaveBill(bill, out message, RequestHelper.GetInt("consign", 0) == 1);
             if (id > 0)
             {
                 if (isNew)
@@ -118,8 +118,8 @@ namespace QuadaVan.Ajax.DoBill
             return Json.Get(new AjaxResult<string, MessageJson>(message.Key, message));
         }
 
-        // 单头: 编号不能为空或重复, 日期须在 GetStartDate/GetEndDate 之内; 返回第一个错误
-        public static string ReadHead(Bill bill, ICommonInformation commonInformation, IBillService billService)
+        // 单头: 编号不能为空或重复 (repeated), 日期须在 GetStartDate/GetEndDate 之内; 返回第一个错误
+        public static string ReadHead(Bill bill, ICommonInformation commonInformation, Func<bool> repeated)
         {
             bill.IDBill = RequestHelper.GetLong("IDBill", 0);
             bill.NoBill = RequestHelper.GetString("NO", "").Trim();
@@ -142,8 +142,9 @@ namespace QuadaVan.Ajax.DoBill
             bill.IDBE = RequestHelper.GetLong("IDBE", 0);
             if (bill.IDBE <= 0 && RequestHelper.GetString("BEName", "") != "")
             {
-                short type = bill.BillType == BusinessType.Invoice || bill.BillType == BusinessType.Receipt ? (short)-1
-                    : bill.BillType == BusinessType.Purchase || bill.BillType == BusinessType.Payment ? BusinessType.Supplier : BusinessType.Vendor;
+                string kind = bill.BillType;
+                short type = kind == BusinessType.Invoice || kind == BusinessType.Receipt || kind == BusinessType.Quotation ? (short)-1
+                    : kind == BusinessType.Purchase || kind == BusinessType.Payment || kind == BusinessType.PurchaseOrder ? BusinessType.Supplier : BusinessType.Vendor;
                 BusinessEntity be = Helper.getContainer().Resolve<BusinessEntityService>().GetBusinessEntity(bill.IDAB, type, RequestHelper.GetString("BEName", ""));
                 bill.IDBE = be == null ? 0 : be.IDBE;
             }
@@ -156,7 +157,7 @@ namespace QuadaVan.Ajax.DoBill
             {
                 return Resources.InventoryText.MsgEmptyNo;
             }
-            if (billService.BillIsExist(bill.IDAB, bill.BillType, bill.NoBill) && (bill.IDBill <= 0 || billService.GetBillById(bill.IDAB, bill.IDBill).NoBill != bill.NoBill))
+            if (repeated())
             {
                 return Resources.InventoryText.MsgRepeatNo;
             }
@@ -165,6 +166,16 @@ namespace QuadaVan.Ajax.DoBill
                 return string.Format("The date must be between {0:yyyy-MM-dd} and {1:yyyy-MM-dd}.", commonInformation.GetStartDate(), commonInformation.GetEndDate());
             }
             return null;
+        }
+
+        // 编号已为同类的另一张单据所用
+        public static bool Repeated(Bill bill, IBillService billService)
+        {
+            if (RequestHelper.GetInt("consign", 0) == 1)
+            {
+                return billService.BillIsExist(bill.IDAB, bill.BillType, bill.NoBill, true);
+            }
+            return billService.BillIsExist(bill.IDAB, bill.BillType, bill.NoBill) && (bill.IDBill <= 0 || billService.GetBillById(bill.IDAB, bill.IDBill).NoBill != bill.NoBill);
         }
 
         // 新单据保存后, 记下下一个编号 (SystemProfile)

@@ -48,7 +48,7 @@ namespace QuadaVan.Ajax.DoBill
             IBillService billService = Helper.getContainer().Resolve<BillService>();
             bill.IDAB = commonInformation.GetSessionIDAB();
             bill.BillType = type;
-            string error = SaveBill.ReadHead(bill, commonInformation, billService);
+            string error = SaveBill.ReadHead(bill, commonInformation, () => SaveBill.Repeated(bill, billService));
             bill.IDAcctARAP = commonInformation.GetDefaultAccountID(bill.IDAB, arapNature);
             bill.IDAcctReturn = commonInformation.GetDefaultAccountID(bill.IDAB, returnNature);
             bill.IDAcctTax = commonInformation.GetDefaultAccountID(bill.IDAB, taxNature);
