@@ -9,7 +9,8 @@ namespace QuadaVan.Tests
     // The report jobs (J45-J74) over HTTP, on documents entered through the site. The tests of this class share one
     // enterprise company with the free trial started (Book): P001 2020-01-10 and P002 2020-02-10 buy 10 of item I001 at 5
     // and at 7 from supplier S001 on credit, INV001 2020-03-05 sells 12 at 10 to customer C001 on credit, INV002
-    // 2020-03-20 is a cash sale of 30, EXP001 2020-03-25 a cash expense of 20, R001 2020-04-10 receives 50 of INV001.
+    // 2020-03-20 is a cash sale of 30, EXP001 2020-03-25 a cash expense of 20, R001 2020-04-10 receives 50 of INV001;
+    // INV001's salesman is the seeded SA001; the bank account 2500 takes the cash.
     public class ReportTests : IClassFixture<ReportTests.Book>
     {
         public class Book
@@ -25,7 +26,7 @@ namespace QuadaVan.Tests
                 long item = Documents.Id("TInventory", IDAB, "I001"), customer = Documents.Id("TBusinessEntity", IDAB, "C001");
                 Buy("pur", "P001", "2020-01-10", "2400", item, 10, 5, "IDBE", supplier);
                 Buy("pur", "P002", "2020-02-10", "2400", item, 10, 7, "IDBE", supplier);
-                long invoice = Buy("inv", "INV001", "2020-03-05", "6000", item, 12, 10, "IDBE", customer.ToString());
+                long invoice = Buy("inv", "INV001", "2020-03-05", "6000", item, 12, 10, "IDBE", customer.ToString(), "IDEmp", Site.Scalar("select FIDEmp from TEmployee where FIDAB = @p0", IDAB).ToString());
                 Documents.Line(Site, "inv", 1, Documents.Account(IDAB, "6000"), 30);
                 Documents.Save(Site, "inv", "INV002", "2020-03-20", "IDAcctSettle", bank);
                 Documents.Line(Site, "exp", 1, Documents.Account(IDAB, "8000"), 20);
@@ -111,7 +112,7 @@ namespace QuadaVan.Tests
         {
             string home = site.GetText("/Main/Index.aspx");
             List<string> links = Regex.Matches(home, "href=\"(/Report/[^\"]+)\"").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToList();
-            Assert.Equal(39, links.Count);
+            Assert.Equal(45, links.Count);
             foreach (string link in links)
             {
                 var response = site.Get(link);
@@ -172,6 +173,54 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
+        public void J52_TheLedgerRunsEachAccountAndTheTrialBalanceBalances()
+        {
+            Form("/Report/GLSearch.aspx", "/Report/GL.aspx");
+            Form("/Report/TBSearch.aspx", "/Report/TB.aspx");
+            List<string> rows = Rows(site, "/Report/GL.aspx?DateFrom=2020-04-01&DateTo=2020-12-31&AcctFrom=2100&AcctTo=2100");
+            Assert.Equal(new[] { "2100 Accounts Receivable", "2020-04-01|Balance brought forward|120.00", "2020-04-10|R001|||50.00|70.00", "2020-12-31|Balance carried forward|70.00" }, rows.Skip(1));
+            Has(Rows(site, "/Report/TB.aspx?DateTo=2020-12-31"), "2500 Cash at Bank|60.00|", "6000 Sales||150.00", "Total|270.00|270.00");
+        }
+
+        [Fact]
+        public void J61_J73_TheSalesmanEarnsTheRateOfTheBandHisSalesReach()
+        {
+            long customer = Documents.Id("TBusinessEntity", IDAB, "C001"), salesman = (long)Site.Scalar("select FIDEmp from TEmployee where FIDAB = @p0", IDAB);
+            Site.Scalar("insert into TSalesCust (FIDAB, FIDBE, FIDEmp, FRange1, FRate1, FRange2, FRate2) values (@p0, @p1, @p2, 100, 5, 1000, 10)", IDAB, customer, salesman);
+            string query = "?salesmanid=" + salesman + "&DateFrom=2020-01-01&DateTo=2020-12-31";
+            Has(Rows(site, "/Report/SCR.aspx" + query), "C001 Customer A|INV001|2020-03-05|120.00|0.00|120.00|50.00|70.00|", "Sales to C001|120.00||12.00");
+            Has(Csv(site, "/Report/SCRExport.aspx" + query), "INV001 - 05/03/2020,,,,120.00,0.00,120.00,50.00,70.00,", ",Sales Commission of C001 - Customer A,,,12.00,,12.00,2.50");
+        }
+
+        [Fact]
+        public void J62_J74_TheScheduleDepreciatesTheAssetDayByDay()
+        {
+            site.Post("/Base/AddFixedAssetsNature.aspx?method=true", "sql", "1", "code", "EQ", "name", "Equipment", "rate", "20");
+            site.Post("/Base/AddFixedAssets.aspx", "sql", "1", "code", "FA1", "nature", "EQ", "date", "01/01/2020", "cost", "3660", "desc", "Truck", "rate", "0");
+            Row("/Report/FAS.aspx?DateFrom=2020-01-01&DateTo=2020-12-31&ItemFrom=0&ItemTo=0",
+                "FA1 Truck|2020-01-01|3,660.00|62.00|58.00|62.00|60.00|62.00|60.00|62.00|62.00|60.00|62.00|60.00|62.00|732.00");
+            var export = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { CookieContainer = site.Cookies });
+            export.DefaultRequestHeaders.AcceptLanguage.ParseAdd("en-GB");
+            Assert.Contains("FA1,Truck,01/01/2020,20.00,3660.00,62.00,58.00,62.00,60.00,62.00,60.00,62.00,62.00,60.00,62.00,60.00,62.00,732.00,",
+                export.GetStringAsync(Site.Root + "/Report/FARExport.aspx?DateFrom=2020-01-01&DateTo=2020-12-31&ItemFrom=0&ItemTo=0").Result);
+        }
+
+        [Fact]
+        public void J64_TheReconciliationTakesOutWhatTheStatementLacksAndAddsWhatOnlyItHas()
+        {
+            long bank = Documents.Account(IDAB, "2500");
+            string reconcile = "/Report/BR.aspx?acct=" + bank + "&date=2020-12-31";
+            Row(reconcile, "|exp|EXP001|2020-03-25||8000 General Expenses|-20.00");
+            object receipt = Site.Scalar("select FIDBillEntryAccount from TBillEntryAccount where FIDAB = @p0 and FNoBill = 'R001' and FIDAcct = @p1", IDAB, bank);
+            Assert.Contains("/Report/BRSearch.aspx?act=success", site.Post(reconcile, "remind", receipt.ToString(), "billtype", "chg", "name", "BC1", "rowdate", "31/12/2020",
+                "desc", "Bank charge", "bigacct", "8000", "amount", "-5"));
+            Assert.Contains(reconcile.Replace("&", "&amp;"), site.GetText("/Report/BRSearch.aspx?act=success"));
+            string page = site.GetText(reconcile);
+            Assert.Contains("value=\"" + receipt + "\" checked=\"checked\"", page);
+            Has(Rows(page), "Balance per book|60.00", "Balance per bank statement|5.00");
+        }
+
+        [Fact]
         public void J53_J69_TheAgingShowsWhatThePartialReceiptLeavesOpen()
         {
             Form("/Report/AgingReportSearch.aspx?type=sales", "/Report/AgingReport.aspx");
@@ -227,8 +276,8 @@ namespace QuadaVan.Tests
         public void J60_J72_TheMonthlyStatementShowsWhatIsPaidAndOpen()
         {
             long customer = Documents.Id("TBusinessEntity", IDAB, "C001");
-            Row("/Report/SalesMonthlyStatement.aspx?IDBE=" + customer + "&Date=2020-12-31&cur=USD", "2020-03-05|2020-03-05|INV001|||||120.00|50.00|70.00");
-            Assert.Contains(",05/03/2020,05/03/2020,INV001,,,,,120,50,70", Csv(site, "/Report/MonthlyReportExport.aspx?IDBE=" + customer + "&Date=2020-12-31&cur=USD"));
+            Row("/Report/SalesMonthlyStatement.aspx?IDBE=" + customer + "&Date=2020-12-31&cur=USD", "2020-03-05|2020-03-05|INV001|||Mr Salesman||120.00|50.00|70.00");
+            Assert.Contains(",05/03/2020,05/03/2020,INV001,,,Mr Salesman,,120,50,70", Csv(site, "/Report/MonthlyReportExport.aspx?IDBE=" + customer + "&Date=2020-12-31&cur=USD"));
         }
 
         [Fact]

@@ -1,11 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data.SqlClient;
 
 namespace Zero.DatabaseProvider
 {
     /// <summary>
-    /// 直接用 SQL 保存数据: 固定资产, 固定资产类别, 寄售转采购
+    /// 直接用 SQL 保存数据: 固定资产, 固定资产类别, 银行对账, 寄售转采购
     /// </summary>
     public class SQLSaveData
     {
@@ -78,6 +79,34 @@ namespace Zero.DatabaseProvider
             return Execute("delete from TFixedAssetsNature where FIDAB = @idab and FNatureCode = @code",
                 new SqlParameter("@idab", idab),
                 new SqlParameter("@code", natureCode ?? ""));
+        }
+
+        #endregion
+
+        #region 银行对账
+
+        /// <summary>
+        /// 保存科目 idAcct 在对账日 brDate 的对账: 未达分录 reminds (TBankRRmind) 与银行有而账上无的补充行 addRows (TBankRAddRows), 先删去该日原有的
+        /// </summary>
+        public void SaveBR(long idab, long idAcct, DateTime brDate, List<TBillEntryAccount> reminds, List<BRCommonItem> addRows)
+        {
+            foreach (string table in new[] { "TBankRRmind", "TBankRAddRows" })
+            {
+                Execute("delete from " + table + " where FIDAB = @idab and FIDAcct = @idacct and FBRDate = @brdate",
+                    new SqlParameter("@idab", idab), new SqlParameter("@idacct", idAcct), new SqlParameter("@brdate", brDate.Date));
+            }
+            foreach (TBillEntryAccount entry in reminds)
+            {
+                Execute("insert into TBankRRmind (FIDAB, FIDAcct, FBRDate, FIDBill, FIDBillEntryAccount, FAmount, FDesc) values (@idab, @idacct, @brdate, @idbill, @identry, @amount, @desc)",
+                    new SqlParameter("@idab", idab), new SqlParameter("@idacct", idAcct), new SqlParameter("@brdate", brDate.Date), new SqlParameter("@idbill", entry.FIDBill),
+                    new SqlParameter("@identry", entry.FIDBillEntryAccount), new SqlParameter("@amount", entry.FCurAmount * entry.FDC), new SqlParameter("@desc", entry.FDesc ?? ""));
+            }
+            foreach (BRCommonItem row in addRows)
+            {
+                Execute("insert into TBankRAddRows (FIDAB, FIDAcct, FBRDate, FBillType, FName, FDate, FAmount, FDesc, FBigAcct) values (@idab, @idacct, @brdate, @type, @name, @date, @amount, @desc, @bigacct)",
+                    new SqlParameter("@idab", idab), new SqlParameter("@idacct", idAcct), new SqlParameter("@brdate", brDate.Date), new SqlParameter("@type", row.BillType ?? ""),
+                    new SqlParameter("@name", row.Name ?? ""), new SqlParameter("@date", row.Date), new SqlParameter("@amount", row.Amount), new SqlParameter("@desc", row.Desc ?? ""), new SqlParameter("@bigacct", row.BigAcct ?? ""));
+            }
         }
 
         #endregion

@@ -17,10 +17,6 @@ namespace QuadaVan.Report
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            ICommonInformation commonInformation = Helper.getContainer().Resolve<CommonInformation>();
-            IAccountBookService accountBookService = Helper.getContainer().Resolve<AccountBookService>();
-            ICurrencyService currencyService = Helper.getContainer().Resolve<CurrencyService>();
-            IReportService reportService = Helper.getContainer().Resolve<ReportService>();
 
             string type = RequestHelper.GetString("type", "");
             Model.BusinessType = BusinessType.Expenses;
@@ -42,13 +38,13 @@ namespace QuadaVan.Report
                 Model.BillName = Resources.Report.Purchases;
             }
 
-            long IDAB = commonInformation.GetSessionIDAB();
-            Model.Company = accountBookService.GetAccountBookByIDAB(IDAB);
-            Model.Cur = currencyService.GetSystemCurrency(IDAB).Cur;
+            long IDAB = Helper.getContainer().Resolve<CommonInformation>().GetSessionIDAB();
+            Model.Company = Helper.getContainer().Resolve<AccountBookService>().GetAccountBookByIDAB(IDAB);
+            Model.Cur = Helper.getContainer().Resolve<CurrencyService>().GetSystemCurrency(IDAB).Cur;
             Model.BEFrom = RequestHelper.GetString("BEFrom", "");
             Model.BETo = RequestHelper.GetString("BETo", "");
             Model.To = RequestHelper.GetDateTime("Date", DateTime.Now.Date);
-            Model.Entries = reportService.GetAgingReport(IDAB, Model.BusinessType, Model.To, Model.BEFrom, Model.BETo,
+            Model.Entries = Helper.getContainer().Resolve<ReportService>().GetAgingReport(IDAB, Model.BusinessType, Model.To, Model.BEFrom, Model.BETo,
                 RequestHelper.GetLong("Man", 0), RequestHelper.GetString("GroupFrom", ""), RequestHelper.GetString("GroupTo", ""));
             ExportUrl = Request.Url.Query.Replace("type=" + type, "type=" + Model.BusinessType);
         }

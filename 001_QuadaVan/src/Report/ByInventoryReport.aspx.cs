@@ -16,10 +16,6 @@ namespace QuadaVan.Report
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            ICommonInformation commonInformation = Helper.getContainer().Resolve<CommonInformation>();
-            IAccountBookService accountBookService = Helper.getContainer().Resolve<AccountBookService>();
-            ICurrencyService currencyService = Helper.getContainer().Resolve<CurrencyService>();
-            IReportService reportService = Helper.getContainer().Resolve<ReportService>();
 
             bool sales = RequestHelper.GetString("type", "") == "sales";
             Model.BusinessType = sales ? BusinessType.Invoice : BusinessType.Purchase;
@@ -27,12 +23,12 @@ namespace QuadaVan.Report
             Model.BillName = sales ? Resources.Report.Invoice : Resources.Report.Purchases;
             Model.BEName = sales ? Resources.Report.Customer : Resources.Report.Supplier;
 
-            long IDAB = commonInformation.GetSessionIDAB();
-            Model.Company = accountBookService.GetAccountBookByIDAB(IDAB);
-            Model.Cur = currencyService.GetSystemCurrency(IDAB).Cur;
+            long IDAB = Helper.getContainer().Resolve<CommonInformation>().GetSessionIDAB();
+            Model.Company = Helper.getContainer().Resolve<AccountBookService>().GetAccountBookByIDAB(IDAB);
+            Model.Cur = Helper.getContainer().Resolve<CurrencyService>().GetSystemCurrency(IDAB).Cur;
             Model.from = RequestHelper.GetDateTime("DateFrom", DateTime.MinValue);
             Model.To = RequestHelper.GetDateTime("DateTo", DateTime.MaxValue);
-            Model.Entries = reportService.GetProductsReport(IDAB, Model.BusinessType, Model.from, Model.To, RequestHelper.GetString("InvFrom", ""), RequestHelper.GetString("InvTo", ""));
+            Model.Entries = Helper.getContainer().Resolve<ReportService>().GetProductsReport(IDAB, Model.BusinessType, Model.from, Model.To, RequestHelper.GetString("InvFrom", ""), RequestHelper.GetString("InvTo", ""));
             Model.CostRule = RequestHelper.GetString("ddlCost", "WA");
         }
     }
