@@ -10,7 +10,8 @@ namespace QuadaVan.Tests
     // enterprise company with the free trial started (Book): P001 2020-01-10 and P002 2020-02-10 buy 10 of item I001 at 5
     // and at 7 from supplier S001 on credit, INV001 2020-03-05 sells 12 at 10 to customer C001 on credit, INV002
     // 2020-03-20 is a cash sale of 30, EXP001 2020-03-25 a cash expense of 20, R001 2020-04-10 receives 50 of INV001;
-    // INV001's salesman is the seeded SA001; the bank account 2500 takes the cash.
+    // INV001's salesman is the seeded SA001; the bank account 2500 takes the cash; PO001 2020-05-01 orders 15 of I001 at 6 from
+    // S001 and C1 2020-05-02 takes 10 of item I002 at 3 on consignment from S001.
     public class ReportTests : IClassFixture<ReportTests.Book>
     {
         public class Book
@@ -32,6 +33,12 @@ namespace QuadaVan.Tests
                 Documents.Line(Site, "exp", 1, Documents.Account(IDAB, "8000"), 20);
                 Documents.Save(Site, "exp", "EXP001", "2020-03-25", "IDAcctSettle", bank);
                 Documents.Settle(Site, "recpt", customer, "R001", "2020-04-10", long.Parse(bank), invoice, 50);
+                Site.GetText("/Bill/OrderEdit.aspx?type=po");
+                Site.Post("/Ajax/DoBill/DoOrderAcct.ashx?oper=Add", "type", "po", "EntryID", "1", "IDAccount", Documents.Account(IDAB, "2400").ToString());
+                Site.Post("/Ajax/DoBill/DoOrderInv.ashx?oper=Add", "type", "po", "entryID", "1", "entryIDAcct", "1", "idInv", item.ToString(), "qty", "15", "unit", "6");
+                Documents.Answer(Site.Post("/Ajax/DoBill/SaveOrder.ashx", "type", "po", "NO", "PO001", "Date", "2020-05-01", "rate", "1", "BEName", "Supplier A"));
+                Site.GetText("/Bill/InvoiceEdit.aspx?type=con");
+                Buy("pur", "C1", "2020-05-02", "7000", Documents.Id("TInventory", IDAB, "I002"), 10, 3, "consign", "1", "BEName", "Supplier A");
             }
 
             // a credit document of one item line on the account numbered account
@@ -263,13 +270,16 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J58_J71_TheStocktakeValuesWhatIsLeftAndGoodsNotesListTheBills()
+        public void J58_J71_TheStocktakeValuesWhatIsLeftAndTheNotesOrdersAndConsignmentsAreListed()
         {
             Form("/Report/StocktakeReportSearch.aspx", "/Report/StocktakeReport.aspx");
             Row("/Report/StocktakeReport.aspx?DateTo=2020-12-31&ddlCost=FIFO", "Warehouse A|Network Systems|I001 Inventory A|8.00|56.00");
             Row("/Report/StocktakeReport.aspx?DateTo=2020-12-31&ddlCost=LIFO", "Warehouse A|Network Systems|I001 Inventory A|8.00|40.00");
             Assert.Contains("I001,Inventory A,8.00,7,56.00", Csv(site, "/Report/StocktakeReportExport.aspx?DateTo=2020-12-31&ddlCost=FIFO"));
             Assert.Equal(3, Rows(site, "/Report/GRNGDN.aspx?DateFrom=2020-01-01&DateTo=2020-12-31").Count(row => row.Contains("I001 Inventory A")));
+            Row("/Report/OSReport.aspx?type=po", "S001 Supplier A|PO001|2020-05-01|I001 Inventory A|15.00|6.00||0.00|15.00");
+            Form("/Report/ConsignmentReportSearch.aspx?consignType=in", "/Report/ConsignmentReport.aspx");
+            Row("/Report/ConsignmentReport.aspx?consignType=in&DateFrom=2020-01-01&DateTo=2020-12-31", "Warehouse A|Network Systems|I002 Inventory B|2020-05-02|pur|C1|10.00|3.00|30.00|10.00|30.00|30.00|30.00|");
         }
 
         [Fact]
