@@ -174,6 +174,8 @@ namespace QuadaVan.Tests
             Assert.Equal(new[] { "2020-04-10|R001|2500 Cash at Bank||50.00||", "2020-04-10|R001|2100 Accounts Receivable|||50.00|" }, rows.Where(row => row.Contains("R001")));
             Assert.Contains("Receipts from customers", site.GetText("/Report/AVS.aspx?DateFrom=2020-04-01&DateTo=2020-04-30"));
             Assert.DoesNotContain("R001", site.GetText("/Report/AVS.aspx?DateFrom=2020-04-01&DateTo=2020-04-30&acct=2"));
+            Assert.Contains("INV002", site.GetText("/Report/TS.aspx?DateFrom=2020-03-01&DateTo=2020-03-31&acct=1"));
+            Assert.DoesNotContain("INV002", site.GetText("/Report/TS.aspx?DateFrom=2020-03-01&DateTo=2020-03-31&acct=3"));
             List<string> csv = Csv(site, "/Report/TSExport.aspx?DateFrom=2020-04-01&DateTo=2020-04-30");
             Assert.Contains("10/04/2020,R001,2500 Cash at Bank,,,,USD  50.00,,,,", csv);
             Assert.Contains(",,2100 Accounts Receivable,,,,,,,USD  50.00,", csv);
@@ -210,6 +212,27 @@ namespace QuadaVan.Tests
             export.DefaultRequestHeaders.AcceptLanguage.ParseAdd("en-GB");
             Assert.Contains("FA1,Truck,01/01/2020,20.00,3660.00,62.00,58.00,62.00,60.00,62.00,60.00,62.00,62.00,60.00,62.00,60.00,62.00,732.00,",
                 export.GetStringAsync(Site.Root + "/Report/FARExport.aspx?DateFrom=2020-01-01&DateTo=2020-12-31&ItemFrom=0&ItemTo=0").Result);
+        }
+
+        [Fact]
+        public void J63_TheProjectEarnsItsSalesLessItsCosts()
+        {
+            long book;
+            Site own = Documents.Company(out book);
+            own.StartTrial();
+            Assert.Contains("ProjectEdit.aspx", own.Post("/Ajax/Base/SaveProject.ashx", "NO", "P01", "Name", "Roof", "Start", "2020-01-01", "End", "2020-12-31"));
+            string project = Site.Scalar("select FIDProj from TProject where FIDAB = @p0", book).ToString(), bank = Documents.Account(book, "2500").ToString();
+            Documents.Line(own, "inv", 1, Documents.Account(book, "6000"), 100);
+            Documents.Save(own, "inv", "INV001", "2020-03-05", "IDAcctSettle", bank, "IDProj", project);
+            Documents.Line(own, "exp", 1, Documents.Account(book, "8000"), 30);
+            Documents.Save(own, "exp", "EXP001", "2020-03-06", "IDAcctSettle", bank, "IDProj", project);
+            Documents.Line(own, "exp", 1, Documents.Account(book, "8000"), 7);
+            Documents.Save(own, "exp", "EXP002", "2020-03-07", "IDAcctSettle", bank);
+            Assert.Contains("action=\"/Report/PPL.aspx\"", own.GetText("/Report/PPLSearch.aspx"));
+            List<string> rows = Rows(own, "/Report/PPL.aspx?projectID=" + project + "&DateFrom=2020-01-01&DateTo=2020-12-31");
+            Assert.Contains("|2020-03-05|INV001|USD|1.000000|100.00|100.00", rows);
+            Assert.Contains("|2020-03-06|EXP001|USD|1.000000|30.00|30.00", rows);
+            Assert.Contains("Net profit|70.00", rows);
         }
 
         [Fact]

@@ -138,15 +138,15 @@ namespace QuadaVan.Ajax.DoBill
             bill.DeliveryNO = RequestHelper.GetString("DeliveryNO", "");
             bill.PackingListNO = RequestHelper.GetString("PackingListNO", "");
             bill.UserNo = commonInformation.GetSessionUserNo();
-            // 往来单位: 其 id, 或其名称 (客户 -1, 供应商, 费用商)
-            bill.IDBE = RequestHelper.GetLong("IDBE", 0);
+            // 往来单位: 其 id, 或其名称 (客户 -1, 供应商, 费用商); 没有往来单位 (现金单) 为 -1, 如报表所读
+            bill.IDBE = RequestHelper.GetLong("IDBE", -1);
             if (bill.IDBE <= 0 && RequestHelper.GetString("BEName", "") != "")
             {
                 string kind = bill.BillType;
                 short type = kind == BusinessType.Invoice || kind == BusinessType.Receipt || kind == BusinessType.Quotation ? (short)-1
                     : kind == BusinessType.Purchase || kind == BusinessType.Payment || kind == BusinessType.PurchaseOrder ? BusinessType.Supplier : BusinessType.Vendor;
                 BusinessEntity be = Helper.getContainer().Resolve<BusinessEntityService>().GetBusinessEntity(bill.IDAB, type, RequestHelper.GetString("BEName", ""));
-                bill.IDBE = be == null ? 0 : be.IDBE;
+                bill.IDBE = be == null ? -1 : be.IDBE;
             }
             bill.IsRecurring = RequestHelper.GetShort("IsRecurring", 0);
             bill.Frequency = RequestHelper.GetString("Frequency", "monthly");

@@ -60,7 +60,7 @@ namespace QuadaVan.Ajax.DoBill
                 decimal amount = RequestHelper.GetDecimal("pay_" + open.IDBill, 0);
                 if (amount != 0)
                 {
-                    bill.AccountEntries.Add(new BillEntryAccount { EntryID = bill.AccountEntries.Count + 1, IDBill = open.IDBill, IDAcct = bill.IDAcctARAP, Amount = amount, Desc = "" });
+                    bill.AccountEntries.Add(new BillEntryAccount { EntryID = bill.AccountEntries.Count + 1, EntryType = EntryType.Common, IDBill = open.IDBill, IDAcct = bill.IDAcctARAP, Amount = amount, Desc = "" });
                 }
                 foreach (BillEntryInv item in billService.GetBillEntryInvReturnable(bill.IDAB, open.IDBill))
                 {
