@@ -103,7 +103,10 @@ namespace QuadaVan.Tests
             site.StartTrial();
             long inv = Id("select min(FIDInv) from TInventory where FIDAB = @p0"), from = Id("select min(FIDLocation) from TLocation where FIDAB = @p0"),
                 to = Id("select max(FIDLocation) from TLocation where FIDAB = @p0");
-            Site.Scalar("insert into TBillEntryInv (FIDAB, FIDInv, FIDLocation, FLocation, FQty, FInout, FIsConsignment, FDate, FBillType, FNoBill) values (@p0, @p1, @p2, 'Warehouse A', 8, 1, 1, '2026-11-20', 'pur', 'PC-1')", IDAB, inv, from);
+            Documents.Line(site, "pur", 1, Documents.Account(IDAB, "2400"), 0);
+            Assert.Contains("Success", site.Post("/Ajax/DoBill/AddInvEntries.ashx", "type", "pur", "entryIDAcct", "1", "idInv", inv.ToString(), "qty", "8", "unit", "3",
+                "idLocation", from.ToString(), "location", "Warehouse A", "consign", "1"));
+            Documents.Save(site, "pur", "PC-1", "2020-11-20", "BEName", "Supplier A");
             Assert.Contains("PC-1", site.GetText("/Bill/LocationDetail.aspx?InvID=" + inv + "&date=01/12/2026"));
             Assert.Equal("8", Cell(site.GetText("/Bill/ConInLocationEdit.aspx"), "tc_" + inv + "_" + from));
 

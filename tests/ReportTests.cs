@@ -300,9 +300,28 @@ namespace QuadaVan.Tests
             Row("/Report/StocktakeReport.aspx?DateTo=2020-12-31&ddlCost=LIFO", "Warehouse A|Network Systems|I001 Inventory A|8.00|40.00");
             Assert.Contains("I001,Inventory A,8.00,7,56.00", Csv(site, "/Report/StocktakeReportExport.aspx?DateTo=2020-12-31&ddlCost=FIFO"));
             Assert.Equal(3, Rows(site, "/Report/GRNGDN.aspx?DateFrom=2020-01-01&DateTo=2020-12-31").Count(row => row.Contains("I001 Inventory A")));
-            Row("/Report/OSReport.aspx?type=po", "S001 Supplier A|PO001|2020-05-01|I001 Inventory A|15.00|6.00||0.00|15.00");
+            Row("/Report/OSReport.aspx?type=po", "S001 Supplier A|PO001 (line " + Site.Scalar("select FIDOrderEntryInv from TOrderEntryInv where FIDAB = @p0", IDAB) + ")|2020-05-01|I001 Inventory A|15.00|6.00||0.00|15.00");
             Form("/Report/ConsignmentReportSearch.aspx?consignType=in", "/Report/ConsignmentReport.aspx");
             Row("/Report/ConsignmentReport.aspx?consignType=in&DateFrom=2020-01-01&DateTo=2020-12-31", "Warehouse A|Network Systems|I002 Inventory B|2020-05-02|pur|C1|10.00|3.00|30.00|10.00|30.00|30.00|30.00|");
+        }
+
+        [Fact]
+        public void J58_WhatABillDeliversAgainstAnOrderLineIsNoLongerOutstanding()
+        {
+            long book;
+            Site own = Documents.Company(out book);
+            string item = Documents.Id("TInventory", book, "I001").ToString(), stock = Documents.Account(book, "2400").ToString();
+            own.GetText("/Bill/OrderEdit.aspx?type=po");
+            own.Post("/Ajax/DoBill/DoOrderAcct.ashx?oper=Add", "type", "po", "EntryID", "1", "IDAccount", stock);
+            own.Post("/Ajax/DoBill/DoOrderInv.ashx?oper=Add", "type", "po", "entryID", "1", "entryIDAcct", "1", "idInv", item, "qty", "15", "unit", "6");
+            Documents.Answer(own.Post("/Ajax/DoBill/SaveOrder.ashx", "type", "po", "NO", "PO001", "Date", "2020-05-01", "rate", "1", "BEName", "Supplier A"));
+            string line = Site.Scalar("select FIDOrderEntryInv from TOrderEntryInv where FIDAB = @p0", book).ToString();
+            Assert.Contains("name=\"IDOrderEntryInv\"", own.GetText("/Bill/InvoiceEdit.aspx?type=pur"));
+            Documents.Line(own, "pur", 1, long.Parse(stock), 0);
+            Assert.Contains("Success", own.Post("/Ajax/DoBill/AddInvEntries.ashx", "type", "pur", "entryIDAcct", "1", "idInv", item, "qty", "5", "unit", "6",
+                "OrderNo", "PO001", "OrderType", "po", "IDOrderEntryInv", line));
+            Documents.Save(own, "pur", "P001", "2020-05-10", "BEName", "Supplier A");
+            Assert.Contains("S001 Supplier A|PO001 (line " + line + ")|2020-05-01|I001 Inventory A|15.00|6.00|P001|5.00|10.00", Rows(own, "/Report/OSReport.aspx?type=po"));
         }
 
         [Fact]

@@ -5,24 +5,13 @@ var billLine = 0, billItemLine = 0, billItem = -1;
 var billUrls = { line: "/Ajax/DoBill/AddAcctEntries.ashx", lines: "/Ajax/DoBill/GetAcctEntries.ashx", deleteLine: "/Ajax/DoBill/DeleteAcctEntries.ashx",
     item: "/Ajax/DoBill/AddInvEntries.ashx", items: "/Ajax/DoBill/GetInvEntries.ashx", deleteItem: "/Ajax/DoBill/DeleteInvEntries.ashx" };
 
-function billFields(id) {
-    var fields = [], set = document.getElementById(id).elements;
-    for (var i = 0; i < set.length; i++) {
-        var e = set[i];
-        if (e.name && (e.type !== "radio" && e.type !== "checkbox" || e.checked)) {
-            fields.push(encodeURIComponent(e.name) + "=" + encodeURIComponent(e.value));
-        }
-    }
-    return fields.join("&");
-}
-
 // posts to a handler with the head's type, rate and gst (the totals' inputs), or with the whole head (whole)
 function billPost(url, body, then, whole) {
     var head = document.getElementById("billHead").elements, request = new XMLHttpRequest();
     request.open("POST", url);
     request.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
     request.onload = function () { then(request.responseText ? JSON.parse(request.responseText) : {}); };
-    request.send(whole ? billFields("billHead") : body + "&type=" + head.type.value + "&rate=" + head.rate.value + "&gst=" + (head.gst ? head.gst.value : 0));
+    request.send(whole ? formFields(document.getElementById("billHead")) : body + "&type=" + head.type.value + "&rate=" + head.rate.value + "&gst=" + (head.gst ? head.gst.value : 0));
     return false;
 }
 
@@ -48,7 +37,7 @@ function billShow(answer) {
 
 function billAddLine() {
     // the items that follow go under the new line
-    var set = document.getElementById("billLine").elements, body = billFields("billLine") + "&EntryID=" + (billItemLine = ++billLine);
+    var set = document.getElementById("billLine").elements, body = formFields(document.getElementById("billLine")) + "&EntryID=" + (billItemLine = ++billLine);
     if (set.sign) {
         body += "&Amount=" + set.sign.value * set.Value.value;
     }
@@ -57,7 +46,7 @@ function billAddLine() {
 
 function billAddItem() {
     billItemLine = document.getElementById("billItem").elements.entryIDAcct.value;
-    return billPost(billUrls.item, billFields("billItem") + (billItem < 0 ? "" : "&entryID=" + (++billItem)), billShow);
+    return billPost(billUrls.item, formFields(document.getElementById("billItem")) + (billItem < 0 ? "" : "&entryID=" + (++billItem)), billShow);
 }
 
 function billItems(line) {

@@ -36,6 +36,9 @@ namespace QuadaVan.Ajax.DoBill
                 entry.AccountEntryID = RequestHelper.GetLong("entryIDAcct", 0);
                 entry.IDInv = RequestHelper.GetLong("idInv", 0);
                 entry.Desc = RequestHelper.GetString("Desc", "");
+                entry.RefNo = RequestHelper.GetString("OrderNo", "");
+                entry.SettleType = RequestHelper.GetString("OrderType", "");
+                entry.IDOrderEntryInv = RequestHelper.GetLong("IDOrderEntryInv", 0);
                 entry.Location = RequestHelper.GetString("location", "");
                 entry.IDLocation = RequestHelper.GetLong("idLocation", 0);
                 entry.IDSupplier = RequestHelper.GetLong("idSupplier", 0);
