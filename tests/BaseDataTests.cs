@@ -270,6 +270,9 @@ namespace QuadaVan.Tests
             Assert.Contains("src=\"/Upload/" + IDAB + "/" + logo + "\"", settings);
             Assert.Equal("Acme Ltd", Site.Scalar("select FName from TAccountBook where FIDAB = @p0", IDAB));
             Assert.Contains("Acme Ltd", site.GetText("/Main/Index.aspx"));
+            Documents.Line(site, "inv", 1, Documents.Account(IDAB, "6000"), 10);
+            long invoice = Documents.Save(site, "inv", "INV001", "2020-03-05", "IDAcctSettle", Documents.Account(IDAB, "2500").ToString());
+            Assert.Contains("src=\"/Upload/" + IDAB + "/" + logo + "\"", site.GetText("/Bill/InvoicePrint.aspx?ID=" + invoice));
 
             site.Post("/Ajax/Base/DeleteFiles.ashx", "name", logo);
             Assert.Equal(HttpStatusCode.NotFound, site.Get("/Upload/" + IDAB + "/" + logo).StatusCode);
