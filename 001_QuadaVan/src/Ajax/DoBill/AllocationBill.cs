@@ -52,7 +52,7 @@ namespace QuadaVan.Ajax.DoBill
             {
                 if (save(entity, IDAB, billID, no, RequestHelper.GetDateTime("Date", DateTime.Now.Date), entries))
                 {
-                    SaveLastNo(IDAB, systemType, no);
+                    SaveBill.SetNextNumber(IDAB, systemType, BusinessItem.LastNo, no);
                 }
                 foreach (var item in entity.TInventory.Where(c => c.FIDAB == IDAB))
                 {
@@ -78,18 +78,6 @@ namespace QuadaVan.Ajax.DoBill
                 entity.DeleteObject(row);
             }
             entity.SaveChanges();
-        }
-
-        // 儲存最後單號
-        public static void SaveLastNo(long IDAB, string systemType, string no)
-        {
-            ISystemProfileService sysService = Helper.getContainer().Resolve<SystemProfileService>();
-            SystemProfile theSystemProfile = sysService.GetSystemProfile(IDAB, systemType, BusinessItem.LastNo) ?? new SystemProfile();
-            theSystemProfile.IDAB = IDAB;
-            theSystemProfile.Key = BusinessItem.LastNo;
-            theSystemProfile.Value = Common.GetNextNumber(no);
-            theSystemProfile.SystemType = systemType;
-            sysService.SaveSystemProfile(theSystemProfile);
         }
 
         // removes the rows of bill ID of the company's tables, as DeleteSizeBill
