@@ -28,8 +28,8 @@ namespace QuadaVan.Ajax.DoBill
             {
                 IAccountService accountService = Helper.getContainer().Resolve<AccountService>();
                 long IDAB = commonInformation.GetSessionIDAB();
-                var rows = entries.OrderBy(c => c.EntryID).Select(c => new JsonRow { id = c.EntryID.ToString(),
-                    cell = new ArrayList { accountService.GetAccount(IDAB, c.IDAcct).NO + " " + accountService.GetAccount(IDAB, c.IDAcct).Name, c.Desc, c.Amount, c.EntryID } }).ToList();
+                var rows = entries.OrderBy(c => c.EntryID).Select(c => new { c, account = accountService.GetAccount(IDAB, c.IDAcct) }).Select(e => new JsonRow { id = e.c.EntryID.ToString(),
+                    cell = new ArrayList { e.account.NO + " " + e.account.Name, e.c.Desc, e.c.Amount, e.c.EntryID } }).ToList();
                 context.Response.Write(Json.Get(new { total = 1, page = 1, records = rows.Count, rows = rows, userdata = new { Amount = entries.Sum(c => c.Amount) } }));
                 return;
             }
