@@ -53,12 +53,14 @@ namespace QuadaVan.Report
             }
 
             Reminds = entities.TBankRRmind.Where(c => c.FIDAB == IDAB && c.FIDAcct == IDAcct && c.FBRDate >= Date && c.FBRDate < next).Select(c => c.FIDBillEntryAccount).ToList();
+            // the other accounts of each entry's bill, in one query
+            List<long> bills = Entries.Select(c => c.FIDBill).Distinct().ToList();
+            var others = entities.TBillEntryAccount.Where(c => c.FIDAB == IDAB && bills.Contains(c.FIDBill) && c.FIDAcct != IDAcct)
+                .Join(entities.TAccount, c => c.FIDAcct, a => a.FIDAcct, (c, a) => new { c.FIDBill, name = a.FNO + " " + a.FName }).Distinct().ToList();
             foreach (TBillEntryAccount entry in Entries)
             {
-                long idBill = entry.FIDBill;
-                var others = entities.TBillEntryAccount.Where(c => c.FIDAB == IDAB && c.FIDBill == idBill && c.FIDAcct != IDAcct)
-                    .Join(entities.TAccount, c => c.FIDAcct, a => a.FIDAcct, (c, a) => a.FNO + " " + a.FName).Distinct().ToList();
-                Model.CreateItem(IDAB, IDAcct, entry.FBillType, entry.FNoBill, entry.FDate, entry.FCurAmount * entry.FDC, entry.FDesc, string.Join(", ", others));
+                Model.CreateItem(IDAB, IDAcct, entry.FBillType, entry.FNoBill, entry.FDate, entry.FCurAmount * entry.FDC, entry.FDesc,
+                    string.Join(", ", others.Where(c => c.FIDBill == entry.FIDBill).Select(c => c.name)));
             }
             Model.bfAmount = Model.CommonItem.Sum(c => c.Amount);
             foreach (TBankRAddRows row in entities.TBankRAddRows.Where(c => c.FIDAB == IDAB && c.FIDAcct == IDAcct && c.FBRDate >= Date && c.FBRDate < next).OrderBy(c => c.FIDBankRAddRows))
