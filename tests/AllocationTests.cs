@@ -9,14 +9,12 @@ namespace QuadaVan.Tests
     // own with the items, categories, colours, sizes and locations that sign-up seeds.
     public class AllocationTests
     {
-        private readonly Site site = new Site();
+        private readonly Site site;
         private readonly long IDAB;
 
         public AllocationTests()
         {
-            string email = Site.NewEmail();
-            site.SignUpAndConfirm(email);
-            IDAB = (long)Site.Scalar("select FIDAB from TAccountBook where FEmail = @p0 and FIsValid = 1", email);
+            site = Documents.Company(out IDAB);
         }
 
         // a number of this company's rows

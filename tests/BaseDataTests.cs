@@ -9,17 +9,6 @@ namespace QuadaVan.Tests
     // The jobs of base data, settings, users and access rights, driven over HTTP on the running site.
     public class BaseDataTests
     {
-        // a new company of the given kind (f enterprise, p personal), confirmed and signed in
-        private static Site Company(out long IDAB, string kind = "f")
-        {
-            Site site = new Site();
-            string email = Site.NewEmail();
-            string link = Regex.Match(site.SignUp(email, kind), @"http://127\.0\.0\.1:8080(/Main/CompleteRegist\.aspx\?[^""<]+)").Groups[1].Value;
-            Assert.Contains("Index", Site.Location(site.Get(WebUtility.HtmlDecode(link))));
-            IDAB = (long)Site.Scalar("select FIDAB from TAccountBook where FEmail = @p0", email);
-            return site;
-        }
-
         private static long Id(string sql, params object[] parameters)
         {
             return Convert.ToInt64(Site.Scalar(sql, parameters));
@@ -29,7 +18,7 @@ namespace QuadaVan.Tests
         public void J11_TheChartOfAccountsSearchesANumberRange()
         {
             long IDAB;
-            Site site = Company(out IDAB);
+            Site site = Documents.Company(out IDAB);
             Assert.Contains("Chart of accounts", site.GetText("/Base/AccountList.aspx"));
             string rows = site.GetText("/Ajax/Base/Accounts.ashx?rows=50&page=1&searchType=rangeNo&NoFrom=1000&NoTo=1200");
             Assert.Contains("\"1000\",\"Investment\"", rows);
@@ -41,7 +30,7 @@ namespace QuadaVan.Tests
         public void J12_AccountsKeepTheirNumberNatureAndSingleControlAccounts()
         {
             long IDAB;
-            Site site = Company(out IDAB);
+            Site site = Documents.Company(out IDAB);
             Assert.Contains("/Base/AccountEdit.aspx", site.Post("/Ajax/Base/SaveGroup.ashx", "ID", "0", "NO", "A1", "Name", "Assets"));
             long group = Id("select FIDAccountLevel from TAccountLevel where FIDAB = @p0 and FNO = 'A1'", IDAB);
             Assert.Contains("A1 Assets", site.GetText("/Ajax/Base/Groups.ashx"));
@@ -65,7 +54,7 @@ namespace QuadaVan.Tests
         public void J13_AGroupInUseIsNotDeleted()
         {
             long IDAB;
-            Site site = Company(out IDAB);
+            Site site = Documents.Company(out IDAB);
             site.Post("/Ajax/Base/SaveGroup.ashx", "ID", "0", "NO", "B1", "Name", "Used");
             site.Post("/Ajax/Base/SaveGroup.ashx", "ID", "0", "NO", "B2", "Name", "Empty");
             long used = Id("select FIDAccountLevel from TAccountLevel where FIDAB = @p0 and FNO = 'B1'", IDAB);
@@ -81,7 +70,7 @@ namespace QuadaVan.Tests
         public void J16_BusinessEntitiesAreSavedListedAndLookedUp()
         {
             long IDAB;
-            Site site = Company(out IDAB);
+            Site site = Documents.Company(out IDAB);
             long purchasesReturn = Id("select FIDAcct from TAccount where FIDAB = @p0 and FNONature = 'PurchasesReturn'", IDAB);
             Assert.Contains("EditSalesCust.aspx?type=1", site.Post("/Ajax/Base/SaveBE.ashx", "type", "1", "IDBE", "0", "NO", "S002", "Name", "Second supplier", "CreditLimit", "500", "IDReturnAccount", purchasesReturn.ToString()));
             Assert.Contains("repeated", site.Post("/Ajax/Base/SaveBE.ashx", "type", "1", "IDBE", "0", "NO", "S002", "Name", "Again"));
@@ -98,7 +87,7 @@ namespace QuadaVan.Tests
         public void J17_SalesmenAreValidatedSavedAndKeptWhileUsed()
         {
             long IDAB;
-            Site site = Company(out IDAB);
+            Site site = Documents.Company(out IDAB);
             string invalid = site.Post("/Ajax/Base/SaveEmployee.ashx", "ID", "0", "NO", "", "Name", "");
             Assert.Contains("Please input the No.", invalid);
             Assert.Contains("Please input the name.", invalid);
@@ -120,7 +109,7 @@ namespace QuadaVan.Tests
         public void J18_ProjectsAreSavedListedAndLookedUp()
         {
             long IDAB;
-            Site site = Company(out IDAB);
+            Site site = Documents.Company(out IDAB);
             Assert.Contains("/Base/ProjectEdit.aspx", site.Post("/Ajax/Base/SaveProject.ashx", "ID", "0", "NO", "P01", "Name", "Roof", "BudgetRevenue", "1000", "BudgetCost", "400", "Start", "01/02/2025", "Desc", "New roof"));
             long project = Id("select FIDProj from TProject where FIDAB = @p0", IDAB);
             site.Post("/Ajax/Base/SaveProject.ashx", "ID", project.ToString(), "NO", "P01", "Name", "Roof and walls", "BudgetRevenue", "1500", "Desc", "");
@@ -133,7 +122,7 @@ namespace QuadaVan.Tests
         public void J19_ItemsTakeTheKeptDefaultsAndTheirDefaultLocation()
         {
             long IDAB;
-            Site site = Company(out IDAB);
+            Site site = Documents.Company(out IDAB);
             long category = Id("select FIDCategory from TCategory where FIDAB = @p0", IDAB);
             long location = Id("select max(FIDLocation) from TLocation where FIDAB = @p0", IDAB);
             site.Post("/Ajax/Base/SetInventorySession.ashx", "invID", "", "cate", "", "loca", "", "cateD", category.ToString(), "locaD", location.ToString());
@@ -155,7 +144,7 @@ namespace QuadaVan.Tests
         public void J20_J21_J22_CategoriesLocationsAndSizesInUseAreKept()
         {
             long IDAB;
-            Site site = Company(out IDAB);
+            Site site = Documents.Company(out IDAB);
             Assert.Contains("/Base/InvEdit.aspx", site.Post("/Ajax/Base/SaveCategory.ashx", "ID", "0", "Name", "Tools"));
             Assert.Contains("Tools", site.GetText("/Ajax/DDLData/Categories.ashx?term=too"));
             Assert.Contains("/Base/InvEdit.aspx", site.Post("/Ajax/Base/SaveLocation.ashx", "txtID", "0", "txtName", "Van", "cbxIsCon", "1"));
@@ -187,7 +176,7 @@ namespace QuadaVan.Tests
         public void J12_PersonalItemsAreAccountsWithTheItemMessages()
         {
             long IDAB;
-            Site site = Company(out IDAB, "p");
+            Site site = Documents.Company(out IDAB, "p");
             Assert.Contains("/Base/PersonalItemList.aspx", site.GetText("/Soft/PersonalIndex.aspx"));
             Assert.Contains("Personal items", site.GetText("/Base/PersonalItemList.aspx"));
             Assert.Contains("Create Personal Item", site.GetText("/Base/PersonalItemEdit.aspx"));
@@ -201,7 +190,7 @@ namespace QuadaVan.Tests
         public void J14_J15_OpeningBalancesAndTheBalanceAtADate()
         {
             long IDAB;
-            Site site = Company(out IDAB);
+            Site site = Documents.Company(out IDAB);
             long supplier = Id("select FIDBE from TBusinessEntity where FIDAB = @p0 and FType = 1", IDAB);
             long item = Id("select min(FIDInv) from TInventory where FIDAB = @p0", IDAB);
             long account = Id("select FIDAcct from TAccount where FIDAB = @p0 and FNO = '1000'", IDAB);
@@ -226,7 +215,7 @@ namespace QuadaVan.Tests
         public void J23_J24_FixedAssetsNeedTheFunctionsZoneAndKeepTheirCodes()
         {
             long IDAB;
-            Site site = Company(out IDAB);
+            Site site = Documents.Company(out IDAB);
             Assert.StartsWith("/Main/SubscribeReport.aspx", Site.Location(site.Get("/Base/AddFixedAssetsNature.aspx")));
             Assert.StartsWith("/Main/SubscribeReport.aspx", Site.Location(site.Get("/Base/AddFixedAssets.aspx")));
             site.StartTrial();
@@ -250,7 +239,7 @@ namespace QuadaVan.Tests
         public void J25_J77_SettingsSaveTheYearStartTheCompanyAndItsLogo()
         {
             long IDAB;
-            Site site = Company(out IDAB);
+            Site site = Documents.Company(out IDAB);
             HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = site.Cookies });
             Func<string, string, string> upload = (url, type) =>
             {
@@ -280,7 +269,7 @@ namespace QuadaVan.Tests
             Assert.Equal(HttpStatusCode.OK, site.Get("/Upload/WA/" + shared).StatusCode);
 
             long personal;
-            Site person = Company(out personal, "p");
+            Site person = Documents.Company(out personal, "p");
             Assert.Contains("/Base/SetSystem_Personal.aspx", person.GetText("/Soft/PersonalIndex.aspx"));
             person.Post("/Ajax/Base/SaveSystem.ashx", "StartDay", "6", "StartMonth", "7", "StartYear", "2024", "Name", "My books");
             Assert.Contains("name=\"StartDay\" size=\"2\" value=\"6\"", person.GetText("/Base/SetSystem_Personal.aspx"));
@@ -290,7 +279,7 @@ namespace QuadaVan.Tests
         public void J26_LookupsTakeTheGroupRangeAndPastDescriptions()
         {
             long IDAB;
-            Site site = Company(out IDAB);
+            Site site = Documents.Company(out IDAB);
             site.Post("/Ajax/Base/SaveGroup.ashx", "ID", "0", "NO", "G1", "Name", "One");
             long group = Id("select FIDAccountLevel from TAccountLevel where FIDAB = @p0", IDAB);
             site.Post("/Ajax/Base/SaveAccount.ashx", "FIDAcct", "0", "FIDAccountLevel", group.ToString(), "FNO", "1700", "FName", "In group", "FNONature", "CurrentAssets");
@@ -307,7 +296,7 @@ namespace QuadaVan.Tests
         public void J78_J79_J80_UsersGetRightsAndTheUnpaidCapRemovesThem()
         {
             long IDAB;
-            Site site = Company(out IDAB);
+            Site site = Documents.Company(out IDAB);
             site.StartTrial();
             string no = "U" + Guid.NewGuid().ToString("N").Substring(0, 8), email = Site.NewEmail();
             Assert.Contains("/Base/UserList.aspx", site.Post("/Ajax/Base/SaveUser.ashx", "NO", no, "FristName", "Ann", "LastName", "Lee", "Email", email, "Password", "secret"));

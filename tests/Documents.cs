@@ -14,8 +14,7 @@ namespace QuadaVan.Tests
         {
             Site site = new Site();
             string email = Site.NewEmail();
-            string link = Regex.Match(site.SignUp(email, kind), @"http://127\.0\.0\.1:8080(/Main/CompleteRegist\.aspx\?[^""<]+)").Groups[1].Value;
-            site.Get(System.Net.WebUtility.HtmlDecode(link));
+            site.SignUpAndConfirm(email, kind);
             IDAB = (long)Site.Scalar("select FIDAB from TAccountBook where FEmail = @p0 and FIsValid = 1", email);
             return site;
         }

@@ -335,10 +335,8 @@ namespace QuadaVan.Tests
         [Fact]
         public void J46_J49_J66_J67_APersonalBookShowsItsBankBalancesAndTheMonthAgainstItsBudget()
         {
-            Site personal = new Site();
-            string email = Site.NewEmail();
-            personal.SignUpAndConfirm(email, "p");
-            long book = (long)Site.Scalar("select FIDAB from TAccountBook where FEmail = @p0 and FIsValid = 1", email);
+            long book;
+            Site personal = Documents.Company(out book, "p");
             string savings = Documents.Account(book, "400").ToString();
             Documents.Line(personal, "inv", 1, Documents.Account(book, "100"), 1000);
             Documents.Save(personal, "inv", "S1", "2020-03-01", "IDAcctSettle", savings);
