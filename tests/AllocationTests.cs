@@ -73,7 +73,6 @@ namespace QuadaVan.Tests
         [Fact]
         public void J41_AllocatesStockByCategory()
         {
-            site.StartTrial();
             Ok(site.Post("/Ajax/Base/SaveCategory.ashx", "ID", "0", "Name", "Spare parts"));
             Allocate("Category", "TCategory", "FIDCategory", "SaveInoutQtyCategory", "SaveCategoryBill", "DeleteCategoryBill", "AlLocationCate");
         }
