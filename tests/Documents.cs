@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -55,15 +56,15 @@ namespace QuadaVan.Tests
         }
 
         // a receipt (recpt), payment (pay) or expense payment (payexp) of the customer/supplier/vendor IDBE paid through
-        // account IDAcct; settles: pairs of bill id and amount, or of "ret_" + an item line's FIDBillEntryInv and the quantity back
+        // account IDAcct, entered on its page (Bill/Settlement.aspx); settles: pairs of bill id and amount, or of "ret_" + an item line's FIDBillEntryInv and the quantity back
         public static long Settle(Site site, string type, long IDBE, string no, string date, long IDAcct, params object[] settles)
         {
-            var fields = new[] { "type", type, "IDBE", IDBE.ToString(), "NO", no, "Date", date, "rate", "1", "IDAcctSettle", IDAcct.ToString() }.ToList();
+            var fields = new List<object> { "NO", no, "Date", date, "IDAcctSettle", IDAcct };
             for (int i = 0; i < settles.Length; i += 2)
             {
-                fields.AddRange(new[] { (settles[i] is string ? "" : "pay_") + settles[i], settles[i + 1].ToString() });
+                fields.AddRange(new[] { (settles[i] is string ? "" : "pay_") + settles[i], settles[i + 1] });
             }
-            return Answer(site.Post("/Ajax/DoBill/SaveSettle.ashx", fields.ToArray()));
+            return Answer(site.Post("/Ajax/DoBill/SaveSettle.ashx", Site.Form(site.GetText("/Bill/Settlement.aspx?type=" + type + "&IDBE=" + IDBE), "billHead", fields.ToArray())));
         }
 
         public static long Answer(string answer)
@@ -74,6 +75,60 @@ namespace QuadaVan.Tests
                 throw new InvalidOperationException(answer);
             }
             return long.Parse(id.Groups[1].Value);
+        }
+    }
+
+    // A document page (Bill/*.aspx) as bill.js drives it: a line (fieldset billLine) or an item (billItem) goes to the
+    // handler the page names with the head's type, rate and gst; the save posts the head (billHead) to its action. Each
+    // posts the fields the page renders, with the values given in place of some.
+    public class DocumentPage
+    {
+        public readonly string Html;
+        private readonly Site site;
+        private long line, item;
+
+        public DocumentPage(Site site, string path)
+        {
+            this.site = site;
+            Html = site.GetText(path);
+            line = long.Parse(Regex.Match(Html, @"billLine = (\d+);").Groups[1].Value);
+            Match items = Regex.Match(Html, @"billItem = (\d+);");
+            item = items.Success ? long.Parse(items.Groups[1].Value) : -1;
+        }
+
+        // a line of the account: its amount, or a voucher's debit (positive) or credit (negative) value
+        public void Line(long IDAccount, decimal amount, string desc = "")
+        {
+            string[] fields = Site.Fields(Html, "billLine").ContainsKey("sign")
+                ? Site.Form(Html, "billLine", "IDAccount", IDAccount, "Desc", desc, "sign", Math.Sign(amount), "Value", Math.Abs(amount)).Concat(new[] { "Amount", amount.ToString() }).ToArray()
+                : Site.Form(Html, "billLine", "IDAccount", IDAccount, "Desc", desc, "Amount", amount);
+            Assert.Contains("Success", Post(Url("line", "/Ajax/DoBill/AddAcctEntries.ashx"), fields.Concat(new[] { "EntryID", (++line).ToString() })));
+        }
+
+        // an item line under the line entryIDAcct; returns the handler's answer (the totals)
+        public string Item(long entryIDAcct, long idInv, decimal qty, decimal price, decimal discount = 0)
+        {
+            string[] fields = Site.Form(Html, "billItem", "entryIDAcct", entryIDAcct, "idInv", idInv, "qty", qty, "unit", price, "discount", discount);
+            return Post(Url("item", "/Ajax/DoBill/AddInvEntries.ashx"), item < 0 ? fields : fields.Concat(new[] { "entryID", (++item).ToString() }));
+        }
+
+        // saves the document: the head's fields with these values (pairs of name and value); returns the answer
+        public string Save(params object[] values)
+        {
+            return site.Post(Regex.Match(Html, "id=\"billHead\" action=\"([^\"]+)\"").Groups[1].Value, Site.Form(Html, "billHead", values));
+        }
+
+        private string Post(string url, IEnumerable<string> fields)
+        {
+            Dictionary<string, string> head = Site.Fields(Html, "billHead");
+            return site.Post(url, fields.Concat(new[] { "type", head["type"], "rate", head["rate"], "gst", head.ContainsKey("gst") ? head["gst"] : "0" }).ToArray());
+        }
+
+        // a handler of billUrls that an order page sets, else bill.js's
+        private string Url(string name, string otherwise)
+        {
+            Match url = Regex.Match(Html, name + @": ""([^""]+)""");
+            return url.Success ? url.Groups[1].Value : otherwise;
         }
     }
 }

@@ -45,6 +45,75 @@ namespace QuadaVan.Tests
             return client.PostAsync(Root + path, new FormUrlEncodedContent(values)).Result.Content.ReadAsStringAsync().Result;
         }
 
+        // The named fields of the form or fieldset with this id as the page renders them and formFields (post.js) sends
+        // them: inputs with their values (checkboxes and radios only when checked, no buttons), selects with the value that
+        // the page picks (bill.js's data-value, else the selected option, else the first).
+        public static Dictionary<string, string> Fields(string page, string id)
+        {
+            string form = FormHtml(page, id);
+            var fields = new Dictionary<string, string>();
+            foreach (Match tag in Regex.Matches(form, "<input[^>]*>|<select[^>]*>.*?</select>", RegexOptions.Singleline))
+            {
+                Dictionary<string, string> a = Attributes(tag.Value);
+                string type = a.ContainsKey("type") ? a["type"] : "text";
+                if (!a.ContainsKey("name") || type == "button" || (type == "checkbox" || type == "radio") && !a.ContainsKey("checked"))
+                {
+                    continue;
+                }
+                if (!tag.Value.StartsWith("<select"))
+                {
+                    fields[a["name"]] = a.ContainsKey("value") ? a["value"] : "";
+                    continue;
+                }
+                Match option = Regex.Match(tag.Value, "<option[^>]*selected[^>]*>");
+                option = option.Success ? option : Regex.Match(tag.Value, "<option[^>]*>");
+                fields[a["name"]] = a.ContainsKey("data-value") ? a["data-value"] : option.Success ? Attributes(option.Value)["value"] : "";
+            }
+            return fields;
+        }
+
+        // the fields of the form (Fields) in pairs for Post, with the given values in place of the ones the page shows (or
+        // a checkbox checked); a value for a field that the form lacks fails the test
+        public static string[] Form(string page, string id, params object[] values)
+        {
+            Dictionary<string, string> fields = Fields(page, id);
+            for (int i = 0; i < values.Length; i += 2)
+            {
+                Xunit.Assert.True(FormHtml(page, id).Contains("name=\"" + values[i] + "\""), id + " has no field " + values[i]);
+                fields[(string)values[i]] = Convert.ToString(values[i + 1], System.Globalization.CultureInfo.InvariantCulture);
+            }
+            return fields.SelectMany(field => new[] { field.Key, field.Value }).ToArray();
+        }
+
+        // the choices of a select as the page offers them: its options, or bill.js's data-list "id:text;id:text", as text -> value
+        public static Dictionary<string, string> Choices(string page, string name)
+        {
+            string select = Regex.Match(page, "<select[^>]*name=\"" + name + "\"[^>]*>.*?</select>", RegexOptions.Singleline).Value;
+            Dictionary<string, string> a = Attributes(select);
+            if (a.ContainsKey("data-list"))
+            {
+                return a["data-list"].Split(';').ToDictionary(c => c.Substring(c.IndexOf(':') + 1), c => c.Substring(0, c.IndexOf(':')));
+            }
+            return Regex.Matches(select, "<option([^>]*)>([^<]*)</option>").Cast<Match>().ToDictionary(o => WebUtility.HtmlDecode(o.Groups[2].Value), o => Attributes(o.Groups[1].Value)["value"]);
+        }
+
+        private static string FormHtml(string page, string id)
+        {
+            string form = Regex.Match(page, "<(fieldset|form)[^>]*id=\"" + id + "\".*?</\\1>", RegexOptions.Singleline).Value;
+            Xunit.Assert.False(form == "", "the page has no " + id);
+            return form;
+        }
+
+        private static Dictionary<string, string> Attributes(string tag)
+        {
+            var attributes = new Dictionary<string, string>();
+            foreach (Match a in Regex.Matches(tag.Substring(0, tag.IndexOf('>') < 0 ? tag.Length : tag.IndexOf('>') + 1), "([\\w-]+)=\"([^\"]*)\""))
+            {
+                attributes[a.Groups[1].Value] = WebUtility.HtmlDecode(a.Groups[2].Value);
+            }
+            return attributes;
+        }
+
         // the path a redirect points to
         public static string Location(HttpResponseMessage response)
         {

@@ -71,6 +71,7 @@ namespace Zero.DatabaseProvider
                     b.Date = dbBill.FDate;
                     b.Desc = dbBill.FDesc;
                     b.TaxRate = dbBill.FTaxRate;
+                    b.TaxAmount = dbBill.FTaxAmount;
                     b.CreditTerm = dbBill.FCreditTerm;
                     b.IDBE = dbBill.FIDBE;
                     b.DeliveryNO = dbBill.FDeliveryNO;

@@ -57,6 +57,8 @@ namespace Zero.DatabaseProvider
                     bill.Date = dborder.FDate;
                     bill.Desc = dborder.FDesc;
                     bill.TaxRate = dborder.FTaxRate;
+                    bill.Amount = dborder.FAmount;
+                    bill.TaxAmount = dborder.FTaxAmount;
                     bill.CreditTerm = dborder.FCreditTerm;
                     bill.IDBE = dborder.FIDBE;
                     bill.OrderType = dborder.FOrderType;

@@ -85,12 +85,12 @@ namespace Zero.DatabaseProvider
 
                     if (key.IDBill > 0)
                     {
-                        payAmount = dbInv.payEntries.Where(c => c.FCur == key.Cur
-                              && (c.FType == DocType.PayEntry || c.FType == DocType.RecEntry)).Sum(c => c.FCurAmount);
+                        payAmount = dbInv.payEntries.Where(c => c.FCur == key.Cur && c.FIDBill != key.IDBill
+                              && (c.FType != DocType.PayEntry && c.FType != DocType.RecEntry)).Sum(c => c.FCurAmount);
 
 
                         payAmount2 = dbInv.payEntries.Where(c => c.FCur == key.Cur
-                              && (c.FIDBill == key.IDBill)).Sum(c => c.FCurAmount);
+                              && (c.FIDBill == key.IDBill) && (c.FType != DocType.PayEntry && c.FType != DocType.RecEntry)).Sum(c => c.FCurAmount);
                     }
                     else
                     {

@@ -6,7 +6,7 @@
 <body style="font-family: Arial; font-size: 12px;">
 <!-- #include virtual="/Bill/PrintHead.inc" -->
 <% var bill = Model.bill; bool prices = Model.PrintType != "P" && Model.PrintType != "d";
-   decimal subtotal = bill.AccountEntries.Sum(c => c.Amount), tax = Math.Round(subtotal * bill.TaxRate / 100, 2); %>
+   decimal subtotal = bill.AccountEntries.Sum(c => c.Amount), tax = Math.Round(bill.TaxAmount / bill.Rate, 2); %>
 <p>
     <%= Resources.WebText.InvoiceNo %> <%= bill.NoBill %> | <%= Resources.WebText.Date %> <%= bill.Date.ToString("yyyy-MM-dd") %>
     <% if (Model.PrintType == "d") { %>| <%= Resources.WebText.DeliveryNoteNo %> <%= bill.DeliveryNO %><% } %>

@@ -22,9 +22,9 @@
         <tr>
             <td><%= bill.NoBill %></td><td><%= bill.Date.ToString("yyyy-MM-dd") %></td><td><%= bill.CurAmount + bill.TaxAmount %></td>
             <td><%= bill.SettleAmount + bill.PayAmount %></td><td><%= bill.CurAmount + bill.TaxAmount - bill.SettleAmount - bill.PayAmount %></td>
-            <td><input type="text" name="pay_<%= bill.IDBill %>" value="<%= Model.IDBill > 0 && bill.PayAmount != 0 ? bill.PayAmount.ToString() : "" %>" size="8" /></td>
-            <td><% foreach (var item in Returnable[bill.IDBill].Where(c => c.Qty > 0)) { %>
-                item <%= item.IDInv %>: <%= item.Qty %> at <%= item.Price %> <input type="text" name="ret_<%= item.IDBillEntryInv %>" size="4" /><br /><% } %></td>
+            <td><input type="text" name="pay_<%= bill.IDBill %>" value="<%= Paid.ContainsKey(bill.IDBill) ? Paid[bill.IDBill].ToString() : "" %>" size="8" /></td>
+            <td><% foreach (var item in Returnable[bill.IDBill]) { decimal back = Returned.ContainsKey(item.IDBillEntryInv) ? Returned[item.IDBillEntryInv] : 0; if (item.Qty + back <= 0) { continue; } %>
+                item <%= item.IDInv %>: <%= item.Qty + back %> at <%= item.Price %> <input type="text" name="ret_<%= item.IDBillEntryInv %>" value="<%= back > 0 ? back.ToString() : "" %>" size="4" /><br /><% } %></td>
         </tr>
         <% } %>
     </table>

@@ -90,6 +90,7 @@ namespace QuadaVan.BillPage
             }
             model.Currencies = currencyService.GetCurrencies(IDAB).ToList();
             model.AccountDropDownList = accountService.GetAccountsString(IDAB);
+            model.SalesmanDropDownList = Helper.getContainer().Resolve<EmployeeService>().GetEmployeeString(IDAB);
             model.InventoryDropDownList = inventoryService.GetInventoriesString(IDAB);
             model.SysCurrency = currencyService.GetSystemCurrency(IDAB).Cur;
             if (bill != null)

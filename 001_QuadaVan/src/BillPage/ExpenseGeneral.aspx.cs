@@ -96,6 +96,7 @@ namespace QuadaVan.BillPage
 
             model.Currencies = currencyService.GetCurrencies(idSession).ToList();
             model.AccountDropDownList = accountService.GetAccountsString(idSession);
+            model.SalesmanDropDownList = Helper.getContainer().Resolve<EmployeeService>().GetEmployeeString(idSession);
             model.SysCurrency = currencyService.GetSystemCurrency(idSession).Cur;
             SystemProfile sp;
             if (bill != null)

@@ -127,6 +127,7 @@ namespace QuadaVan.BillPage
             }
             model.Currencies = currencyService.GetCurrencies(IDAB).ToList();
             model.AccountDropDownList = accountService.GetAccountsString(IDAB);
+            model.SalesmanDropDownList = Helper.getContainer().Resolve<EmployeeService>().GetEmployeeString(IDAB);
             model.InventoryDropDownList = inventoryService.GetInventoriesString(IDAB);
             model.SysCurrency = currencyService.GetSystemCurrency(IDAB).Cur;
             if (bill != null)
@@ -275,6 +276,7 @@ namespace QuadaVan.BillPage
             }
             model.Currencies = currencyService.GetCurrencies(IDAB).ToList();
             model.AccountDropDownList = accountService.GetAccountsString(IDAB);
+            model.SalesmanDropDownList = Helper.getContainer().Resolve<EmployeeService>().GetEmployeeString(IDAB);
             model.InventoryDropDownList = inventoryService.GetInventoriesString(IDAB);
             model.SysCurrency = currencyService.GetSystemCurrency(IDAB).Cur;
             if (bill != null)

@@ -32,6 +32,8 @@ namespace QuadaVan.BillPage
             Model.IDAcctCredit = commonInformation.GetDefaultAccountID(IDAB, sales ? AccountNature.Revenue : AccountNature.COGS);
             Model.IDInvDefault = commonInformation.GetDefaultInventoryID(IDAB);
             Model.AccountDropDownList = Helper.getContainer().Resolve<AccountService>().GetAccountsString(IDAB);
+            Model.SalesmanDropDownList = Helper.getContainer().Resolve<EmployeeService>().GetEmployeeString(IDAB);
+            Model.EmployeeLabel = sales ? Resources.WebText.Salesman : Resources.WebText.Purchaser;
             Model.InventoryDropDownList = Helper.getContainer().Resolve<InventoryService>().GetInventoriesString(IDAB);
             commonInformation.GetGST(IDAB, out GST, out GSTRate);
             Model.GST = commonInformation.GetGSTName(IDAB, Model.BusinessType, GST);
@@ -58,6 +60,8 @@ namespace QuadaVan.BillPage
                 Model.GSTRate = order.TaxRate;
                 Model.Desc = order.Desc;
                 Model.CreditTerm = order.CreditTerm;
+                Model.IDEmp = order.IDEmp;
+                Model.IDProj = order.IDProj;
                 Model.EntryID = (int)order.AccountEntries.Select(c => c.EntryID).DefaultIfEmpty().Max();
                 Model.EntryIDInv = (int)order.InventoryEntries.Select(c => c.EntryID).DefaultIfEmpty().Max();
                 Model.IsRecurring = (short)order.IsRecurring;

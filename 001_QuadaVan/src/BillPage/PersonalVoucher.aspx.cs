@@ -58,6 +58,7 @@ namespace QuadaVan.BillPage
             commonInformation.GetGST(IDAB, out strGST, out decGST);
 
             model.GST = strGST;
+            model.BusinessType = BusinessType.Voucher;
             model.BillTitle = Resources.InventoryText.OtherRecordings;
 
             model.Currencies = currencyService.GetCurrencies(IDAB).ToList();

@@ -48,7 +48,7 @@ namespace QuadaVan.BillPage
             {
                 Model = PurchaseGeneralList();
             }
-            else if (bill == "Exp")
+            else if (bill == "Exp" || bill == "exp")
             {
                 Model = ExpenseList();
             }

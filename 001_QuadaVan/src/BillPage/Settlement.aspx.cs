@@ -17,6 +17,8 @@ namespace QuadaVan.BillPage
         protected SettleModel Model = new SettleModel();
         protected IList<Bill> OpenBills = new List<Bill>();
         protected Dictionary<long, IList<BillEntryInv>> Returnable = new Dictionary<long, IList<BillEntryInv>>();
+        // 编辑时本单对各单据的收付款 (pay_) 及各存货行的退回数量 (ret_): 原样再存, 不变
+        protected Dictionary<long, decimal> Paid = new Dictionary<long, decimal>(), Returned = new Dictionary<long, decimal>();
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -47,6 +49,9 @@ namespace QuadaVan.BillPage
                 Model.Currency = bill.Cur;
                 Model.Rate = bill.Rate;
                 Model.IDCash = bill.AccountEntries.Where(c => c.EntryType == EntryType.Settle).Select(c => c.IDAcct).FirstOrDefault();
+                short payDC = Model.BusinessType == BusinessType.Receipt ? EntryDC.Credit : EntryDC.Debit;
+                Paid = bill.AccountEntries.Where(c => c.EntryType == EntryType.Common && c.IDSettle > 0 && c.DC == payDC).GroupBy(c => c.IDSettle).ToDictionary(g => g.Key, g => g.Sum(c => c.Amount));
+                Returned = bill.InventoryEntries.GroupBy(c => c.ReturnEntryID).ToDictionary(g => g.Key, g => g.Sum(c => c.Qty));
             }
             if (Model.IDBE > 0)
             {

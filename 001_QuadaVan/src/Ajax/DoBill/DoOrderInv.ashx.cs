@@ -79,7 +79,9 @@ namespace QuadaVan.Ajax.DoBill
                 _entry.Location = RequestHelper.GetString("location", "");
                 _entry.IDLocation = RequestHelper.GetLong("idLocation", 0);
                 _entry.Qty = RequestHelper.GetDecimal("qty", 0);
-                _entry.Price = RequestHelper.GetDecimal("unit", 0);
+                _entry.DisAmount = RequestHelper.GetDecimal("unit", 0);
+                _entry.Discount = RequestHelper.GetDecimal("discount", 0);
+                _entry.Price = _entry.DisAmount - Math.Round(_entry.DisAmount * _entry.Discount / 100, 2);
                 _entry.Amount = Math.Round(_entry.Price * _entry.Qty,2);
 
                 _billAccountEntries.Add(_entry);
