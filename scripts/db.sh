@@ -184,7 +184,8 @@ start_tds() {
             say "SQL Server stand-in started (pid $(cat "$TDSPID"), 127.0.0.1:$TDSPORT, log $TDSLOG)"
             return 0
         fi
-        tds_pid >/dev/null || { tail -n 30 "$TDSLOG" >&2; die "the SQL Server stand-in exited"; }
+        # the process itself, not its command line: right after the fork it still reads as bash
+        kill -0 "$(cat "$TDSPID")" 2>/dev/null || { tail -n 30 "$TDSLOG" >&2; die "the SQL Server stand-in exited"; }
         sleep 0.2
     done
     die "the SQL Server stand-in does not answer on port $TDSPORT (log $TDSLOG)"
