@@ -20,6 +20,11 @@ namespace QuadaVan.Tests
             long IDAB;
             Site site = Documents.Company(out IDAB);
             Assert.Contains("Chart of accounts", site.GetText("/Base/AccountList.aspx"));
+            // the handler's fixed footer (amount 100) is not shown: grid.js shows the footers of the tables that ask for them,
+            // the document lines, whose handlers sum the rows
+            Assert.Contains("if (data.userdata && table.getAttribute(\"data-footer\"))", site.GetText("/Scripts/grid.js"));
+            Assert.DoesNotContain("data-footer", site.GetText("/Base/AccountList.aspx"));
+            Assert.Contains("<table id=\"billLines\" border=\"1\" data-footer=\"1\">", site.GetText("/Bill/InvoiceGeneral.aspx?type=inv"));
             string rows = site.GetText("/Ajax/Base/Accounts.ashx?rows=50&page=1&searchType=rangeNo&NoFrom=1000&NoTo=1200");
             Assert.Contains("\"1000\",\"Investment\"", rows);
             Assert.Contains("\"1200\"", rows);

@@ -87,6 +87,21 @@ namespace QuadaVan.Tests
             Assert.Contains("action=\"" + result + "\"", site.GetText(search));
         }
 
+        // the value of a choice of a search page's select (BEFrom, InvFrom, ...) that its script fills from a lookup
+        private string Choice(string search, string select, string label)
+        {
+            string lookup = Regex.Match(search, "elements\\[\"" + select + "\"\\], \"([^\"]+)\"").Groups[1].Value;
+            return Regex.Match(site.GetText(lookup), "\"label\":\"" + label + "\",[^}]*\"NO\":\"([^\"]*)\"").Groups[1].Value;
+        }
+
+        // the rows of the result page that the search page's form opens with these values
+        private List<string> Submit(string search, params object[] values)
+        {
+            string[] fields = Site.Form(search, "search", values);
+            return Rows(site, Regex.Match(search, "id=\"search\" method=\"get\" action=\"([^\"]+)\"").Groups[1].Value + "?" +
+                string.Join("&", Enumerable.Range(0, fields.Length / 2).Select(i => fields[2 * i] + "=" + WebUtility.UrlEncode(fields[2 * i + 1]))));
+        }
+
         // a row of the page's table
         private void Row(string path, string row)
         {
@@ -254,6 +269,9 @@ namespace QuadaVan.Tests
         public void J53_J69_TheAgingShowsWhatThePartialReceiptLeavesOpen()
         {
             Form("/Report/AgingReportSearch.aspx?type=sales", "/Report/AgingReport.aspx");
+            // the customer picked from the list that the search page takes from its lookup
+            string search = site.GetText("/Report/AgingReportSearch.aspx?type=sales"), customer = Choice(search, "BEFrom", "C001 Customer A");
+            Assert.Contains("C001 Customer A|INV001|2020-03-05|2020-03-05|120.00||120.00||||", Submit(search, "BEFrom", customer, "BETo", customer, "Date", "2020-03-31"));
             Row("/Report/AgingReport.aspx?type=sales&Date=2020-03-31", "C001 Customer A|INV001|2020-03-05|2020-03-05|120.00||120.00||||");
             Row("/Report/AgingReport.aspx?type=sales&Date=2020-12-31", "C001 Customer A|INV001|2020-03-05|2020-03-05|70.00||||||70.00");
             Assert.Contains("INV001 ,05/03/2020,05/03/2020,70.00,0,0,0,0,0,70.00", Csv(site, "/Report/AgingReportExport.aspx?type=inv&Date=2020-12-31"));
@@ -290,6 +308,11 @@ namespace QuadaVan.Tests
         public void J57_TheMovementOfEachItemInAndOut()
         {
             Row("/Report/IMR.aspx?DateFrom=2020-01-01&DateTo=2020-12-31", "Warehouse A|Network Systems|I001 Inventory A||20.00|6.00|120.00|12.00|10.00|120.00|8.00|0.00|0.00");
+            // January and the item picked from the search's list: P001 only, not the later purchase and sale, nor other items
+            string search = site.GetText("/Report/IMRSearch.aspx"), item = Choice(search, "InvFrom", "I001 Inventory A");
+            List<string> rows = Submit(search, "InvFrom", item, "InvTo", item, "DateFrom", "2020-01-01", "DateTo", "2020-01-31");
+            Assert.Contains("Warehouse A|Network Systems|I001 Inventory A||10.00|5.00|50.00|0.00|0.00|0.00|10.00|5.00|50.00", rows);
+            Assert.Equal(2, rows.Count);
         }
 
         [Fact]

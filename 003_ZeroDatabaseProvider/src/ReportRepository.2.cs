@@ -142,9 +142,9 @@ namespace Zero.DatabaseProvider
 
             DataTable dtInvFr = new DataTable();
             DataTable dtInvTo = new DataTable();
-            SqlDataAdapter adapterInvFr = new SqlDataAdapter("select * from tinventory where fidab="+IDAB+" and fname =@invFrom", connection);
+            SqlDataAdapter adapterInvFr = new SqlDataAdapter("select * from tinventory where fidab="+IDAB+" and fno =@invFrom", connection);
             adapterInvFr.SelectCommand.Parameters.AddWithValue("@invFrom", invFrom ?? "");
-            SqlDataAdapter adapterInvTo = new SqlDataAdapter("select * from tinventory where fidab=" + IDAB + " and fname =@invTo", connection);
+            SqlDataAdapter adapterInvTo = new SqlDataAdapter("select * from tinventory where fidab=" + IDAB + " and fno =@invTo", connection);
             adapterInvTo.SelectCommand.Parameters.AddWithValue("@invTo", invTo ?? "");
             adapterInvFr.Fill(dtInvFr);
             adapterInvTo.Fill(dtInvTo);
@@ -207,11 +207,11 @@ namespace Zero.DatabaseProvider
             }
             if (!String.IsNullOrEmpty(invIDs))
             {
-                adapterEntryInv = new SqlDataAdapter("select * from tbillentryinv where fidab=" + IDAB + "", connection);
+                adapterEntryInv = new SqlDataAdapter("select * from tbillentryinv where fidab=" + IDAB + " and fdate >= '" + date1 + "' and fdate <= '" + date2 + "'", connection);
             }
             else
             {
-                adapterEntryInv = new SqlDataAdapter("select * from tbillentryinv where fidab="+IDAB+"", connection);
+                adapterEntryInv = new SqlDataAdapter("select * from tbillentryinv where fidab="+IDAB+" and fdate >= '" + date1 + "' and fdate <= '" + date2 + "'", connection);
             }
             adapterEntryInv.Fill(dtEntryInv);
 

@@ -94,3 +94,14 @@ function billOptions() {
         selects[i].value = selects[i].getAttribute("data-value");
     }
 }
+
+// shows beside the paying / receiving account (IDAcctSettle) its balance before the document's date
+function billBalance() {
+    var head = document.getElementById("billHead").elements, request = new XMLHttpRequest();
+    if (!head.IDAcctSettle) {
+        return;
+    }
+    request.open("GET", "/Ajax/Base/GetAccountBalance.ashx?IDAcct=" + head.IDAcctSettle.value + "&date=" + head.Date.value);
+    request.onload = function () { document.getElementById("billBalance").innerHTML = "Balance " + request.responseText; };
+    request.send();
+}

@@ -1,6 +1,7 @@
 // Fills a plain table from a jqGrid handler's JSON: {page, total, records, rows: [{id, cell: [...]}], userdata}.
 // The table keeps its first (heading) row; each row's cells follow in order, then what links(row) returns
-// (open / delete links; it may also change the row's cells), and a pager row under the table. query: extra "a=b&c=d" parameters.
+// (open / delete links; it may also change the row's cells), the footer (userdata) where the table asks for it (data-footer:
+// its handler sums the rows; other handlers send a fixed placeholder), and a pager row under the table. query: extra "a=b&c=d" parameters.
 function loadGrid(tableId, url, query, links, page) {
     page = page || 1;
     var request = new XMLHttpRequest();
@@ -22,7 +23,7 @@ function loadGrid(tableId, url, query, links, page) {
                 tr.insertCell(-1).innerHTML = extra;
             }
         }
-        if (data.userdata) {
+        if (data.userdata && table.getAttribute("data-footer")) {
             var foot = table.insertRow(-1);
             for (var key in data.userdata) {
                 foot.insertCell(-1).innerHTML = key + ": " + data.userdata[key];
@@ -50,18 +51,19 @@ function pageLink(text, go) {
     return a;
 }
 
-// Fills a select from a DDLData handler's list [{id, label}] (value id, text label), then selects "selected".
-function fillSelect(select, url, selected) {
+// Fills a select from a DDLData handler's list [{id, label}] (value id, or the field key names, e.g. NO; text label),
+// then selects "selected".
+function fillSelect(select, url, selected, key) {
     var request = new XMLHttpRequest();
     request.open("GET", url);
     request.onload = function () {
         var list = JSON.parse(request.responseText);
         select.options.length = 0;
-        select.options.add(new Option("", "0"));
+        select.options.add(new Option("", key ? "" : "0"));
         for (var i = 0; i < list.length; i++) {
-            select.options.add(new Option(list[i].label, list[i].id));
+            select.options.add(new Option(list[i].label, list[i][key || "id"]));
         }
-        select.value = selected || "0";
+        select.value = selected || (key ? "" : "0");
     };
     request.send();
 }
