@@ -47,11 +47,12 @@ stop_pid() {
 }
 
 # Web.config's <appSettings file="Local.config"> adds this untracked file: a fresh CPAPassword known to nobody, and the
-# KEY=VALUE settings given to start (e.g. IsWebSite=false). The site reads it when it starts.
+# KEY=VALUE settings given to start (e.g. IsWebSite=false) but CPAPassword: the random one stands. The site reads it when it starts.
 settings() {
     { echo "<appSettings>"
       echo "  <add key=\"CPAPassword\" value=\"$(head -c 24 /dev/urandom | base64 | tr -d '/+=')\" />"
       for setting in "$@"; do
+          [ "${setting%%=*}" != CPAPassword ] || continue
           echo "  <add key=\"${setting%%=*}\" value=\"${setting#*=}\" />"
       done
       echo "</appSettings>"; } > "$SITE/Local.config"

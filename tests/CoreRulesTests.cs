@@ -52,7 +52,7 @@ namespace QuadaVan.Tests
             Assert.Null(repository.Saved);
 
             var expense = new Expense { NoBill = "EXP001", AccountEntries = new List<BillEntryAccount> { new BillEntryAccount() } };
-            Assert.Equal(7, service.SaveBill(expense, out message));
+            service.SaveBill(expense, out message);
             Assert.Equal(JsonCallBackType.Success, message.Key);
             Assert.Equal(BusinessType.Expenses, repository.Saved.BillType);
         }

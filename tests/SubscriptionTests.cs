@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
@@ -157,7 +158,24 @@ namespace QuadaVan.Tests
             Assert.Contains("Paid,1,", users.Content.ReadAsStringAsync().Result);
             HttpResponseMessage bills = site.Get("/Sub/ExportBill.aspx" + range);
             Assert.Equal("BillDetailsSummary.csv", bills.Content.Headers.ContentDisposition.FileName);
-            Assert.Contains("Subscribe,2,," + Day(DateTime.Today) + ",Functions Zone,", bills.Content.ReadAsStringAsync().Result);
+            string csv = bills.Content.ReadAsStringAsync().Result;
+            Assert.Contains("Subscribe,2,," + Day(DateTime.Today) + ",Functions Zone,", csv);
+            // each row has the header's 13 fields
+            Assert.All(csv.Split('\n').Where(line => line.Contains(",")), line => Assert.Equal(13, line.Split(',').Length));
+        }
+
+        [Fact]
+        public void J75_SubscriptionsPaidTheSameDayCoverOneAfterTheOtherInTheirOrder()
+        {
+            Site site = Company(out long IDAB, out string email);
+            string custom = Regex.Match(Order(site, "RS=6&ddlCurrency=USD"), "&custom=([0-9,]+)").Groups[1].Value;
+            Ipn(site, "/Ajax/Paypal/SetSubscribe.ashx", true, "custom", custom, "payment_status", "Completed", "txn_id", Guid.NewGuid().ToString());
+            site.StartTrial();
+
+            string csv = site.GetText("/Sub/ExportBill.aspx?from=" + DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "&to=" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd"));
+            string today = Day(DateTime.Today);
+            Assert.Contains("Paid,1,," + today + ",Reports Zone,Sales Analysis Reports," + today + "," + today + ",6 month(s)," + Day(DateTime.Today.AddMonths(6).AddDays(-1)) + ",", csv);
+            Assert.Contains("Trial,2,," + today + ",Reports Zone,Sales Analysis Reports,N/A," + today + ",14 days," + Day(DateTime.Today.AddMonths(6).AddMonths(3).AddDays(-1)) + ",", csv);
         }
 
         [Fact]
@@ -252,7 +270,8 @@ namespace QuadaVan.Tests
         public void J100_TheUserManualOpensWhenOnlineElseSaysSo()
         {
             HttpResponseMessage answer = new Site().Get("/Soft/UserManual.aspx?Edition=S");
-            if (answer.StatusCode == HttpStatusCode.Found)
+            // online: this machine has a default route off loopback (as the wininet stand-in reads it)
+            if (Regex.IsMatch(System.IO.File.ReadAllText("/proc/net/route"), @"^(?!lo\s)\S+\s+00000000\s", RegexOptions.Multiline))
             {
                 Assert.Equal("/WorldUpload/DraviNex_UserManual_Standard.pdf", Site.Location(answer));
             }

@@ -39,11 +39,12 @@ namespace Zero.Core.Infrastructure
             return !string.IsNullOrEmpty(email) && Regex.IsMatch(email, new RegularExpressions().Email);
         }
 
-        //同类型（及全套 ReportAll）之前已付款订阅的到期日 (与 SubscribeRepository.HasReportRight 的计算相同)
+        //同类型（及全套 ReportAll）之前 (按付款日, 再按编号) 已付款订阅的到期日 (与 SubscribeRepository.HasReportRight 的计算相同)
         public static DateTime GetExpiredDate(List<Subscribe> subscribes, Subscribe entry)
         {
             DateTime start = new DateTime(1900, 1, 1);
-            foreach (Subscribe s in subscribes.Where(c => (c.Type == entry.Type || c.Type == SubscribeType.ReportAll && entry.Type != SubscribeType.User) && c.IsPaid == 1 && c.NO != entry.NO && c.PayDate <= entry.PayDate).OrderBy(c => c.PayDate).ThenBy(c => c.NO))
+            foreach (Subscribe s in subscribes.Where(c => (c.Type == entry.Type || c.Type == SubscribeType.ReportAll && entry.Type != SubscribeType.User) && c.IsPaid == 1
+                && (c.PayDate < entry.PayDate || c.PayDate == entry.PayDate && c.NO < entry.NO)).OrderBy(c => c.PayDate).ThenBy(c => c.NO))
             {
                 if (start != new DateTime(1900, 1, 1) && s.PayDate <= start)
                 {

@@ -2,6 +2,6 @@ namespace Zero.Core.Infrastructure
 {
     public static class SubscribeString
     {
-        public const string FunctionZoneDetail = "Stock Allocation, Consignment, Recurring Documents & Multi-Currency";
+        public const string FunctionZoneDetail = "Stock Allocation / Consignment / Recurring Documents & Multi-Currency";
     }
 }

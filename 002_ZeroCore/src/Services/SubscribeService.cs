@@ -75,7 +75,7 @@ namespace Zero.Core.Services
         {
             List<Subscribe> subscribes = repository.Get(IDAB, DateTime.MinValue, DateTime.MaxValue);
             hasSubscribe = subscribes.Exists(c => (c.Type == type || c.Type == SubscribeType.ReportAll) && c.IsPaid == 1);
-            return Common.GetExpiredDate(subscribes, new Subscribe { Type = type, NO = -1, PayDate = date });
+            return Common.GetExpiredDate(subscribes, new Subscribe { Type = type, NO = int.MaxValue, PayDate = date });
         }
     }
 }
