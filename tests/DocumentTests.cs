@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 using Zero.DatabaseProvider;
 
@@ -187,7 +188,7 @@ namespace QuadaVan.Tests
             string summary = site.GetText("/Report/TS.aspx?DateFrom=2020-04-01&DateTo=2020-04-30");
             foreach (var bill in new[] { Tuple.Create(sales[0], "CR1", "/Bill/InvoiceEdit.aspx?type=inv&ID="), Tuple.Create(cash, "CS1", "/Bill/InvoiceGeneral.aspx?type=inv&ID=") })
             {
-                string link = System.Text.RegularExpressions.Regex.Match(summary, "href=\"(/Bill/BillRedit\\.aspx\\?ID=" + bill.Item1 + "[^\"]*)\">" + bill.Item2 + "<").Groups[1].Value;
+                string link = Regex.Match(summary, "href=\"(/Bill/BillRedit\\.aspx\\?ID=" + bill.Item1 + "[^\"]*)\">" + bill.Item2 + "<").Groups[1].Value;
                 Assert.Equal(bill.Item3 + bill.Item1, Site.Location(site.Get(System.Net.WebUtility.HtmlDecode(link))));
             }
 
@@ -196,7 +197,7 @@ namespace QuadaVan.Tests
             Assert.Equal(0, (int)Site.Scalar("select count(*) from TBill where FIDBill in (@p0, @p1)", sales[0], receipt));
             Assert.Equal(0, (int)Site.Scalar("select count(*) from TBillEntryAccount where FIDBill in (@p0, @p1)", sales[0], receipt));
             Assert.Equal(1, (int)Site.Scalar("select count(*) from TBill where FIDBill = @p0", sales[1]));
-            var next = site.Get(System.Text.RegularExpressions.Regex.Match(deleted, "\"Key\":\"url\",\"Value\":\"([^\"]+)\"").Groups[1].Value);
+            var next = site.Get(Regex.Match(deleted, "\"Key\":\"url\",\"Value\":\"([^\"]+)\"").Groups[1].Value);
             Assert.Equal(System.Net.HttpStatusCode.OK, next.StatusCode);
             Assert.Contains("Expenses List", next.Content.ReadAsStringAsync().Result);
         }
@@ -276,13 +277,11 @@ namespace QuadaVan.Tests
         public void J17_J61_J63_TheSalesmanAndProjectPickedOnASaleReachTheCommissionAndTheProjectReports()
         {
             long IDAB;
-            Site site = Documents.Company(out IDAB);
-            site.StartTrial();
-            Assert.Contains("ProjectEdit.aspx", site.Post("/Ajax/Base/SaveProject.ashx", "NO", "P01", "Name", "Roof", "Start", "2020-01-01", "End", "2020-12-31"));
+            Site site = Documents.CompanyWithProject(out IDAB);
             DocumentPage sale = new DocumentPage(site, "/Bill/InvoiceEdit.aspx?type=inv");
             string salesman = Site.Choices(sale.Html, "IDEmp").First(c => c.Key.StartsWith("SA001")).Value;
-            string projects = System.Text.RegularExpressions.Regex.Match(sale.Html, "\"(/Ajax/DDLData/Project\\.ashx[^\"]*)\"").Groups[1].Value;
-            string project = System.Text.RegularExpressions.Regex.Match(site.GetText(projects), "\"id\":(\\d+),\"label\":\"P01 Roof\"").Groups[1].Value;
+            string projects = Regex.Match(sale.Html, "\"(/Ajax/DDLData/Project\\.ashx[^\"]*)\"").Groups[1].Value;
+            string project = Regex.Match(site.GetText(projects), "\"id\":(\\d+),\"label\":\"P01 Roof\"").Groups[1].Value;
             sale.Line(Documents.Account(IDAB, "6000"), 100);
             long customer = Documents.Id("TBusinessEntity", IDAB, "C001");
             long id = Documents.Answer(sale.Save("NO", "INV001", "Date", "2020-03-05", "IDBE", customer, "IDEmp", salesman, "IDProj", project));

@@ -20,6 +20,15 @@ namespace QuadaVan.Tests
             return site;
         }
 
+        // a new enterprise company with the free trial started (the reports) and project P01 Roof of 2020, signed in
+        public static Site CompanyWithProject(out long IDAB)
+        {
+            Site site = Company(out IDAB);
+            site.StartTrial();
+            Assert.Contains("ProjectEdit.aspx", site.Post("/Ajax/Base/SaveProject.ashx", "NO", "P01", "Name", "Roof", "Start", "2020-01-01", "End", "2020-12-31"));
+            return site;
+        }
+
         // the id of an account of the company by its number (the chart a new company gets: 2100 receivable, 2500 bank,
         // 3100 payable, 3300 tax payable, 6000 sales, 7000 cost of sales, 8000 expenses, ...)
         public static long Account(long IDAB, string no)

@@ -233,9 +233,7 @@ namespace QuadaVan.Tests
         public void J63_TheProjectEarnsItsSalesLessItsCosts()
         {
             long book;
-            Site own = Documents.Company(out book);
-            own.StartTrial();
-            Assert.Contains("ProjectEdit.aspx", own.Post("/Ajax/Base/SaveProject.ashx", "NO", "P01", "Name", "Roof", "Start", "2020-01-01", "End", "2020-12-31"));
+            Site own = Documents.CompanyWithProject(out book);
             string project = Site.Scalar("select FIDProj from TProject where FIDAB = @p0", book).ToString(), bank = Documents.Account(book, "2500").ToString();
             Documents.Line(own, "inv", 1, Documents.Account(book, "6000"), 100);
             Documents.Save(own, "inv", "INV001", "2020-03-05", "IDAcctSettle", bank, "IDProj", project);

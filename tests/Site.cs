@@ -77,9 +77,10 @@ namespace QuadaVan.Tests
         public static string[] Form(string page, string id, params object[] values)
         {
             Dictionary<string, string> fields = Fields(page, id);
+            string form = FormHtml(page, id);
             for (int i = 0; i < values.Length; i += 2)
             {
-                Xunit.Assert.True(FormHtml(page, id).Contains("name=\"" + values[i] + "\""), id + " has no field " + values[i]);
+                Xunit.Assert.True(form.Contains("name=\"" + values[i] + "\""), id + " has no field " + values[i]);
                 fields[(string)values[i]] = Convert.ToString(values[i + 1], System.Globalization.CultureInfo.InvariantCulture);
             }
             return fields.SelectMany(field => new[] { field.Key, field.Value }).ToArray();
