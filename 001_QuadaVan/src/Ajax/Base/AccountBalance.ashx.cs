@@ -44,7 +44,7 @@ namespace QuadaVan.Ajax.Base
                            into c
                              select new { dbBE=a,dbBill = c.FirstOrDefault() };
 
-            var list = query3.OrderBy(c => c.dbBE.FNO);
+            var list = query3.OrderBy(c => c.dbBE.FNO).Skip((page - 1) * rows).Take(rows);
             ArrayList ar= new ArrayList();
             int intCount = 0;
             decimal d1 = 0;
