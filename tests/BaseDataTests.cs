@@ -106,6 +106,8 @@ namespace QuadaVan.Tests
 
             Site.Scalar("insert into TBill (FIDAB, FIDEmp, FBillType) values (@p0, @p1, 'inv')", IDAB, sam);
             Assert.Contains("in use", site.Post("/Ajax/Base/DeleteEmployee.ashx", "ID", sam.ToString(), "type", "s"));
+            Documents.Company(out long otherIDAB).Post("/Ajax/Base/DeleteEmployee.ashx", "ID", kim.ToString(), "type", "p");
+            Assert.Equal(1, Id("select count(*) from TEmployee where FIDEmp = @p0", kim));
             Assert.Contains("/Base/EmployeeList.aspx", site.Post("/Ajax/Base/DeleteEmployee.ashx", "ID", kim.ToString(), "type", "p"));
             Assert.Equal(0, Id("select count(*) from TEmployee where FIDEmp = @p0", kim));
         }

@@ -57,7 +57,7 @@ namespace QuadaVan.Ajax.Base
                 }
                 else
                 {
-                    TEmployee TE = _db.TEmployee.Where(a => a.FIDEmp == id).First();
+                    TEmployee TE = _db.TEmployee.Where(a => a.FIDAB == IDAB && a.FIDEmp == id).First();
                     _db.DeleteObject(TE);
                     _db.SaveChanges();
                 }
