@@ -48,6 +48,9 @@ namespace QuadaVan.Tests
 
             Assert.Contains("already exists", site.Post("/Ajax/Base/SaveAccount.ashx", "FIDAcct", "0", "FNO", "1500", "FName", "Again", "FNONature", "CurrentAssets"));
             Assert.Contains("cannot be created", site.Post("/Ajax/Base/SaveAccount.ashx", "FIDAcct", "0", "FNO", "2999", "FName", "Second payables", "FNONature", "AccountsPayable"));
+            Assert.Contains("/Base/AccountEdit.aspx", site.Post("/Ajax/Base/SaveAccount.ashx", "FIDAcct", "0", "FNO", "1502", "FName", "Prepaid", "FNONature", "CurrentAssets"));
+            long unused = Id("select FIDAcct from TAccount where FIDAB = @p0 and FNO = '1502'", IDAB);
+            Assert.Contains("cannot be created", site.Post("/Ajax/Base/SaveAccount.ashx", "FIDAcct", unused.ToString(), "FNO", "1502", "FName", "Prepaid", "FNONature", "AccountsPayable"));
 
             Site.Scalar("insert into TBillEntryAccount (FIDAB, FIDAcct, FIDBill) values (@p0, @p1, 0)", IDAB, account);
             Assert.Contains("cannot be changed", site.Post("/Ajax/Base/SaveAccount.ashx", "FIDAcct", account.ToString(), "FNO", "1500", "FName", "Deposits", "FNONature", "Expenses"));

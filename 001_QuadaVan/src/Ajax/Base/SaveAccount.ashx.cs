@@ -70,6 +70,21 @@ namespace QuadaVan.Ajax.Base
                     return;
                 }
 
+                if (Nature != model.FNONature
+                    && (model.FNONature == AccountNature.AccountsPayable
+                    || model.FNONature == AccountNature.AccountsReceivable
+                    || model.FNONature == AccountNature.TaxPayable
+                    || model.FNONature == AccountNature.TaxReceivable
+                    || model.FNONature == AccountNature.RetainedEarnings))
+                {
+                    Account acct = AccountService.GetAccountByNature(idab, model.FNONature);
+                    if (acct != null)
+                    {
+                        context.Response.Write(Json.Get(JsonHelper.GetErrorJson(Resources.InventoryText.MsgNatureCannotCreate, "FNONature")));
+                        return;
+                    }
+                }
+
                 //是否重复验证
                 TAccount tAccount = ctx.TAccount.FirstOrDefault(c => c.FIDAB == idab && c.FNO == model.FNO && c.FIDAcct != model.FIDAcct);
                 if (tAccount != null)
