@@ -27,7 +27,11 @@ namespace QuadaVan.Ajax.CPA
             string email = "";
             user = Zero.WebHelper.RequestHelper.GetString("txtUser", "");
             Entities _db = new Entities();
-            TAccountBookCPA _tCPA = _db.TAccountBookCPA.First(a => a.FEmail == user);
+            TAccountBookCPA _tCPA = _db.TAccountBookCPA.FirstOrDefault(a => a.FEmail == user);
+            if (_tCPA == null)
+            {
+                return Zero.WebHelper.Json.Get(Zero.Core.Infrastructure.JsonHelper.GetErrorJson(Resources.WebText.InvalidEmailPW, "txtUser"));
+            }
 
             SmtpClient smtpClient = new SmtpClient();
             smtpClient.Host = "127.0.0.1";
