@@ -127,7 +127,7 @@ namespace QuadaVan.Ajax.DoBill
                 NoTo = RequestHelper.GetString("NoTo", "").Trim(),
                 RowNum = RequestHelper.GetInt("rows", 10),
                 Page = RequestHelper.GetInt("page", 1),
-                ShowBE = context.Request["showBE"].ToString()
+                ShowBE = RequestHelper.GetString("showBE", "yes")
             };
             QueryKeyBillList queryKey;
             var rows = GetList(Helper.getContainer().Resolve<BillService>(), query, out queryKey).Select((item, i) => new JsonRow

@@ -48,7 +48,7 @@ namespace QuadaVan.Ajax.DoBill
             querykey.No = string.Empty;
             querykey.RowNum = 10;
             querykey.Page = 1;
-            querykey.ShowBE = context.Request["showBE"].ToString();     //状态类型
+            querykey.ShowBE = RequestHelper.GetString("showBE", "yes");     //状态类型
 
             if (string.IsNullOrEmpty(context.Request["rows"]) == false)
             {

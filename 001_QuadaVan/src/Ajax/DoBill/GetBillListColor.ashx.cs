@@ -49,7 +49,7 @@ namespace QuadaVan.Ajax.DoBill
             query.No = string.Empty;
             query.RowNum = 10;
             query.Page = 1;
-            query.ShowBE = context.Request["showBE"].ToString();
+            query.ShowBE = RequestHelper.GetString("showBE", "yes");
 
             if (!string.IsNullOrEmpty(context.Request["rows"]))
             {

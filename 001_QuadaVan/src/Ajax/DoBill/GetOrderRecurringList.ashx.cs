@@ -62,7 +62,7 @@ namespace QuadaVan.Ajax.DoBill
             qb.RowNum = 10;
             qb.Page = 1;
 
-            qb.ShowBE = _context.Request["showBE"].ToString();
+            qb.ShowBE = RequestHelper.GetString("showBE", "yes");
 
             if (!string.IsNullOrEmpty(_context.Request["rows"]))
             {
