@@ -173,7 +173,7 @@ namespace QuadaVan.Ajax.DoBill
         {
             if (RequestHelper.GetInt("consign", 0) == 1)
             {
-                return billService.BillIsExist(bill.IDAB, bill.BillType, bill.NoBill, true);
+                return billService.BillIsExist(bill.IDAB, bill.BillType, bill.NoBill, true) && !new Zero.DatabaseProvider.Entities().TConsign.Any(c => c.FIDAB == bill.IDAB && c.FIDBill == bill.IDBill && c.FNoBill == bill.NoBill);
             }
             return billService.BillIsExist(bill.IDAB, bill.BillType, bill.NoBill) && (bill.IDBill <= 0 || billService.GetBillById(bill.IDAB, bill.IDBill).NoBill != bill.NoBill);
         }
