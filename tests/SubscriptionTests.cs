@@ -257,6 +257,9 @@ namespace QuadaVan.Tests
         {
             Site site = Company(out long IDAB, out string email);
             Assert.Contains("return download(5, 'p')", site.GetText("/Main/Download.aspx"));
+            Site other = Company(out long otherIDAB, out string otherEmail);
+            Assert.DoesNotContain("Register.aspx", other.Post("/Ajax/Main/Download.asmx", "IDAB", IDAB.ToString()));
+            Assert.NotEqual(1, Convert.ToInt32(Site.Scalar("select FType from TAccountBook where FIDAB = @p0", IDAB)));
             Assert.Contains("\"Value\":\"/Main/Register.aspx?o=d\"", site.Post("/Ajax/Main/Download.asmx", "IDAB", IDAB.ToString()));
             Assert.Equal(1, Convert.ToInt32(Site.Scalar("select FType from TAccountBook where FIDAB = @p0", IDAB)));
 

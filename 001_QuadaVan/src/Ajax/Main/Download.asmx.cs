@@ -6,6 +6,7 @@ using System.Web.SessionState;
 using Zero.Core.Infrastructure;
 using Zero.DatabaseProvider;
 using Zero.WebHelper;
+using Unity;
 
 namespace QuadaVan.Ajax.Main
 {
@@ -14,7 +15,7 @@ namespace QuadaVan.Ajax.Main
     /// </summary>
     [WebService(Namespace = "http://tempuri.org/")]
     [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
-    public class Download : IHttpHandler
+    public class Download : IHttpHandler, IRequiresSessionState
     {
         #region IHttpHandler 成员
 
@@ -28,7 +29,7 @@ namespace QuadaVan.Ajax.Main
 
             long IDAB = RequestHelper.GetLong("IDAB", 0);
 
-            if (IDAB > 0)
+            if (IDAB > 0 && IDAB == Helper.getContainer().Resolve<CommonInformation>().GetSessionIDAB())
             {
 
                 Entities context2 = new Entities();
