@@ -98,7 +98,7 @@ namespace QuadaVan.Ajax.Main
                 entity.FContact = RequestHelper.GetString("txtContactPerson", "");
                 entity.FContactNO = RequestHelper.GetString("txtContact", "");
                 entity.FEmail = RequestHelper.GetString("txtEmail", "");
-                entity.FCpafirm = RequestHelper.GetString("cheCPAFirm", "").Substring(0, 1);
+                entity.FCpafirm = RequestHelper.GetString("cheCPAFirm", "e").Substring(0, 1);
                 entity.FRegistType = "we";
 
                 if (isCom == "p")
@@ -231,7 +231,7 @@ namespace QuadaVan.Ajax.Main
             builder.Append("<div id=\"tabs\" class=\"ui-tabs ui-widget ui-widget-content ui-corner-all\" >");
             builder.AppendFormat("<h2>{0}</h2>", Resources.WebText.StepOnline);
             builder.Append("<div style=\"height: 490px\" id=\"tabs-1\" class=\"ui-tabs-panel ui-widget-content ui-corner-bottom\">");
-            builder.AppendFormat("<div >&nbsp;<br>{0} {1},</div>",  Resources.WebText.Dear, username);
+            builder.AppendFormat("<div >&nbsp;<br>{0} {1},</div>",  Resources.WebText.Dear, HttpUtility.HtmlEncode(username));
             builder.Append(Resources.WebText.ThxFreePlatform);
             builder.Append(Resources.WebText.FinalStepActivate);
             builder.AppendFormat("<div ><a href=\"{0}\" >{0}</a></div>", strRedirectUrl); 
@@ -285,7 +285,7 @@ namespace QuadaVan.Ajax.Main
             builder.Append("<div id=\"tabs\" class=\"ui-tabs ui-widget ui-widget-content ui-corner-all\" >");
             builder.AppendFormat("<h2>{0}</h2>", Resources.WebText.StepOnlineStd);
             builder.Append("<div style=\"height: 490px\" id=\"tabs-1\" class=\"ui-tabs-panel ui-widget-content ui-corner-bottom\">");
-            builder.AppendFormat("<div >&nbsp;<br>{0} {1},</div>",  Resources.WebText.Dear, username);
+            builder.AppendFormat("<div >&nbsp;<br>{0} {1},</div>",  Resources.WebText.Dear, HttpUtility.HtmlEncode(username));
             builder.Append(Resources.WebText.ThxFreePlatformStd);
             builder.Append(Resources.WebText.FinalStepActivate);
             builder.AppendFormat("<div ><a href=\"{0}\" >{0}</a></div>", strRedirectUrl);
@@ -341,7 +341,7 @@ namespace QuadaVan.Ajax.Main
             builder.Append("<div id=\"tabs\" class=\"ui-tabs ui-widget ui-widget-content ui-corner-all\" >");
             builder.AppendFormat("<h2>{0}</h2>", Resources.WebText.StepPersonal);
             builder.Append("<div style=\"height: 490px\" id=\"tabs-1\" class=\"ui-tabs-panel ui-widget-content ui-corner-bottom\">");
-            builder.AppendFormat("<div >&nbsp;<br>{0} {1},</div>",  Resources.WebText.Dear, username);
+            builder.AppendFormat("<div >&nbsp;<br>{0} {1},</div>",  Resources.WebText.Dear, HttpUtility.HtmlEncode(username));
             builder.Append(Resources.WebText.ThxPersonal);
             builder.Append(Resources.WebText.FinalStepActivate1);
             builder.AppendFormat("<div ><a href=\"{0}\" >{0}</a></div>", strRedirectUrl);

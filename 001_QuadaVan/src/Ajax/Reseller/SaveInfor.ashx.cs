@@ -73,7 +73,7 @@ namespace QuadaVan.Ajax.Reseller
             rAB.FContact = RequestHelper.GetString("txtContactPerson", "");
             rAB.FContactNO = RequestHelper.GetString("txtContact", "");
             rAB.FEmail = RequestHelper.GetString("txtEmail", "");
-            rAB.FCpafirm = RequestHelper.GetString("cheCPAFirm", "").Substring(0, 1);
+            rAB.FCpafirm = RequestHelper.GetString("cheCPAFirm", "n").Substring(0, 1);
             rAB.FOtherIndus = RequestHelper.GetString("txtOtherIndus", "");
             rAB.FCountry = RequestHelper.GetString("ddlFlag", "");
             rAB.FIsValid = (short)1;
