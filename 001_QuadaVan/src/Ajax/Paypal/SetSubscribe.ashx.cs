@@ -102,8 +102,9 @@ namespace QuadaVan.Ajax.Paypal
 
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.TraceError(ex.ToString());
             }
         }
 
