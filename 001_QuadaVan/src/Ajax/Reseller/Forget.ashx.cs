@@ -27,7 +27,9 @@ namespace QuadaVan.Ajax.Reseller
             string tagCode = RequestHelper.GetString("tagCode", "");
             user = RequestHelper.GetString("txtUser", "");
             Entities entity = new Entities();
-            var accountbook = entity.TAccountBookReseller.First(a => a.FEmail == user);
+            var accountbook = entity.TAccountBookReseller.FirstOrDefault(a => a.FEmail == user);
+            if (accountbook == null)
+                return Json.Get(JsonHelper.GetErrorJson(Resources.WebText.InvalidEmailPW, "txtUser"));
 
             SmtpClient mailClient = new SmtpClient();
             mailClient.Host = "127.0.0.1";
