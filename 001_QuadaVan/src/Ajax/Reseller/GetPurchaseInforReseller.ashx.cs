@@ -34,7 +34,21 @@ namespace QuadaVan.Ajax.Reseller
 			long CPAID = commonInformation.GetSessionIDABReseller();
 			DateTime from = Zero.WebHelper.RequestHelper.GetDateTime("from", DateTime.Now.Date.AddMonths(-3).AddDays(1));
 			DateTime to = Zero.WebHelper.RequestHelper.GetDateTime("to", DateTime.Now.Date);
-			string no = db.TAccountBookReseller.FirstOrDefault(c => c.FIDAB == CPAID).FNO;
+			var reseller = db.TAccountBookReseller.FirstOrDefault(c => c.FIDAB == CPAID);
+			if (reseller == null)
+			{
+				context.Response.Write(
+					Json.Get(new
+					{
+						page = 1,
+						total = 1,
+						records = 0,
+						rows = new List<JsonRow>(),
+						userdata = new { weight = 100 }
+					}));
+				return;
+			}
+			string no = reseller.FNO;
 
 			var purchases = db.TPurchaseInfor
 						.Where(c =>
