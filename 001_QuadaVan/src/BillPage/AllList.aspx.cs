@@ -42,6 +42,10 @@ namespace QuadaVan.BillPage
             {
                 Model = SizeList();
             }
+            else
+            {
+                throw new System.Web.HttpException(404, "Not Found");
+            }
 
             //底层蓝色使用期间
             Model.BillStartDate = commonInformation.GetStartDate();
