@@ -33,9 +33,7 @@ namespace QuadaVan
             }
             if (v == 5)
             {
-                Firewall firewall = new Firewall();
-                firewall.Port = System.Web.HttpContext.Current.Request.Url.Port;
-                firewall.OpenFirewall();
+                Application["OpenFirewallPending"] = true;
             }
         }
 
@@ -46,6 +44,24 @@ namespace QuadaVan
 
         protected void Application_BeginRequest(object sender, EventArgs e)
         {
+            if (true.Equals(Application["OpenFirewallPending"]))
+            {
+                Application.Lock();
+                try
+                {
+                    if (true.Equals(Application["OpenFirewallPending"]))
+                    {
+                        Application["OpenFirewallPending"] = false;
+                        Firewall firewall = new Firewall();
+                        firewall.Port = System.Web.HttpContext.Current.Request.Url.Port;
+                        firewall.OpenFirewall();
+                    }
+                }
+                finally
+                {
+                    Application.UnLock();
+                }
+            }
 
         }
 
