@@ -147,8 +147,8 @@ namespace QuadaVan.Main
 
             IOrderedQueryable<TUser> query = entities.TUser.Where(c => c.FFaceBookUserID > 0).OrderBy(c => c.FFaceBookUserID);
             userLink = "";
-            prevLink = string.Format("<a href='/Main/Facebookmain.aspx?page={0}&email=" + email + "' class='Link' >prev</a>", page - 1);
-            nextLink = string.Format("<a href='/Main/Facebookmain.aspx?page={0}&email=" + email + "' class='Link' >next</a>", page + 1);
+            prevLink = string.Format("<a href='/Main/Facebookmain.aspx?page={0}&email=" + HttpUtility.HtmlAttributeEncode(HttpUtility.UrlEncode(email)) + "' class='Link' >prev</a>", page - 1);
+            nextLink = string.Format("<a href='/Main/Facebookmain.aspx?page={0}&email=" + HttpUtility.HtmlAttributeEncode(HttpUtility.UrlEncode(email)) + "' class='Link' >next</a>", page + 1);
             int count = query.Count();
             FacebookUsersCount = count;
             int queryCount = 0;
