@@ -74,5 +74,16 @@ namespace Zero.WebHelper
             Array.Copy(fileContents, 0, newArray, 3, fileContents.Length);
             System.Web.HttpContext.Current.Response.OutputStream.Write(newArray, 0, newArray.Length);
         }
+
+        // CSV 的一个字段: 含逗号、引号或换行时加引号 (引号成对)
+        public static string CsvField(object value)
+        {
+            string text = Convert.ToString(value) ?? "";
+            if (text.IndexOfAny(new[] { ',', '"', '\n', '\r' }) < 0)
+            {
+                return text;
+            }
+            return "\"" + text.Replace("\"", "\"\"") + "\"";
+        }
     }
 }

@@ -74,7 +74,7 @@ namespace QuadaVan.Report
                 }
                 else if (bLEntry.RowType == ReportRowType.DataRow)
                 {
-                    builder.AppendFormat("{0},{1},,{2}\n", bLEntry.Title.Replace("&nbsp;", " "), Math.Round(bLEntry.CurAmount1, 2), Math.Round(bLEntry.CurAmount2, 2));
+                    builder.AppendFormat("{0},{1},,{2}\n", Helper.CsvField(bLEntry.Title.Replace("&nbsp;", " ")), Math.Round(bLEntry.CurAmount1, 2), Math.Round(bLEntry.CurAmount2, 2));
                 }
             }
 
