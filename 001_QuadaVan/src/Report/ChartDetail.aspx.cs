@@ -42,21 +42,22 @@ namespace QuadaVan.Report
             }
 
 
-            Bitmap map = new Bitmap(width, 800);
-            Graphics gra = Graphics.FromImage(map);
+            using (Bitmap map = new Bitmap(width, 800))
+            using (Graphics gra = Graphics.FromImage(map))
+            using (Font fontx = new Font("Arial", 9))
+            using (Font fonty = new Font("Arial", 7))
+            {
             gra.Clear(Color.White);
-
-            Font fontx = new Font("Arial", 9);
-            Font fonty = new Font("Arial", 7);
             float xStar = map.Width - 40;
             int yStar = 320;
             float metroWidth = arrtitle.Length > 4 ? 25 : 50;
             float metroOffset = arrtitle.Length > 4 ? (metroWidth / 2) : (metroWidth / 3);
 
             // 获取图片
-            System.Drawing.Image happy = System.Drawing.Image.FromFile(Context.Server.MapPath("../images/happy.png"));
-            System.Drawing.Image normal = System.Drawing.Image.FromFile(Context.Server.MapPath("../images/normal.png"));
-            System.Drawing.Image unhappy = System.Drawing.Image.FromFile(Context.Server.MapPath("../images/unhappy.png"));
+            using (System.Drawing.Image happy = System.Drawing.Image.FromFile(Context.Server.MapPath("../images/happy.png")))
+            using (System.Drawing.Image normal = System.Drawing.Image.FromFile(Context.Server.MapPath("../images/normal.png")))
+            using (System.Drawing.Image unhappy = System.Drawing.Image.FromFile(Context.Server.MapPath("../images/unhappy.png")))
+            {
 
             string[] arrNumbers = RequestHelper.GetString("numbers", "").Split('|');
 
@@ -91,7 +92,7 @@ namespace QuadaVan.Report
             float[] pointY = new float[arrtitle.Length * 2];
             for (int i = 0; i < arrNum.Length; i++)
             {
-                pointY[i] = (float)arrNum[i] / (float)maxNum * yStar;
+                pointY[i] = maxNum == 0 ? 0f : (float)arrNum[i] / (float)maxNum * yStar;
             }
 
             PointF startPointX = new PointF(55, 420);
@@ -114,7 +115,7 @@ namespace QuadaVan.Report
                                };
             gra.DrawLine(Pens.Black, startPointX.X - 3, startPointX.Y, xStar, startPointX.Y);
             gra.DrawPolygon(Pens.Black, ptX);
-            gra.FillPolygon(new SolidBrush(Color.Black), ptX);
+            gra.FillPolygon(Brushes.Black, ptX);
             gra.DrawString(Resources.Report.ItemType, fontx, Brushes.Black, new PointF(xStar - 30, startPointX.Y + 10));
 
             string revert_expe = Resources.Report.RevenueLvl;
@@ -125,12 +126,12 @@ namespace QuadaVan.Report
 
             gra.DrawLine(Pens.Black, startPointX.X, startPointX.Y, startPointX.X, startPointX.X);
             gra.DrawPolygon(Pens.Black, ptX1);
-            gra.FillPolygon(new SolidBrush(Color.Black), ptX1);
+            gra.FillPolygon(Brushes.Black, ptX1);
             gra.DrawString(revert_expe, fontx, Brushes.Black, new PointF(0, 7));
 
             gra.DrawLine(Pens.Black, startPointX.X, startPointX.Y, startPointX.X, xStar);
             gra.DrawPolygon(Pens.Black, ptY);
-            gra.FillPolygon(new SolidBrush(Color.Black), ptY);
+            gra.FillPolygon(Brushes.Black, ptY);
 
             // 绘制刻度
             int xNum = 5;
@@ -155,11 +156,11 @@ namespace QuadaVan.Report
             }
 
             // 绘制图示
-            gra.FillRectangle(new SolidBrush(Color.Orange), xStar - 120, 20, startPointX.X, startPointX.X / 4);
+            gra.FillRectangle(Brushes.Orange, xStar - 120, 20, startPointX.X, startPointX.X / 4);
             gra.DrawRectangle(Pens.Black, xStar - 120, 20, startPointX.X, startPointX.X / 4);
             gra.DrawString(" " + Resources.Report.ActualAmt, fontx, Brushes.Black, xStar - 120 + startPointX.X, 20);
 
-            gra.FillRectangle(new SolidBrush(Color.Yellow), xStar - 120, 20 + (startPointX.X / 4), startPointX.X, startPointX.X / 4);
+            gra.FillRectangle(Brushes.Yellow, xStar - 120, 20 + (startPointX.X / 4), startPointX.X, startPointX.X / 4);
             gra.DrawRectangle(Pens.Black, xStar - 120, 20 + (startPointX.X / 4), startPointX.X, startPointX.X / 4);
             gra.DrawString(" " + Resources.Report.BudgetedAmt, fontx, Brushes.Black, xStar - 120 + startPointX.X, 20 + (startPointX.X / 4));
 
@@ -182,7 +183,7 @@ namespace QuadaVan.Report
                         ltStar += metroWidth;
                     }
                     float pharY = (pointY[i] > 0) ? (startPointX.Y - pointY[i]) : startPointX.Y;
-                    gra.FillRectangle(new SolidBrush(scolor), ltStar, pharY, metroWidth, Math.Abs(pointY[i]));
+                    using (SolidBrush barBrush = new SolidBrush(scolor)) gra.FillRectangle(barBrush, ltStar, pharY, metroWidth, Math.Abs(pointY[i]));
                     gra.DrawRectangle(Pens.Black, ltStar, pharY, metroWidth, Math.Abs(pointY[i]));
 
                     //绘制文字及图片
@@ -220,6 +221,8 @@ namespace QuadaVan.Report
             }
 
             map.Save(Response.OutputStream, System.Drawing.Imaging.ImageFormat.Gif);
+            }
+            }
         }
     }
 }
