@@ -78,19 +78,19 @@ namespace QuadaVan.Report
             // X axis
             g.DrawLine(Pens.Black, Axis_Oringinal.X - 3, Axis_Oringinal.Y, axis_size, Axis_Oringinal.Y);
             g.DrawPolygon(Pens.Black, POL_Xaxis);
-            g.FillPolygon(new SolidBrush(Color.Black), POL_Xaxis);
+            g.FillPolygon(Brushes.Black, POL_Xaxis);
             g.DrawString(Resources.Report.ItemType, f, Brushes.Black, new PointF(730, Axis_Oringinal.Y + 10));
 
             // Gain
             g.DrawLine(Pens.Black, Axis_Oringinal.X, Axis_Oringinal.Y, Axis_Oringinal.X, Axis_Oringinal.X);
             g.DrawPolygon(Pens.Black, POL_Gain);
-            g.FillPolygon(new SolidBrush(Color.Black), POL_Gain);
+            g.FillPolygon(Brushes.Black, POL_Gain);
             g.DrawString(Resources.Report.RevenueLvl, f, Brushes.Black, new PointF(0, 7f));
 
             // Y axis
             g.DrawLine(Pens.Black, Axis_Oringinal.X, Axis_Oringinal.Y, Axis_Oringinal.X, axis_size);
             g.DrawPolygon(Pens.Black, POL_Yaxis);
-            g.FillPolygon(new SolidBrush(Color.Black), POL_Yaxis);
+            g.FillPolygon(Brushes.Black, POL_Yaxis);
 
             int scale_part = 5;
             int scale_point = y_height / scale_part;
@@ -122,11 +122,11 @@ namespace QuadaVan.Report
             }
 
             #region Description
-                g.FillRectangle(new SolidBrush(Color.Orange), axis_size - 120, 20, Axis_Oringinal.X, Axis_Oringinal.X / 4);
+                g.FillRectangle(Brushes.Orange, axis_size - 120, 20, Axis_Oringinal.X, Axis_Oringinal.X / 4);
                 g.DrawRectangle(Pens.Black, axis_size - 120, 20, Axis_Oringinal.X, Axis_Oringinal.X / 4);
                 g.DrawString( " " + Resources.Report.ActualAmt, f, Brushes.Black, axis_size - 120 + Axis_Oringinal.X, 20);
 
-                g.FillRectangle(new SolidBrush(Color.Yellow), axis_size - 120, 20 + Axis_Oringinal.X / 4, Axis_Oringinal.X, Axis_Oringinal.X / 4);
+                g.FillRectangle(Brushes.Yellow, axis_size - 120, 20 + Axis_Oringinal.X / 4, Axis_Oringinal.X, Axis_Oringinal.X / 4);
                 g.DrawRectangle(Pens.Black, axis_size - 120, 20 + Axis_Oringinal.X / 4, Axis_Oringinal.X, Axis_Oringinal.X / 4);
                 g.DrawString( " " + Resources.Report.BudgetedAmt , f, Brushes.Black, axis_size - 120 + Axis_Oringinal.X, 20 + Axis_Oringinal.X / 4);
             #endregion
@@ -151,7 +151,7 @@ namespace QuadaVan.Report
                     }
 
                     float height = val[i] > 0 ? Axis_Oringinal.Y - val[i] : Axis_Oringinal.Y;
-                    g.FillRectangle(new SolidBrush(c), width_a, height, width, Math.Abs(val[i]));
+                    using (SolidBrush brush = new SolidBrush(c)) g.FillRectangle(brush, width_a, height, width, Math.Abs(val[i]));
                     g.DrawRectangle(Pens.Black, width_a, height, width, Math.Abs(val[i]));
 
                     if (i % 2 == 1)
@@ -183,6 +183,9 @@ namespace QuadaVan.Report
             #endregion
 
             MyBitmap.Save(Response.OutputStream, System.Drawing.Imaging.ImageFormat.Gif);
+            f.Dispose();
+            g.Dispose();
+            MyBitmap.Dispose();
         }
     }
 }
