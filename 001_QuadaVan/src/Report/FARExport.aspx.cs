@@ -48,6 +48,7 @@ namespace QuadaVan.Report
                 lang = langCookie.Value;
             }
             System.Globalization.CultureInfo newCulture = new System.Globalization.CultureInfo(lang);
+            newCulture.NumberFormat = System.Globalization.CultureInfo.InvariantCulture.NumberFormat;
             System.Threading.Thread.CurrentThread.CurrentCulture = newCulture;
             System.Threading.Thread.CurrentThread.CurrentUICulture = newCulture;
 
@@ -108,10 +109,6 @@ namespace QuadaVan.Report
 
             //数据
             int indexMainData = 0;
-            if (itemFrom == dtFixedAssets.Rows.Count)
-            {
-                itemFrom = 0;
-            }
             for (int j = 0; j < dtFixedAssets.Rows.Count; j++)
             {
                 if (j >= itemFrom && j < itemTo)
@@ -132,7 +129,7 @@ namespace QuadaVan.Report
                     int depMethod = sg.GetDpreMethod(IDAB, dtFixedAssets.Rows[j]["fnaturecode"].ToString());
 
                     sb.Append(dtFixedAssets.Rows[j]["fassetscode"].ToString() + ",");
-                    sb.Append(dtFixedAssets.Rows[j]["fdescription"].ToString() + ",");
+                    sb.Append(Helper.CsvField(dtFixedAssets.Rows[j]["fdescription"].ToString()) + ",");
                     sb.Append(acquireDate.ToShortDateString() + ",");
                     sb.Append((rate * 100).ToString("N2").Replace(",", "") + ",");
                     sb.Append(dtFixedAssets.Rows[j]["facquirecost"] + ",");
@@ -284,6 +281,12 @@ namespace QuadaVan.Report
                 itemTo = temp;
             }
             itemTo = itemTo + 1;
+            if (dateFrom > dateTo)
+            {
+                DateTime tempDate = dateFrom;
+                dateFrom = dateTo;
+                dateTo = tempDate;
+            }
             DateTime DateFromTime = dateFrom.AddYears(termEndYear);
             if (dateTo > DateFromTime)
             {
@@ -291,6 +294,10 @@ namespace QuadaVan.Report
             }
             sg = new SQLGetData();
             dtFixedAssets = sg.FixedAssets(IDAB);
+            if (itemFrom == dtFixedAssets.Rows.Count)
+            {
+                itemFrom = 0;
+            }
 
             //第二部分 一期 Start
             DateTime EndOfOnePeriod = new DateTime(dateFrom.Year, dateFrom.Month, System.DateTime.DaysInMonth(dateFrom.Year, dateFrom.Month));
@@ -298,7 +305,7 @@ namespace QuadaVan.Report
             int tempFM = dateTo.Month + (12 - dateFrom.Month);
             int theCountOfShow = tempFY * 12 + tempFM + 1;
             aDateShow = new DateTime[theCountOfShow];
-            aDateShow[0] = EndOfOnePeriod;
+            aDateShow[0] = theCountOfShow == 1 ? dateTo : EndOfOnePeriod;
             for (int i = 1; i < theCountOfShow; i++)
             {
                 if (i == theCountOfShow - 1)
@@ -324,8 +331,8 @@ namespace QuadaVan.Report
             tempEndYear = 0;
             for(int i=0;i<theRealYear+1;i++)
             {
-                DateTime tt = new DateTime(dateFrom.Year + i, PreStartTime.Month, PreStartTime.Day);
-                if(tt>=dateFrom&&tt<=dateTo)
+                DateTime tt = new DateTime(dateFrom.Year + i, PreStartTime.Month, Math.Min(PreStartTime.Day, System.DateTime.DaysInMonth(dateFrom.Year + i, PreStartTime.Month)));
+                if(tt>=dateFrom&&tt<=dateTo&&tempEndYear<termEndYear)
                 {
                     aYearEnd[tempEndYear]=tt;
                     tempEndYear++;
@@ -363,13 +370,17 @@ namespace QuadaVan.Report
                             {
                                 day1 = yearDep / 366;
                             }
+                            else
+                            {
+                                day1 = yearDep / 365;
+                            }
                             if (acquireDate > aDateShow[j])
                             {
                                 OfOneRow[j] = 0;
                             }
                             else if (acquireDate.Year == aDateShow[j].Year && acquireDate.Month == aDateShow[j].Month)
                             {
-                                if (dateFrom.Day < acquireDate.Day)
+                                if (j > 0 || dateFrom.Day < acquireDate.Day)
                                 {
                                     OfOneRow[j] = ((aDateShow[j].Day - acquireDate.Day + 1) * day1);
                                 }
@@ -422,7 +433,7 @@ namespace QuadaVan.Report
                             }
                             else if (acquireDate.Year == aDateShow[j].Year && acquireDate.Month == aDateShow[j].Month)
                             {
-                                if (dateFrom.Day < acquireDate.Day)
+                                if (j > 0 || dateFrom.Day < acquireDate.Day)
                                 {
                                     OfOneRow[j] = (tempdouble2 / Convert.ToDouble(tempYear) * (aDateShow[j].Day - acquireDate.Day + 1));
                                 }
