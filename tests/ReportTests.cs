@@ -227,6 +227,7 @@ namespace QuadaVan.Tests
             export.DefaultRequestHeaders.AcceptLanguage.ParseAdd("en-GB");
             Assert.Contains("FA1,Truck,01/01/2020,20.00,3660.00,62.00,58.00,62.00,60.00,62.00,60.00,62.00,62.00,60.00,62.00,60.00,62.00,732.00,",
                 export.GetStringAsync(Site.Root + "/Report/FARExport.aspx?DateFrom=2020-01-01&DateTo=2020-12-31&ItemFrom=0&ItemTo=0").Result);
+            Row("/Report/FAS.aspx?DateFrom=2020-03-01&DateTo=2020-03-10&ItemFrom=0&ItemTo=0", "FA1 Truck|2020-01-01|3,660.00|20.00|20.00");
             Assert.Contains(",62.17,", export.GetStringAsync(Site.Root + "/Report/FARExport.aspx?DateFrom=2020-12-01&DateTo=2021-01-31&ItemFrom=0&ItemTo=0").Result);
         }
 

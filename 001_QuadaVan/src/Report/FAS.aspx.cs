@@ -67,6 +67,12 @@ namespace QuadaVan.Report
                 itemTo = temp;
             }
             itemTo++;
+            if (dateFrom > dateTo)
+            {
+                DateTime tempDate = dateFrom;
+                dateFrom = dateTo;
+                dateTo = tempDate;
+            }
             DateTime tempTIme = dateFrom.AddYears(year_end);
             if (dateTo > tempTIme)
             {
@@ -81,7 +87,7 @@ namespace QuadaVan.Report
             int dM = dateTo.Month + (12 - dateFrom.Month);
             int dYM = dY * 12 + dM + 1;
             aDateShow = new DateTime[dYM];  //all months end date
-            aDateShow[0] = dateYearBef;
+            aDateShow[0] = dYM == 1 ? dateTo : dateYearBef;
             for (int i = 1; i < dYM; i++)
             {
                 if (i == dYM - 1)
@@ -95,12 +101,12 @@ namespace QuadaVan.Report
                     aDateShow[i] = new DateTime(t.Year, t.Month, d);
                 }
             }
-            aYearEnd = new DateTime[year_end];
+            aYearEnd = new DateTime[year_end + 1];
             dY = dYM % 12 > 0 ? (dYM / 12 + 1) : (dYM / 12);
             tempEndYear = 0;
             for (int i = 0; i < dY + 1; i++) //all year end date
             {
-                DateTime dt = new DateTime((dateFrom.Year + i), EndDate.Month, EndDate.Day);
+                DateTime dt = new DateTime((dateFrom.Year + i), EndDate.Month, Math.Min(EndDate.Day, DateTime.DaysInMonth(dateFrom.Year + i, EndDate.Month)));
                 if (dt >= dateFrom && dt <= dateTo)
                 {
                     aYearEnd[tempEndYear] = dt;
@@ -150,13 +156,17 @@ namespace QuadaVan.Report
                             {
                                 eachdaypirce = eachprice / 366;
                             }
+                            else
+                            {
+                                eachdaypirce = eachprice / 365;
+                            }
                             if (dateEnd > aDateShow[k])
                             {
                                 arrdepre[k] = 0;
                             }
                             else if (dateEnd.Year == aDateShow[k].Year && dateEnd.Month == aDateShow[k].Month)
                             {
-                                if (dateFrom.Day < dateEnd.Day)
+                                if (k > 0 || dateFrom.Day < dateEnd.Day)
                                 {
                                      arrdepre[k] = ((aDateShow[k].Day - dateEnd.Day + 1) * eachdaypirce); //30-13+1
                                 }
@@ -208,7 +218,7 @@ namespace QuadaVan.Report
                             }
                             else if (dateEnd.Year == aDateShow[k].Year && dateEnd.Month == aDateShow[k].Month)
                             {
-                                if (dateFrom.Day < dateEnd.Day)
+                                if (k > 0 || dateFrom.Day < dateEnd.Day)
                                     arrdepre[k] = ((double)tY) / Convert.ToDouble(aYear) * (aDateShow[k].Day - dateEnd.Day + 1);//30-13+1
                                 else
                                 {
