@@ -95,7 +95,7 @@ namespace QuadaVan.Report
 
                 foreach (var entryLoca in locations)
                 {
-                    sb.AppendFormat(" " + Resources.Report.Location + " - {0}", entryLoca);
+                    sb.Append(Helper.CsvField(string.Format(" " + Resources.Report.Location + " - {0}", entryLoca)));
                     sb.Append("\n");
                     _iTotalQtyinLoca = 0;
                     _fTotalQtyinLoca = 0;
@@ -103,7 +103,7 @@ namespace QuadaVan.Report
                     _isCategoryTotal = false;
                     foreach (var entryCate in Model.Entries.Where(c => c.Location == entryLoca).OrderBy(c => c.Category).Select(c => c.Category).Distinct())
                     {
-                        sb.AppendFormat(" " + Resources.Report.Category + " - {0}", entryCate);
+                        sb.Append(Helper.CsvField(string.Format(" " + Resources.Report.Category + " - {0}", entryCate)));
                         sb.Append("\n");
                         _iTotalQtyofCat = 0;
                         _fTotalQtyofCat = 0;
@@ -162,7 +162,7 @@ namespace QuadaVan.Report
                                     sb.Append("\n");
                                     sb.AppendFormat(",,,,,,,,," + Resources.Report.NetQties + "," + Resources.Report.Level, Model.Cur);
                                     sb.Append("\n");
-                                    sb.AppendFormat("{0},{1}," + Resources.Report.bf + ",{2},,,{5},{3},{6},{3},{4}\n", inventoryLocationHistory.InvNo, inventoryLocationHistory.InvName, fromDate.ToShortDateString(),
+                                    sb.AppendFormat("{0},{1}," + Resources.Report.bf + ",{2},,,{5},{3},{6},{3},{4}\n", Helper.CsvField(inventoryLocationHistory.InvNo), Helper.CsvField(inventoryLocationHistory.InvName), fromDate.ToShortDateString(),
                                         Math.Round(_qty, 2), Math.Round(_qty - inventoryLocationHistory.MinQty, 2), Math.Round(openingUnitCost, 2), Math.Round(openingUnitCost * _qty, 2));
                                     isTitleDone = false;
                                 }
@@ -226,7 +226,7 @@ namespace QuadaVan.Report
                                 }
 
                                 sb.AppendFormat("," + billTypeName + ",{0},{1},{13}({14}),{15},{2},{3},{4},{8},{9}"
-                                    , inventoryLocationHistory.BillNO
+                                    , Helper.CsvField(inventoryLocationHistory.BillNO)
                                     , inventoryLocationHistory.Date.ToShortDateString()
                                     , Math.Round(inventoryLocationHistory.Price * inventoryLocationHistory.Rate, 2)
                                     , Math.Round(inventoryLocationHistory.Qty * inventoryLocationHistory.InOut, 2)
@@ -254,7 +254,8 @@ namespace QuadaVan.Report
                             {
                                 //Item total value = total quantity of the item at location * most recent unit cost
                                 _iValueTotal = mostRecentVal * _qty;
-                                sb.AppendFormat(Resources.Report.TotalValof + " {0},,,,,,{1},,", entryInv, Math.Round(_iValueTotal, 2));
+                                sb.Append(Helper.CsvField(Resources.Report.TotalValof + " " + entryInv));
+                                sb.AppendFormat(",,,,,,{0},,", Math.Round(_iValueTotal, 2));
                                 sb.Append("\n");
                                 sb.Append("\n");
 
