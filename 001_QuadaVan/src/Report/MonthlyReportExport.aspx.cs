@@ -70,10 +70,10 @@ namespace QuadaVan.Report
             sb.Append("\n");
             sb.Append("\n");
             sb.Append(Resources.Report.To + ",");//"To:");
-            sb.Append(Model.BE.Name);
+            sb.Append(Helper.CsvField(Model.BE.Name));
             sb.Append("\n");
             sb.Append(Resources.Report.Address + ",");//"Address:");
-            sb.Append(Model.BE.CorrAddress);
+            sb.Append(Helper.CsvField(Model.BE.CorrAddress));
             sb.Append("\n");
             sb.Append(Resources.Report.ACCode + ",");//"A/C Code:");
             sb.Append(Model.BE.NO);
@@ -135,11 +135,11 @@ namespace QuadaVan.Report
                     sb.AppendFormat(",{0},{1},{2},{3},{4},{5},{6},{7},{8},{9}\n"
                                 ,entry.Date.ToShortDateString(),
                                 entry.Date.AddDays(entry.Credit).ToShortDateString(),
-                                entry.BillNO,
-                                entry.CustomerPONO,
-                                entry.DeliveryNoteNO,
-                                entry.Salesman,
-                                entry.Desc,
+                                Helper.CsvField(entry.BillNO),
+                                Helper.CsvField(entry.CustomerPONO),
+                                Helper.CsvField(entry.DeliveryNoteNO),
+                                Helper.CsvField(entry.Salesman),
+                                Helper.CsvField(entry.Desc),
                                 Math.Round(entry.Amount / Model.Rate,2),
                                 Math.Round(entry.PayAmount / Model.Rate,2),
                                 Math.Round((entry.Amount - entry.PayAmount) / Model.Rate,2));
