@@ -44,7 +44,7 @@ namespace QuadaVan.Report
 
             model.list = GetPL(reportService.GetPL(iDAB, model.DateFrom, model.DateTo));
 
-            sb.Append(accountBookService.GetAccountBookByIDAB(iDAB).Name);
+            sb.Append(Helper.CsvField(accountBookService.GetAccountBookByIDAB(iDAB).Name));
             sb.Append("\n");
             sb.Append("\n");
             sb.AppendFormat(Resources.Report.PLforPeriodFm + " {0} " + Resources.Report.To + " {1}\n", model.DateFrom.ToShortDateString(), model.DateTo.ToShortDateString());
@@ -63,11 +63,11 @@ namespace QuadaVan.Report
                 }
                 else if (c.RowType == ReportRowType.NatureTotal)
                 {
-                    sb.AppendFormat("{0},{1},,{2}\n", c.Title.Replace("&nbsp;", " "), Math.Round(c.CurAmount1,2), Math.Round(c.CurAmount2,2));
+                    sb.AppendFormat("{0},{1},,{2}\n", Helper.CsvField(c.Title.Replace("&nbsp;", " ")), Math.Round(c.CurAmount1,2), Math.Round(c.CurAmount2,2));
                 }
                 else if (c.RowType == ReportRowType.NoNatureTotal)
                 {
-                    sb.AppendFormat("{0},{1},,{2}\n", c.Title.Replace("&nbsp;", " "), Math.Round(c.CurAmount1,2), Math.Round(c.CurAmount2,2));
+                    sb.AppendFormat("{0},{1},,{2}\n", Helper.CsvField(c.Title.Replace("&nbsp;", " ")), Math.Round(c.CurAmount1,2), Math.Round(c.CurAmount2,2));
                 }
                 else if (c.RowType == ReportRowType.BlankRow)
                 {
@@ -75,7 +75,7 @@ namespace QuadaVan.Report
                 }
                 else if (c.RowType == ReportRowType.DataRow)
                 {
-                    sb.AppendFormat("{0},{1},,{2}\n", c.Title.Replace("&nbsp;", " "), Math.Round(c.CurAmount1,2), Math.Round(c.CurAmount2,2));
+                    sb.AppendFormat("{0},{1},,{2}\n", Helper.CsvField(c.Title.Replace("&nbsp;", " ")), Math.Round(c.CurAmount1,2), Math.Round(c.CurAmount2,2));
                 }
             }
 

@@ -70,11 +70,11 @@ namespace QuadaVan.Report
                 }
                 else if (entryModel.RowType == ReportRowType.NatureTotal)
                 {
-                    sb.AppendFormat("{0},{1},,{2},,{3}\n", entryModel.Title.Replace("&nbsp;", " "), System.Math.Round(entryModel.CurAmount1, 2), System.Math.Round(entryModel.CurAmount2, 2), System.Math.Round(entryModel.CurAmount1 - entryModel.CurAmount2, 2));
+                    sb.AppendFormat("{0},{1},,{2},,{3}\n", Helper.CsvField(entryModel.Title.Replace("&nbsp;", " ")), System.Math.Round(entryModel.CurAmount1, 2), System.Math.Round(entryModel.CurAmount2, 2), System.Math.Round(entryModel.CurAmount1 - entryModel.CurAmount2, 2));
                 }
                 else if (entryModel.RowType == ReportRowType.NoNatureTotal)
                 {
-                    sb.AppendFormat("{0},{1},,{2},,{3}\n", entryModel.Title.Replace("&nbsp;", " "), System.Math.Round(entryModel.CurAmount1, 2), System.Math.Round(entryModel.CurAmount2, 2), System.Math.Round(entryModel.CurAmount1 - entryModel.CurAmount2, 2));
+                    sb.AppendFormat("{0},{1},,{2},,{3}\n", Helper.CsvField(entryModel.Title.Replace("&nbsp;", " ")), System.Math.Round(entryModel.CurAmount1, 2), System.Math.Round(entryModel.CurAmount2, 2), System.Math.Round(entryModel.CurAmount1 - entryModel.CurAmount2, 2));
                 }
                 else if (entryModel.RowType == ReportRowType.BlankRow)
                 {
@@ -82,7 +82,7 @@ namespace QuadaVan.Report
                 }
                 else if (entryModel.RowType == ReportRowType.DataRow)
                 {
-                    sb.AppendFormat("{0},{1},,{2},,{3}\n", entryModel.Title.Replace("&nbsp;", " "), System.Math.Round(entryModel.CurAmount1, 2), System.Math.Round(entryModel.CurAmount2, 2), System.Math.Round(entryModel.CurAmount1 - entryModel.CurAmount2, 2));
+                    sb.AppendFormat("{0},{1},,{2},,{3}\n", Helper.CsvField(entryModel.Title.Replace("&nbsp;", " ")), System.Math.Round(entryModel.CurAmount1, 2), System.Math.Round(entryModel.CurAmount2, 2), System.Math.Round(entryModel.CurAmount1 - entryModel.CurAmount2, 2));
                 }
             }
             Zero.WebHelper.Helper.ExportFile(System.Text.Encoding.UTF8.GetBytes(sb.ToString()), "application/CSV", "Monthly Status.csv");
