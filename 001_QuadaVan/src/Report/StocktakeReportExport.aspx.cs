@@ -89,7 +89,7 @@ namespace QuadaVan.Report
                         itemUnitCost = 0;
 
 
-                    sb.AppendFormat("{0},{1},{2},{3},{4}", v.InvNo, v.InvName, Math.Round(v.Qty, 2), Math.Round(itemUnitCost, 2), Math.Round(itemCost, 2));
+                    sb.AppendFormat("{0},{1},{2},{3},{4}", Helper.CsvField(v.InvNo), Helper.CsvField(v.InvName), Math.Round(v.Qty, 2), Math.Round(itemUnitCost, 2), Math.Round(itemCost, 2));
                     sb.Append("\n");
 
                     subtotal3 += itemCost;
