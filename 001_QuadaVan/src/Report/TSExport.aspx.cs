@@ -394,8 +394,8 @@ namespace QuadaVan.Report
 
                         }
 
-                        sb.AppendFormat("{0},{1},{2},{3},{7},{9},{4},{8},{10},{5},{6}", vouc.Date.ToShortDateString(), vouc.NoVoucher, vouc.Entries[0].AcctName,
-                        vouc.Entries[0].Desc, s5, s6, vouc.ProjName, s1, s2, s3, s4);
+                        sb.AppendFormat("{0},{1},{2},{3},{7},{9},{4},{8},{10},{5},{6}", vouc.Date.ToShortDateString(), Helper.CsvField(vouc.NoVoucher), Helper.CsvField(vouc.Entries[0].AcctName),
+                        Helper.CsvField(vouc.Entries[0].Desc), s5, s6, Helper.CsvField(vouc.ProjName), s1, s2, s3, s4);
                         sb.Append("\n");
                         for (int i = 1; i < vouc.Entries.Count; i++)
                         {
@@ -431,7 +431,7 @@ namespace QuadaVan.Report
 
 
 
-                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", vouc.Entries[i].AcctName, vouc.Entries[i].Desc, s5, s6, s1, s2, s3, s4);
+                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", Helper.CsvField(vouc.Entries[i].AcctName), Helper.CsvField(vouc.Entries[i].Desc), s5, s6, s1, s2, s3, s4);
                             sb.Append("\n");
                         }
                     }
@@ -519,8 +519,8 @@ namespace QuadaVan.Report
 
                         }
 
-                        sb.AppendFormat("{0},{1},{2},{3},{7},{9},{4},{8},{10},{5},{6}", vouc.Date.ToShortDateString(), vouc.NoVoucher, vouc.Entries[0].AcctName,
-                        vouc.Entries[0].Desc, s5, s6, vouc.ProjName, s1, s2, s3, s4);
+                        sb.AppendFormat("{0},{1},{2},{3},{7},{9},{4},{8},{10},{5},{6}", vouc.Date.ToShortDateString(), Helper.CsvField(vouc.NoVoucher), Helper.CsvField(vouc.Entries[0].AcctName),
+                        Helper.CsvField(vouc.Entries[0].Desc), s5, s6, Helper.CsvField(vouc.ProjName), s1, s2, s3, s4);
                         sb.Append("\n");
                         for (int i = 1; i < vouc.Entries.Count; i++)
                         {
@@ -556,7 +556,7 @@ namespace QuadaVan.Report
 
 
 
-                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", vouc.Entries[i].AcctName, vouc.Entries[i].Desc, s5, s6, s1, s2, s3, s4);
+                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", Helper.CsvField(vouc.Entries[i].AcctName), Helper.CsvField(vouc.Entries[i].Desc), s5, s6, s1, s2, s3, s4);
                             sb.Append("\n");
                         }
                     }
@@ -644,8 +644,8 @@ namespace QuadaVan.Report
 
                         }
 
-                        sb.AppendFormat("{0},{1},{2},{3},{8},{10},{4},{9},{11},{5},{6},{7}", vouc.Date.ToShortDateString(), vouc.NoVoucher, vouc.Entries[0].AcctName,
-                        vouc.Entries[0].Desc, s5, s6, vouc.ProjName, vouc.EmpName, s1, s2, s3, s4);
+                        sb.AppendFormat("{0},{1},{2},{3},{8},{10},{4},{9},{11},{5},{6},{7}", vouc.Date.ToShortDateString(), Helper.CsvField(vouc.NoVoucher), Helper.CsvField(vouc.Entries[0].AcctName),
+                        Helper.CsvField(vouc.Entries[0].Desc), s5, s6, Helper.CsvField(vouc.ProjName), Helper.CsvField(vouc.EmpName), s1, s2, s3, s4);
                         sb.Append("\n");
                         for (int i = 1; i < vouc.Entries.Count; i++)
                         {
@@ -681,7 +681,7 @@ namespace QuadaVan.Report
 
 
 
-                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", vouc.Entries[i].AcctName, vouc.Entries[i].Desc, s5, s6, s1, s2, s3, s4);
+                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", Helper.CsvField(vouc.Entries[i].AcctName), Helper.CsvField(vouc.Entries[i].Desc), s5, s6, s1, s2, s3, s4);
                             sb.Append("\n");
                         }
                     }
@@ -768,8 +768,8 @@ namespace QuadaVan.Report
 
                         }
 
-                        sb.AppendFormat("{0},{1},{2},{3},{7},{9},{4},{8},{10},{5},{6}", vouc.Date.ToShortDateString(), vouc.NoVoucher, vouc.Entries[0].AcctName,
-                        vouc.Entries[0].Desc, s5, s6, vouc.ProjName, s1, s2, s3, s4);
+                        sb.AppendFormat("{0},{1},{2},{3},{7},{9},{4},{8},{10},{5},{6}", vouc.Date.ToShortDateString(), Helper.CsvField(vouc.NoVoucher), Helper.CsvField(vouc.Entries[0].AcctName),
+                        Helper.CsvField(vouc.Entries[0].Desc), s5, s6, Helper.CsvField(vouc.ProjName), s1, s2, s3, s4);
                         sb.Append("\n");
                         for (int i = 1; i < vouc.Entries.Count; i++)
                         {
@@ -805,7 +805,7 @@ namespace QuadaVan.Report
 
 
 
-                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", vouc.Entries[i].AcctName, vouc.Entries[i].Desc, s5, s6, s1, s2, s3, s4);
+                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", Helper.CsvField(vouc.Entries[i].AcctName), Helper.CsvField(vouc.Entries[i].Desc), s5, s6, s1, s2, s3, s4);
                             sb.Append("\n");
                         }
                     }
@@ -892,8 +892,8 @@ namespace QuadaVan.Report
 
                         }
 
-                        sb.AppendFormat("{0},{1},{2},{3},{8},{10},{4},{9},{11},{5},{6},{7}", vouc.Date.ToShortDateString(), vouc.NoVoucher, vouc.Entries[0].AcctName,
-                        vouc.Entries[0].Desc, s5, s6, vouc.ProjName, vouc.EmpName, s1, s2, s3, s4);
+                        sb.AppendFormat("{0},{1},{2},{3},{8},{10},{4},{9},{11},{5},{6},{7}", vouc.Date.ToShortDateString(), Helper.CsvField(vouc.NoVoucher), Helper.CsvField(vouc.Entries[0].AcctName),
+                        Helper.CsvField(vouc.Entries[0].Desc), s5, s6, Helper.CsvField(vouc.ProjName), Helper.CsvField(vouc.EmpName), s1, s2, s3, s4);
                         sb.Append("\n");
                         for (int i = 1; i < vouc.Entries.Count; i++)
                         {
@@ -929,7 +929,7 @@ namespace QuadaVan.Report
 
 
 
-                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", vouc.Entries[i].AcctName, vouc.Entries[i].Desc, s5, s6, s1, s2, s3, s4);
+                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", Helper.CsvField(vouc.Entries[i].AcctName), Helper.CsvField(vouc.Entries[i].Desc), s5, s6, s1, s2, s3, s4);
                             sb.Append("\n");
                         }
                     }
@@ -1016,8 +1016,8 @@ namespace QuadaVan.Report
 
                         }
 
-                        sb.AppendFormat("{0},{1},{2},{3},{8},{10},{4},{9},{11},{5},{6},{7}", vouc.Date.ToShortDateString(), vouc.NoVoucher, vouc.Entries[0].AcctName,
-                        vouc.Entries[0].Desc, s5, s6, vouc.ProjName, vouc.EmpName, s1, s2, s3, s4);
+                        sb.AppendFormat("{0},{1},{2},{3},{8},{10},{4},{9},{11},{5},{6},{7}", vouc.Date.ToShortDateString(), Helper.CsvField(vouc.NoVoucher), Helper.CsvField(vouc.Entries[0].AcctName),
+                        Helper.CsvField(vouc.Entries[0].Desc), s5, s6, Helper.CsvField(vouc.ProjName), Helper.CsvField(vouc.EmpName), s1, s2, s3, s4);
                         sb.Append("\n");
                         for (int i = 1; i < vouc.Entries.Count; i++)
                         {
@@ -1053,7 +1053,7 @@ namespace QuadaVan.Report
 
 
 
-                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", vouc.Entries[i].AcctName, vouc.Entries[i].Desc, s5, s6, s1, s2, s3, s4);
+                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", Helper.CsvField(vouc.Entries[i].AcctName), Helper.CsvField(vouc.Entries[i].Desc), s5, s6, s1, s2, s3, s4);
                             sb.Append("\n");
                         }
                     }
@@ -1140,8 +1140,8 @@ namespace QuadaVan.Report
 
                         }
 
-                        sb.AppendFormat("{0},{1},{2},{3},{7},{9},{4},{8},{10},{5},{6}", vouc.Date.ToShortDateString(), vouc.NoVoucher, vouc.Entries[0].AcctName,
-                        vouc.Entries[0].Desc, s5, s6, vouc.ProjName, s1, s2, s3, s4);
+                        sb.AppendFormat("{0},{1},{2},{3},{7},{9},{4},{8},{10},{5},{6}", vouc.Date.ToShortDateString(), Helper.CsvField(vouc.NoVoucher), Helper.CsvField(vouc.Entries[0].AcctName),
+                        Helper.CsvField(vouc.Entries[0].Desc), s5, s6, Helper.CsvField(vouc.ProjName), s1, s2, s3, s4);
                         sb.Append("\n");
                         for (int i = 1; i < vouc.Entries.Count; i++)
                         {
@@ -1177,7 +1177,7 @@ namespace QuadaVan.Report
 
 
 
-                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", vouc.Entries[i].AcctName, vouc.Entries[i].Desc, s5, s6, s1, s2, s3, s4);
+                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", Helper.CsvField(vouc.Entries[i].AcctName), Helper.CsvField(vouc.Entries[i].Desc), s5, s6, s1, s2, s3, s4);
                             sb.Append("\n");
                         }
                     }
@@ -1264,8 +1264,8 @@ namespace QuadaVan.Report
 
                         }
 
-                        sb.AppendFormat("{0},{1},{2},{3},{8},{10},{4},{9},{11},{5},{6},{7}", vouc.Date.ToShortDateString(), vouc.NoVoucher, vouc.Entries[0].AcctName,
-                        vouc.Entries[0].Desc, s5, s6, vouc.ProjName, vouc.EmpName, s1, s2, s3, s4);
+                        sb.AppendFormat("{0},{1},{2},{3},{8},{10},{4},{9},{11},{5},{6},{7}", vouc.Date.ToShortDateString(), Helper.CsvField(vouc.NoVoucher), Helper.CsvField(vouc.Entries[0].AcctName),
+                        Helper.CsvField(vouc.Entries[0].Desc), s5, s6, Helper.CsvField(vouc.ProjName), Helper.CsvField(vouc.EmpName), s1, s2, s3, s4);
                         sb.Append("\n");
                         for (int i = 1; i < vouc.Entries.Count; i++)
                         {
@@ -1301,7 +1301,7 @@ namespace QuadaVan.Report
 
 
 
-                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", vouc.Entries[i].AcctName, vouc.Entries[i].Desc, s5, s6, s1, s2, s3, s4);
+                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", Helper.CsvField(vouc.Entries[i].AcctName), Helper.CsvField(vouc.Entries[i].Desc), s5, s6, s1, s2, s3, s4);
                             sb.Append("\n");
                         }
                     }
@@ -1388,8 +1388,8 @@ namespace QuadaVan.Report
 
                         }
 
-                        sb.AppendFormat("{0},{1},{2},{3},{7},{9},{4},{8},{10},{5},{6}", vouc.Date.ToShortDateString(), vouc.NoVoucher, vouc.Entries[0].AcctName,
-                        vouc.Entries[0].Desc, s5, s6, vouc.ProjName, s1, s2, s3, s4);
+                        sb.AppendFormat("{0},{1},{2},{3},{7},{9},{4},{8},{10},{5},{6}", vouc.Date.ToShortDateString(), Helper.CsvField(vouc.NoVoucher), Helper.CsvField(vouc.Entries[0].AcctName),
+                        Helper.CsvField(vouc.Entries[0].Desc), s5, s6, Helper.CsvField(vouc.ProjName), s1, s2, s3, s4);
                         sb.Append("\n");
                         for (int i = 1; i < vouc.Entries.Count; i++)
                         {
@@ -1425,7 +1425,7 @@ namespace QuadaVan.Report
 
 
 
-                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", vouc.Entries[i].AcctName, vouc.Entries[i].Desc, s5, s6, s1, s2, s3, s4);
+                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", Helper.CsvField(vouc.Entries[i].AcctName), Helper.CsvField(vouc.Entries[i].Desc), s5, s6, s1, s2, s3, s4);
                             sb.Append("\n");
                         }
                     }
@@ -1512,8 +1512,8 @@ namespace QuadaVan.Report
 
                         }
 
-                        sb.AppendFormat("{0},{1},{2},{3},{7},{9},{4},{8},{10},{5},{6}", vouc.Date.ToShortDateString(), vouc.NoVoucher, vouc.Entries[0].AcctName,
-                        vouc.Entries[0].Desc, s5, s6, vouc.ProjName, s1, s2, s3, s4);
+                        sb.AppendFormat("{0},{1},{2},{3},{7},{9},{4},{8},{10},{5},{6}", vouc.Date.ToShortDateString(), Helper.CsvField(vouc.NoVoucher), Helper.CsvField(vouc.Entries[0].AcctName),
+                        Helper.CsvField(vouc.Entries[0].Desc), s5, s6, Helper.CsvField(vouc.ProjName), s1, s2, s3, s4);
                         sb.Append("\n");
                         for (int i = 1; i < vouc.Entries.Count; i++)
                         {
@@ -1549,7 +1549,7 @@ namespace QuadaVan.Report
 
 
 
-                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", vouc.Entries[i].AcctName, vouc.Entries[i].Desc, s5, s6, s1, s2, s3, s4);
+                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", Helper.CsvField(vouc.Entries[i].AcctName), Helper.CsvField(vouc.Entries[i].Desc), s5, s6, s1, s2, s3, s4);
                             sb.Append("\n");
                         }
                     }
@@ -1636,8 +1636,8 @@ namespace QuadaVan.Report
 
                         }
 
-                        sb.AppendFormat("{0},{1},{2},{3},{7},{9},{4},{8},{10},{5},{6}", vouc.Date.ToShortDateString(), vouc.NoVoucher, vouc.Entries[0].AcctName,
-                        vouc.Entries[0].Desc, s5, s6, vouc.ProjName, s1, s2, s3, s4);
+                        sb.AppendFormat("{0},{1},{2},{3},{7},{9},{4},{8},{10},{5},{6}", vouc.Date.ToShortDateString(), Helper.CsvField(vouc.NoVoucher), Helper.CsvField(vouc.Entries[0].AcctName),
+                        Helper.CsvField(vouc.Entries[0].Desc), s5, s6, Helper.CsvField(vouc.ProjName), s1, s2, s3, s4);
                         sb.Append("\n");
                         for (int i = 1; i < vouc.Entries.Count; i++)
                         {
@@ -1673,7 +1673,7 @@ namespace QuadaVan.Report
 
 
 
-                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", vouc.Entries[i].AcctName, vouc.Entries[i].Desc, s5, s6, s1, s2, s3, s4);
+                            sb.AppendFormat(",,{0},{1},{4},{6},{2},{5},{7},{3},", Helper.CsvField(vouc.Entries[i].AcctName), Helper.CsvField(vouc.Entries[i].Desc), s5, s6, s1, s2, s3, s4);
                             sb.Append("\n");
                         }
                     }
