@@ -71,16 +71,19 @@ namespace QuadaVan.Soft
 
             #region 是否标准税
             Zero.Core.Model.AccountBook account = accountBookService.GetAccountBookByIDAB(IDAB);
-            var country = account.Country;
-            var list = accountBookService.GetCities(country).ToList();
+            if (account != null)
+            {
+                var country = account.Country;
+                var list = accountBookService.GetCities(country).ToList();
 
-            if (list != null && list.Count > 0)
-            {
-                ShowTax = true;
-            }
-            else
-            {
-                ShowTax = false;
+                if (list != null && list.Count > 0)
+                {
+                    ShowTax = true;
+                }
+                else
+                {
+                    ShowTax = false;
+                }
             }
             #endregion
 
