@@ -178,7 +178,7 @@ namespace QuadaVan.Tests
 
                 Assert.Contains("M: OnCommitted", install());
                 Assert.Equal("3", count());
-                Assert.Contains("IP---End", File.ReadAllText(Path.Combine(home, "DraviNexSetup.log")));
+                Assert.DoesNotContain("IP---End", File.ReadAllText(Path.Combine(home, "DraviNexSetup.log")));
                 Assert.DoesNotContain("M: OnCommitted", install());
                 Assert.Equal("3", count());
             }

@@ -59,6 +59,7 @@ namespace Zero
                 catch (Exception ex)
                 {
                     Log(ex.ToString());
+                    throw;
                 }
             }
         }
@@ -120,7 +121,7 @@ namespace Zero
         public override void Rollback(System.Collections.IDictionary stateSaver)
         {
             base.Rollback(stateSaver);
-            String target = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFiles) + "\\DraviNex";
+            String target = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFiles) + "\\DraviNex\\DraviNex Professional Accounting Software";
             if (Directory.Exists(target))
             {
                 Directory.Delete(target, true);
