@@ -27,7 +27,7 @@ namespace Zero.DatabaseProvider
                 var q = dbctx.TOrderEntryAccount;
                 var qb = dbctx.TOrder;
                 var acct = dbctx.TAccount;
-                dborder = qb.First(c => c.FIDOrder == id && c.FIDAB == IDAB);
+                dborder = qb.FirstOrDefault(c => c.FIDOrder == id && c.FIDAB == IDAB);
                 if (dborder == null)
                 {
                     bill = null;
