@@ -111,7 +111,6 @@ namespace Zero.DatabaseProvider
            entryAccount.FBillType = bill.BillType;
            entryAccount.FAmount += invEntryDB.FCurAmount;
            entryAccount.FCurAmount += invEntryDB.FCurAmount;
-           entryAccount.FBillType = invEntryDB.FBillType;
            entryAccount.FCur = bill.NatureCur;
            entryAccount.FRate = 1;
            entryAccount.FRefNo = invEntryDB.FNoBill;
@@ -151,7 +150,6 @@ namespace Zero.DatabaseProvider
            entryAccount.FBillType = bill.BillType;
            entryAccount.FAmount += invEntryDB.FCurAmount;
            entryAccount.FCurAmount += invEntryDB.FCurAmount;
-           entryAccount.FBillType = invEntryDB.FBillType;
            entryAccount.FCur = bill.NatureCur;
            entryAccount.FRate = 1;
            entryAccount.FRefNo = invEntryDB.FNoBill;
