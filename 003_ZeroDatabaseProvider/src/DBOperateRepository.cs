@@ -30,7 +30,7 @@ namespace Zero.DatabaseProvider
 
         public void Restore(string path)
         {
-            Execute("RESTORE DATABASE [" + DatabaseName() + "] FROM DISK = @path WITH REPLACE", path);
+            Execute("USE master; RESTORE DATABASE [" + DatabaseName() + "] FROM DISK = @path WITH REPLACE", path);
         }
 
         public void DeleteCompany(long IDAB)
