@@ -90,22 +90,30 @@ namespace Zero.DatabaseProvider
         /// </summary>
         public void SaveBR(long idab, long idAcct, DateTime brDate, List<TBillEntryAccount> reminds, List<BRCommonItem> addRows)
         {
-            foreach (string table in new[] { "TBankRRmind", "TBankRAddRows" })
+            using (SqlConnection conn = new SqlConnection(sqlString))
             {
-                Execute("delete from " + table + " where FIDAB = @idab and FIDAcct = @idacct and FBRDate = @brdate",
-                    new SqlParameter("@idab", idab), new SqlParameter("@idacct", idAcct), new SqlParameter("@brdate", brDate.Date));
-            }
-            foreach (TBillEntryAccount entry in reminds)
-            {
-                Execute("insert into TBankRRmind (FIDAB, FIDAcct, FBRDate, FIDBill, FIDBillEntryAccount, FAmount, FDesc) values (@idab, @idacct, @brdate, @idbill, @identry, @amount, @desc)",
-                    new SqlParameter("@idab", idab), new SqlParameter("@idacct", idAcct), new SqlParameter("@brdate", brDate.Date), new SqlParameter("@idbill", entry.FIDBill),
-                    new SqlParameter("@identry", entry.FIDBillEntryAccount), new SqlParameter("@amount", entry.FCurAmount * entry.FDC), new SqlParameter("@desc", entry.FDesc ?? ""));
-            }
-            foreach (BRCommonItem row in addRows)
-            {
-                Execute("insert into TBankRAddRows (FIDAB, FIDAcct, FBRDate, FBillType, FName, FDate, FAmount, FDesc, FBigAcct) values (@idab, @idacct, @brdate, @type, @name, @date, @amount, @desc, @bigacct)",
-                    new SqlParameter("@idab", idab), new SqlParameter("@idacct", idAcct), new SqlParameter("@brdate", brDate.Date), new SqlParameter("@type", row.BillType ?? ""),
-                    new SqlParameter("@name", row.Name ?? ""), new SqlParameter("@date", row.Date), new SqlParameter("@amount", row.Amount), new SqlParameter("@desc", row.Desc ?? ""), new SqlParameter("@bigacct", row.BigAcct ?? ""));
+                conn.Open();
+                using (SqlTransaction tran = conn.BeginTransaction())
+                {
+                    foreach (string table in new[] { "TBankRRmind", "TBankRAddRows" })
+                    {
+                        Execute(conn, tran, "delete from " + table + " where FIDAB = @idab and FIDAcct = @idacct and FBRDate = @brdate",
+                            new SqlParameter("@idab", idab), new SqlParameter("@idacct", idAcct), new SqlParameter("@brdate", brDate.Date));
+                    }
+                    foreach (TBillEntryAccount entry in reminds)
+                    {
+                        Execute(conn, tran, "insert into TBankRRmind (FIDAB, FIDAcct, FBRDate, FIDBill, FIDBillEntryAccount, FAmount, FDesc) values (@idab, @idacct, @brdate, @idbill, @identry, @amount, @desc)",
+                            new SqlParameter("@idab", idab), new SqlParameter("@idacct", idAcct), new SqlParameter("@brdate", brDate.Date), new SqlParameter("@idbill", entry.FIDBill),
+                            new SqlParameter("@identry", entry.FIDBillEntryAccount), new SqlParameter("@amount", entry.FCurAmount * entry.FDC), new SqlParameter("@desc", entry.FDesc ?? ""));
+                    }
+                    foreach (BRCommonItem row in addRows)
+                    {
+                        Execute(conn, tran, "insert into TBankRAddRows (FIDAB, FIDAcct, FBRDate, FBillType, FName, FDate, FAmount, FDesc, FBigAcct) values (@idab, @idacct, @brdate, @type, @name, @date, @amount, @desc, @bigacct)",
+                            new SqlParameter("@idab", idab), new SqlParameter("@idacct", idAcct), new SqlParameter("@brdate", brDate.Date), new SqlParameter("@type", row.BillType ?? ""),
+                            new SqlParameter("@name", row.Name ?? ""), new SqlParameter("@date", row.Date), new SqlParameter("@amount", row.Amount), new SqlParameter("@desc", row.Desc ?? ""), new SqlParameter("@bigacct", row.BigAcct ?? ""));
+                    }
+                    tran.Commit();
+                }
             }
         }
 
@@ -132,6 +140,15 @@ namespace Zero.DatabaseProvider
         }
 
         #endregion
+
+        private int Execute(SqlConnection conn, SqlTransaction tran, string sql, params SqlParameter[] parameters)
+        {
+            using (SqlCommand command = new SqlCommand(sql, conn, tran))
+            {
+                command.Parameters.AddRange(parameters);
+                return command.ExecuteNonQuery();
+            }
+        }
 
         private int Execute(string sql, params SqlParameter[] parameters)
         {
