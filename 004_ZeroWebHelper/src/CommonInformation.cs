@@ -1178,6 +1178,7 @@ namespace Zero.WebHelper
                     type = "TimeOut",
                     returnVal = new { msg = "Your account do not have access right! ", url = RequestHelper.GetPath() + "AccessRight/NoAccessRight" }
                 }));
+                HttpContext.Current.Response.End();
             }
         }
 
