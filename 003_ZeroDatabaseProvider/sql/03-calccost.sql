@@ -4,8 +4,9 @@
 -- For one company it recomputes FUnitCost/FCost (moving weighted average), FUnitCostFIFO/FCostFIFO and
 -- FUnitCostLIFO/FCostLIFO of every row of TBillEntryInv and of TConsignEntryInv (the consignment ledger, costed apart).
 --
--- Rules (derived from BillRepository.3/.4/.9, ConsignToPur.ashx, ReportRepository.9-.14, InventoryRepository and
--- Report/ILRExport):
+-- Rules (derived from BillRepository.SaveBill/.SaveConsign/.SaveSettleConsign, ConsignToPur.ashx, ReportRepository's
+-- GetBEInvReport, GetProductsReport, GetFlowReport, GetConsignmentReport, GetGRNGDN and GetStocktakeReport,
+-- InventoryRepository and Report/ILRExport):
 --  * A cost pool is one item (FIDInv) of one ledger; consignment stock (FIsConsignment <> 0) is a pool of its own, as
 --    InventoryRepository counts it apart. Movements run in date order, then by FIDBillEntryInv. The date of a
 --    return row (bill type recpt/pay) is its bill's date, since the row keeps the original sale's or purchase's date.
