@@ -9,7 +9,7 @@
 #   scripts/db.sh status    say what runs
 #   scripts/db.sh psql ...  psql on the database (extra arguments are passed on)
 #
-# A new database gets stubs/TdsServer/pg-support.sql, then every 003_ZeroDatabaseProvider/sql/*.sql in name order.
+# A new database gets stubs/TdsServer/pg-support.sql, then every Zero.DatabaseProvider/sql/*.sql in name order.
 # pg-support.sql is idempotent and is loaded again on every start.
 set -euo pipefail
 
@@ -31,7 +31,7 @@ TDSDLL="$TDSBIN/TdsServer.dll"
 TDSPID="$DATA/tds.pid"
 TDSLOG="$DATA/tds.log"
 SUPPORT_SQL="$TDSDIR/pg-support.sql"
-SCHEMA_DIR="$ROOT/003_ZeroDatabaseProvider/sql"
+SCHEMA_DIR="$ROOT/Zero.DatabaseProvider/sql"
 
 say() { echo "db.sh: $*"; }
 die() { echo "db.sh: $*" >&2; exit 1; }

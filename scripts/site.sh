@@ -5,7 +5,7 @@
 # application under fastcgi-mono-server4 (port 9001) and nginx (port 8080).
 #
 #   scripts/site.sh start [KEY=VALUE...]   build, start everything, print the site's address (idempotent); the
-#                                          settings given go into the untracked 001_QuadaVan/src/Local.config
+#                                          settings given go into the untracked QuadaVan/src/Local.config
 #   scripts/site.sh start desktop [KEY=VALUE...]   the same as the installed desktop product: IsWebSite=false, OfficalSite
 #                                          at the official-site stand-in, UploadDir (backups) the site's Upload folder
 #   scripts/site.sh stop      stop everything
@@ -13,7 +13,7 @@ set -euo pipefail
 
 ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
 DATA="$ROOT/.data"
-SITE="$ROOT/001_QuadaVan/src"
+SITE="$ROOT/QuadaVan/src"
 WEBPORT=8080
 FCGIPORT=9001
 SMTPPORT=2525

@@ -140,7 +140,7 @@ namespace QuadaVan.Tests
             Site.Scalar("update TAccountBook set FName = 'Changed' where FEmail = @p0", email);
 
             string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
-            new DBOperateService(new DBOperateRepository()).Restore(Path.Combine(root, "001_QuadaVan/src" + url));
+            new DBOperateService(new DBOperateRepository()).Restore(Path.Combine(root, "QuadaVan/src" + url));
             Assert.Equal("Desk of " + email, Site.Scalar("select FName from TAccountBook where FEmail = @p0", email));
         }
 
@@ -159,7 +159,7 @@ namespace QuadaVan.Tests
                 Func<string> install = () =>
                 {
                     // installutil takes a path beginning with '/' for an option
-                    string assembly = string.Concat(Enumerable.Repeat("../", home.Count(c => c == '/'))) + root.TrimStart('/') + "/001_QuadaVan/src/bin/QuadaVan.dll";
+                    string assembly = string.Concat(Enumerable.Repeat("../", home.Count(c => c == '/'))) + root.TrimStart('/') + "/QuadaVan/src/bin/QuadaVan.dll";
                     ProcessStartInfo start = new ProcessStartInfo("mono", "/usr/lib/mono/4.5/installutil.exe " + assembly)
                     {
                         WorkingDirectory = home, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true

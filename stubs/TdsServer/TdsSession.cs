@@ -748,7 +748,7 @@ namespace TdsServer
         }
 
         /// <summary>BACKUP DATABASE … TO DISK = path: the rows of every table, as COPY text, into one file (overwritten).
-        /// The schema is not in it: it is the application's (003_ZeroDatabaseProvider/sql).</summary>
+        /// The schema is not in it: it is the application's (Zero.DatabaseProvider/sql).</summary>
         void Backup(string path)
         {
             if (string.IsNullOrEmpty(path)) throw new SqlRewriteException("BACKUP DATABASE: no file name.", 3201);
