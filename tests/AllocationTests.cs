@@ -5,7 +5,7 @@ using Zero.DatabaseProvider;
 
 namespace QuadaVan.Tests
 {
-    // The stock allocation and consignment jobs (J41-J44), driven over HTTP on the running site, each in a company of its
+    // The stock allocation and consignment jobs, driven over HTTP on the running site, each in a company of its
     // own with the items, categories, colours, sizes and locations that sign-up seeds.
     public class AllocationTests
     {
@@ -71,31 +71,31 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J41_AllocatesStockByCategory()
+        public void AllocatesStockByCategory()
         {
             Ok(site.Post("/Ajax/Base/SaveCategory.ashx", "ID", "0", "Name", "Spare parts"));
             Allocate("Category", "TCategory", "FIDCategory", "SaveInoutQtyCategory", "SaveCategoryBill", "DeleteCategoryBill", "AlLocationCate");
         }
 
         [Fact]
-        public void J42_AllocatesStockByColour()
+        public void AllocatesStockByColour()
         {
             Allocate("Color", "TColor", "FIDColor", "SaveInoutQtyColor", "SaveColorBill", "DeleteColorBill", "AlLocationColor");
         }
 
         [Fact]
-        public void J43_AllocatesStockBySize()
+        public void AllocatesStockBySize()
         {
             Allocate("Size", "TSize", "FIDSize", "SaveInoutQtySize", "SaveSizeBill", "DeleteSizeBill", "AlLocationSize");
         }
 
         [Fact]
-        public void J44_AllocatesStockByLocation()
+        public void AllocatesStockByLocation()
         {
             Allocate("Location", "TLocation", "FIDLocation", "SaveConsignmentInoutQtyLocation", "SaveLocationBill", "DeleteLocationBill", "AlLocationLocation");
         }
         [Fact]
-        public void J44_AllocatesConsignmentStockAndShowsTheConsignmentIn()
+        public void AllocatesConsignmentStockAndShowsTheConsignmentIn()
         {
             site.StartTrial();
             long inv = Id("select min(FIDInv) from TInventory where FIDAB = @p0"), from = Id("select min(FIDLocation) from TLocation where FIDAB = @p0"),

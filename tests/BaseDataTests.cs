@@ -15,7 +15,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J11_TheChartOfAccountsSearchesANumberRange()
+        public void TheChartOfAccountsSearchesANumberRange()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -32,7 +32,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J12_AccountsKeepTheirNumberNatureAndSingleControlAccounts()
+        public void AccountsKeepTheirNumberNatureAndSingleControlAccounts()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -59,7 +59,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J13_AGroupInUseIsNotDeleted()
+        public void AGroupInUseIsNotDeleted()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -75,7 +75,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J16_BusinessEntitiesAreSavedListedAndLookedUp()
+        public void BusinessEntitiesAreSavedListedAndLookedUp()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -92,7 +92,7 @@ namespace QuadaVan.Tests
             Assert.Contains("Suppliers", site.GetText("/Base/EditSalesCust.aspx?type=1"));
         }
         [Fact]
-        public void J17_SalesmenAreValidatedSavedAndKeptWhileUsed()
+        public void SalesmenAreValidatedSavedAndKeptWhileUsed()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -116,7 +116,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J18_ProjectsAreSavedListedAndLookedUp()
+        public void ProjectsAreSavedListedAndLookedUp()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -129,7 +129,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J19_ItemsTakeTheKeptDefaultsAndTheirDefaultLocation()
+        public void ItemsTakeTheKeptDefaultsAndTheirDefaultLocation()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -151,7 +151,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J20_J21_J22_CategoriesLocationsAndSizesInUseAreKept()
+        public void CategoriesLocationsAndSizesInUseAreKept()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -183,7 +183,7 @@ namespace QuadaVan.Tests
             Assert.Equal(0, Id("select count(*) from TSize where FIDSize = @p0", xl));
         }
         [Fact]
-        public void J12_PersonalItemsAreAccountsWithTheItemMessages()
+        public void PersonalItemsAreAccountsWithTheItemMessages()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB, "p");
@@ -197,7 +197,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J14_J15_OpeningBalancesAndTheBalanceAtADate()
+        public void OpeningBalancesAndTheBalanceAtADate()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -222,7 +222,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J23_J24_FixedAssetsNeedTheFunctionsZoneAndKeepTheirCodes()
+        public void FixedAssetsNeedTheFunctionsZoneAndKeepTheirCodes()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -246,7 +246,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J25_J77_SettingsSaveTheYearStartTheCompanyAndItsLogo()
+        public void SettingsSaveTheYearStartTheCompanyAndItsLogo()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -286,7 +286,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J26_LookupsTakeTheGroupRangeAndPastDescriptions()
+        public void LookupsTakeTheGroupRangeAndPastDescriptions()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -303,7 +303,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J78_J79_J80_UsersGetRightsAndTheUnpaidCapRemovesThem()
+        public void UsersGetRightsAndTheUnpaidCapRemovesThem()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);

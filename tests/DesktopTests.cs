@@ -10,7 +10,7 @@ using Zero.DatabaseProvider;
 
 namespace QuadaVan.Tests
 {
-    // The desktop mode (J104–J111) on the desktop start (scripts/site.sh start desktop: IsWebSite false), which
+    // The desktop mode on the desktop start (scripts/site.sh start desktop: IsWebSite false), which
     // scripts/test.sh runs after the website tests, with this class alone.
     public class DesktopTests
     {
@@ -37,7 +37,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J111_J104_TheDesktopStartListsTheCompanies()
+        public void TheDesktopStartListsTheCompanies()
         {
             Site site = new Site();
             Assert.Equal("/Soft/List.aspx", Site.Location(site.Get("/")));
@@ -53,7 +53,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J108_J106_OnlyTheAdministratorPasswordCreatesACompany()
+        public void OnlyTheAdministratorPasswordCreatesACompany()
         {
             Site site = new Site();
             string password = SetPassword(site);
@@ -70,7 +70,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J105_DesktopSignInOpensTheCompanysDashboard()
+        public void DesktopSignInOpensTheCompanysDashboard()
         {
             Site site = new Site();
             string email = Site.NewEmail();
@@ -91,7 +91,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J107_OnlyTheAdministratorPasswordDeletesACompany()
+        public void OnlyTheAdministratorPasswordDeletesACompany()
         {
             Site site = new Site();
             string password = SetPassword(site);
@@ -129,7 +129,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J109_TheBackupDownloadsAndRestoresTheDatabase()
+        public void TheBackupDownloadsAndRestoresTheDatabase()
         {
             Site site = new Site();
             string email = Site.NewEmail();
@@ -147,7 +147,7 @@ namespace QuadaVan.Tests
         // Mono's installutil as the Windows Installer host of Zero.CustomInstaller, with its own home (Mono's registry)
         // and Cacls.exe's stand-in on the PATH; each install counts in HKCU\Software\DraviNex Countpro
         [Fact]
-        public void J110_TheFourthInstallIsRefused()
+        public void TheFourthInstallIsRefused()
         {
             string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
             string home = Path.Combine(Path.GetTempPath(), "install" + Guid.NewGuid().ToString("N"));

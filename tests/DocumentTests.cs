@@ -6,7 +6,7 @@ using Zero.DatabaseProvider;
 
 namespace QuadaVan.Tests
 {
-    // The document jobs (J27-J40) over HTTP: each test signs up a company of its own (United States: sales tax 6%) and
+    // The document jobs over HTTP: each test signs up a company of its own (United States: sales tax 6%) and
     // enters its documents on their pages (DocumentPage: the fields each page renders).
     public class DocumentTests
     {
@@ -19,7 +19,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J27_CashSaleAndPurchaseBookTaxAndPaymentAndGiveTheNextNumber()
+        public void CashSaleAndPurchaseBookTaxAndPaymentAndGiveTheNextNumber()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -99,7 +99,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J28_ExpenseOfAVendorIsOwedUntilPaidAndACashExpenseIsPaidAtOnce()
+        public void ExpenseOfAVendorIsOwedUntilPaidAndACashExpenseIsPaidAtOnce()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -118,7 +118,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J29_AllInOneEntryBooksEachLineAgainstTheBalanceAccountAndAVoucherMustBalance()
+        public void AllInOneEntryBooksEachLineAgainstTheBalanceAccountAndAVoucherMustBalance()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -141,7 +141,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J30_PersonalIncomeExpenseAndRecordingsBookWithoutTax()
+        public void PersonalIncomeExpenseAndRecordingsBookWithoutTax()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB, "p");
@@ -164,7 +164,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J31_J33_J34_ListsPrintOpensAndDeletesABillWithItsSettlements()
+        public void ListsPrintOpensAndDeletesABillWithItsSettlements()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -203,7 +203,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J32_PrintsShowTheStoredTaxAndTheWholeOrder()
+        public void PrintsShowTheStoredTaxAndTheWholeOrder()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -219,7 +219,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J36_J38_RecurringInvoiceRepeatsUntilItsEndAndStopsOnlyWhenNoRepeatIsSettled()
+        public void RecurringInvoiceRepeatsUntilItsEndAndStopsOnlyWhenNoRepeatIsSettled()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -243,7 +243,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J40_J32_J37_J39_QuotationItemLinesSavePrintRepeatAndStop()
+        public void QuotationItemLinesSavePrintRepeatAndStop()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);
@@ -274,7 +274,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J17_J61_J63_TheSalesmanAndProjectPickedOnASaleReachTheCommissionAndTheProjectReports()
+        public void TheSalesmanAndProjectPickedOnASaleReachTheCommissionAndTheProjectReports()
         {
             long IDAB;
             Site site = Documents.CompanyWithProject(out IDAB);
@@ -300,7 +300,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J35_AConsignmentInTurnsIntoAPurchase()
+        public void AConsignmentInTurnsIntoAPurchase()
         {
             long IDAB;
             Site site = Documents.Company(out IDAB);

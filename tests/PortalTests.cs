@@ -7,7 +7,7 @@ using Xunit;
 
 namespace QuadaVan.Tests
 {
-    // The CPA and reseller portals (J81–J87) and the public pages (J101–J103), driven over HTTP on the running site.
+    // The CPA and reseller portals and the public pages, driven over HTTP on the running site.
     public class PortalTests
     {
         // registers a CPA firm ("CPA") or a reseller ("Reseller") and follows the mailed link; returns the mailed password
@@ -35,7 +35,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J83_CpaSignsUpConfirmsSignsInAndOut()
+        public void CpaSignsUpConfirmsSignsInAndOut()
         {
             string email = Site.NewEmail();
             Site site = new Site();
@@ -57,7 +57,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J82_J86_ForgottenPasswordsAreMailed()
+        public void ForgottenPasswordsAreMailed()
         {
             string cpa = Site.NewEmail();
             string reseller = Site.NewEmail();
@@ -73,7 +73,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J81_J85_ProfilesChangeThePasswordOnlyWithTheOldOneAndTheSameRetyped()
+        public void ProfilesChangeThePasswordOnlyWithTheOldOneAndTheSameRetyped()
         {
             foreach (string portal in new[] { "CPA", "Reseller" })
             {
@@ -102,7 +102,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J81_J84_EachPortalListsOnlyItsOwnReferredPurchasesWithASerial()
+        public void EachPortalListsOnlyItsOwnReferredPurchasesWithASerial()
         {
             Site cpa = new Site();
             Site reseller = new Site();
@@ -131,7 +131,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J87_TheResellerSignsUpInAndOut()
+        public void TheResellerSignsUpInAndOut()
         {
             Site site = new Site();
             Assert.Equal("/Reseller/Alliance.aspx", Site.Location(site.Get("/Main/Reseller.aspx")));
@@ -150,7 +150,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J101_J102_TheEntryRoutesToTheSignInPageWhichLinksThePublicPages()
+        public void TheEntryRoutesToTheSignInPageWhichLinksThePublicPages()
         {
             Site site = new Site();
             Assert.Equal("/Main/Login.aspx", Site.Location(site.Get("/")));
@@ -164,7 +164,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J103_TheEnquiryIsMailed()
+        public void TheEnquiryIsMailed()
         {
             Site site = new Site();
             string page = site.GetText("/Base/Login.aspx");

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace QuadaVan.Tests
 {
-    // The report jobs (J45-J74) over HTTP, on documents entered through the site. The tests of this class share one
+    // The report jobs over HTTP, on documents entered through the site. The tests of this class share one
     // enterprise company with the free trial started (Book): P001 2020-01-10 and P002 2020-02-10 buy 10 of item I001 at 5
     // and at 7 from supplier S001 on credit, INV001 2020-03-05 sells 12 at 10 to customer C001 on credit, INV002
     // 2020-03-20 is a cash sale of 30, EXP001 2020-03-25 a cash expense of 20, R001 2020-04-10 receives 50 of INV001;
@@ -154,7 +154,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J45_TheBalanceSheetBalances()
+        public void TheBalanceSheetBalances()
         {
             Form("/Report/BL_search.aspx", "/Report/BL.aspx");
             Has(Rows(site, "/Report/BL.aspx?Date=2020-12-31"), "2500 Cash at Bank|60.00|0.00", "2100 Accounts Receivable|70.00|0.00", "2400 Inventory|120.00|0.00",
@@ -162,7 +162,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J47_J65_TheProfitIsTheSalesLessTheCostsAndTheExportHasTheSameRows()
+        public void TheProfitIsTheSalesLessTheCostsAndTheExportHasTheSameRows()
         {
             Form("/Report/PLSearch.aspx", "/Report/PL.aspx");
             Has(Rows(site, "/Report/PL.aspx?DateFrom=2020-01-01&DateTo=2020-12-31"), "6000 Sales|150.00|0.00", "8000 General Expenses|20.00|0.00", "Net Profit|130.00|0.00");
@@ -170,7 +170,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J48_J59_TheMonthIsMeasuredAgainstTheBudgetAndCharted()
+        public void TheMonthIsMeasuredAgainstTheBudgetAndCharted()
         {
             Site.Scalar("insert into TBudget (FIDAB, FIDAcct, FYear, FMonth, FAmount) values (@p0, @p1, 2020, 1, 100)", IDAB, Documents.Account(IDAB, "6000"));
             string page = site.GetText("/Report/PL_E.aspx?year=2020&month=3");
@@ -183,7 +183,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J50_J51_J68_TheVouchersAreSummedUpByKind()
+        public void TheVouchersAreSummedUpByKind()
         {
             List<string> rows = Rows(site, "/Report/TS.aspx?DateFrom=2020-04-01&DateTo=2020-04-30");
             Assert.Equal(new[] { "2020-04-10|R001|2500 Cash at Bank||50.00||", "2020-04-10|R001|2100 Accounts Receivable|||50.00|" }, rows.Where(row => row.Contains("R001")));
@@ -197,7 +197,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J52_TheLedgerRunsEachAccountAndTheTrialBalanceBalances()
+        public void TheLedgerRunsEachAccountAndTheTrialBalanceBalances()
         {
             Form("/Report/GLSearch.aspx", "/Report/GL.aspx");
             Form("/Report/TBSearch.aspx", "/Report/TB.aspx");
@@ -207,7 +207,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J61_J73_TheSalesmanEarnsTheRateOfTheBandHisSalesReach()
+        public void TheSalesmanEarnsTheRateOfTheBandHisSalesReach()
         {
             long customer = Documents.Id("TBusinessEntity", IDAB, "C001"), salesman = (long)Site.Scalar("select FIDEmp from TEmployee where FIDAB = @p0", IDAB);
             Site.Scalar("insert into TSalesCust (FIDAB, FIDBE, FIDEmp, FRange1, FRate1, FRange2, FRate2) values (@p0, @p1, @p2, 100, 5, 1000, 10)", IDAB, customer, salesman);
@@ -217,7 +217,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J62_J74_TheScheduleDepreciatesTheAssetDayByDay()
+        public void TheScheduleDepreciatesTheAssetDayByDay()
         {
             site.Post("/Base/AddFixedAssetsNature.aspx?method=true", "sql", "1", "code", "EQ", "name", "Equipment", "rate", "20");
             site.Post("/Base/AddFixedAssets.aspx", "sql", "1", "code", "FA1", "nature", "EQ", "date", "01/01/2020", "cost", "3660", "desc", "Truck", "rate", "0");
@@ -232,7 +232,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J63_TheProjectEarnsItsSalesLessItsCosts()
+        public void TheProjectEarnsItsSalesLessItsCosts()
         {
             long book;
             Site own = Documents.CompanyWithProject(out book);
@@ -251,7 +251,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J64_TheReconciliationTakesOutWhatTheStatementLacksAndAddsWhatOnlyItHas()
+        public void TheReconciliationTakesOutWhatTheStatementLacksAndAddsWhatOnlyItHas()
         {
             long bank = Documents.Account(IDAB, "2500");
             string reconcile = "/Report/BR.aspx?acct=" + bank + "&date=2020-12-31";
@@ -266,7 +266,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J53_J69_TheAgingShowsWhatThePartialReceiptLeavesOpen()
+        public void TheAgingShowsWhatThePartialReceiptLeavesOpen()
         {
             Form("/Report/AgingReportSearch.aspx?type=sales", "/Report/AgingReport.aspx");
             // the customer picked from the list that the search page takes from its lookup
@@ -279,7 +279,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J54_SalesByCustomerWithTheirCostAndMovements()
+        public void SalesByCustomerWithTheirCostAndMovements()
         {
             Row("/Report/ByBEReport.aspx?type=sales&DateFrom=2020-01-01&DateTo=2020-12-31&ddlCost=FIFO", "C001 Customer A|I001 Inventory A|2020-03-05|INV001||12.00|10.00|120.00|64.00|56.00");
             Row("/Report/CommonReport.aspx?type=sales&DateFrom=2020-01-01&DateTo=2020-12-31", "C001 Customer A||2020-03-05|INV001|6000 Sales|USD|1.000000|120.00");
@@ -287,14 +287,14 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J55_SalesByItemAtTheLIFOCost()
+        public void SalesByItemAtTheLIFOCost()
         {
             Form("/Report/ByInventoryReportSearch.aspx?type=sales&cost=LIFO", "/Report/ByInventoryReport.aspx");
             Row("/Report/ByInventoryReport.aspx?type=sales&DateFrom=2020-01-01&DateTo=2020-12-31&ddlCost=LIFO", "I001 Inventory A|C001 Customer A|2020-03-05|INV001||12.00|10.00|120.00|80.00|40.00");
         }
 
         [Fact]
-        public void J56_J70_TheFlowReportCostsTheSaleByEachRule()
+        public void TheFlowReportCostsTheSaleByEachRule()
         {
             Form("/Report/FRCSearch.aspx?type=IFR_FIFO", "/Report/IFR_FIFO.aspx");
             Row("/Report/FlowReport.aspx?DateFrom=2020-01-01&DateTo=2020-12-31", "Warehouse A|Network Systems|I001 Inventory A|2020-03-05|inv|INV001|-12.00|10.00|120.00|8.00|72.00|64.00|80.00|48.00");
@@ -305,7 +305,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J57_TheMovementOfEachItemInAndOut()
+        public void TheMovementOfEachItemInAndOut()
         {
             Row("/Report/IMR.aspx?DateFrom=2020-01-01&DateTo=2020-12-31", "Warehouse A|Network Systems|I001 Inventory A||20.00|6.00|120.00|12.00|10.00|120.00|8.00|0.00|0.00");
             // January and the item picked from the search's list: P001 only, not the later purchase and sale, nor other items
@@ -316,7 +316,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J58_J71_TheStocktakeValuesWhatIsLeftAndTheNotesOrdersAndConsignmentsAreListed()
+        public void TheStocktakeValuesWhatIsLeftAndTheNotesOrdersAndConsignmentsAreListed()
         {
             Form("/Report/StocktakeReportSearch.aspx", "/Report/StocktakeReport.aspx");
             Row("/Report/StocktakeReport.aspx?DateTo=2020-12-31&ddlCost=FIFO", "Warehouse A|Network Systems|I001 Inventory A|8.00|56.00");
@@ -329,7 +329,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J58_WhatABillDeliversAgainstAnOrderLineIsNoLongerOutstanding()
+        public void WhatABillDeliversAgainstAnOrderLineIsNoLongerOutstanding()
         {
             long book;
             Site own = Documents.Company(out book);
@@ -348,7 +348,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J60_J72_TheMonthlyStatementShowsWhatIsPaidAndOpen()
+        public void TheMonthlyStatementShowsWhatIsPaidAndOpen()
         {
             long customer = Documents.Id("TBusinessEntity", IDAB, "C001");
             Row("/Report/SalesMonthlyStatement.aspx?IDBE=" + customer + "&Date=2020-12-31&cur=USD", "2020-03-05|2020-03-05|INV001|||Mr Salesman||120.00|50.00|70.00");
@@ -356,7 +356,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J46_J49_J66_J67_APersonalBookShowsItsBankBalancesAndTheMonthAgainstItsBudget()
+        public void APersonalBookShowsItsBankBalancesAndTheMonthAgainstItsBudget()
         {
             long book;
             Site personal = Documents.Company(out book, "p");

@@ -7,7 +7,7 @@ namespace QuadaVan.Tests
     public class SiteTests
     {
         [Fact]
-        public void J01_SignUpStoresTheCompanyAndMailsTheConfirmation()
+        public void SignUpStoresTheCompanyAndMailsTheConfirmation()
         {
             Site site = new Site();
             string email = Site.NewEmail();
@@ -19,7 +19,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J02_ConfirmingSeedsTheCompanyAndOpensTheDashboard()
+        public void ConfirmingSeedsTheCompanyAndOpensTheDashboard()
         {
             Site site = new Site();
             string email = Site.NewEmail();
@@ -32,7 +32,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J03_SignInChecksThePasswordAndKeepRestoresTheSession()
+        public void SignInChecksThePasswordAndKeepRestoresTheSession()
         {
             string email = Site.NewEmail();
             Site first = new Site();
@@ -60,7 +60,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J04_TheDemoSignsIntoTheDemoCompanies()
+        public void TheDemoSignsIntoTheDemoCompanies()
         {
             Site site = new Site();
             Assert.Equal("/Main/Index.aspx", Site.Location(site.Get("/Main/ValuedTrip.aspx")));
@@ -75,7 +75,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J05_TheFacebookLandingRestoresAKeptSession()
+        public void TheFacebookLandingRestoresAKeptSession()
         {
             Site site = new Site();
             Assert.Equal(HttpStatusCode.OK, site.Get("/Main/Facebookmain.aspx").StatusCode);
@@ -86,7 +86,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J06_ForgotPasswordMailsThePassword()
+        public void ForgotPasswordMailsThePassword()
         {
             string email = Site.NewEmail();
             string password = Site.PasswordIn(new Site().SignUp(email));
@@ -100,7 +100,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J07_SignOutEndsTheSession()
+        public void SignOutEndsTheSession()
         {
             Site site = new Site();
             site.Get("/Main/ValuedTrip.aspx");
@@ -110,7 +110,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J08_TheLanguageSwitchSetsTheLanguageCookie()
+        public void TheLanguageSwitchSetsTheLanguageCookie()
         {
             Site site = new Site();
             site.Get("/Ajax/Base/SetLanguage.ashx?l=2");
@@ -120,7 +120,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J09_TheDashboardShowsTheSubscriptionPrompts()
+        public void TheDashboardShowsTheSubscriptionPrompts()
         {
             Site site = new Site();
             site.Get("/Main/ValuedTrip.aspx");
@@ -130,7 +130,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J10_TheNoticePagesExplainAndLinkHome()
+        public void TheNoticePagesExplainAndLinkHome()
         {
             Site site = new Site();
             site.Get("/Main/ValuedTrip.aspx");

@@ -64,7 +64,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J88_PricingByPeriodStartsAfterThePaidCover()
+        public void PricingByPeriodStartsAfterThePaidCover()
         {
             Site site = Company(out long IDAB, out string email);
             site.StartTrial();
@@ -81,7 +81,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J89_SubscribingWritesAnUnpaidOrderAndOpensThePayPalCart()
+        public void SubscribingWritesAnUnpaidOrderAndOpensThePayPalCart()
         {
             Site site = Company(out long IDAB, out string email);
             string cart = Order(site, "all=1&ddlCurrency=EUR&UP=6&txtUser=2");
@@ -98,7 +98,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J90_AnOpenOrderIsPaidThroughTheCart()
+        public void AnOpenOrderIsPaidThroughTheCart()
         {
             Site site = Company(out long IDAB, out string email);
             Order(site, "RS=6&ddlCurrency=GBP");
@@ -110,7 +110,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J91_OnlyAVerifiedIpnMarksTheOrderPaidAndMailsTheReceipt()
+        public void OnlyAVerifiedIpnMarksTheOrderPaidAndMailsTheReceipt()
         {
             Site site = Company(out long IDAB, out string email);
             string custom = Regex.Match(Order(site, "ddlCurrency=USD&UP=6&txtUser=2"), "&custom=([0-9,]+)").Groups[1].Value;
@@ -128,7 +128,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J92_TheFreeTrialOpensTheReportZones()
+        public void TheFreeTrialOpensTheReportZones()
         {
             Site site = Company(out long IDAB, out string email);
             Assert.False(new SubscribeRepository().HasReportRight(IDAB, SubscribeType.ReportSales, DateTime.Today));
@@ -143,7 +143,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J93_J75_J76_MyUsersAndBillsListAndExport()
+        public void MyUsersAndBillsListAndExport()
         {
             Site site = Company(out long IDAB, out string email);
             string custom = Regex.Match(Order(site, "ddlCurrency=USD&UP=12&txtUser=3"), "&custom=([0-9,]+)").Groups[1].Value;
@@ -165,7 +165,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J75_SubscriptionsPaidTheSameDayCoverOneAfterTheOtherInTheirOrder()
+        public void SubscriptionsPaidTheSameDayCoverOneAfterTheOtherInTheirOrder()
         {
             Site site = Company(out long IDAB, out string email);
             string custom = Regex.Match(Order(site, "RS=6&ddlCurrency=USD"), "&custom=([0-9,]+)").Groups[1].Value;
@@ -179,7 +179,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J94_TheOrderFormSavesThePurchaseAndSendsItToPayPal()
+        public void TheOrderFormSavesThePurchaseAndSendsItToPayPal()
         {
             Site site = new Site();
             string answer = site.Post("/Ajax/Soft/SavePurchase.ashx", "txtName", "Buyer Ltd", "txtEmail", Site.NewEmail(), "userCount", "5", "txtAmount", "120",
@@ -198,7 +198,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J95_OnlyAVerifiedPaymentIssuesAndMailsTheSerial()
+        public void OnlyAVerifiedPaymentIssuesAndMailsTheSerial()
         {
             Site site = new Site();
             string email = Site.NewEmail();
@@ -216,7 +216,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J96_CompletePurchaseRefusesAWrongCode()
+        public void CompletePurchaseRefusesAWrongCode()
         {
             Site site = new Site();
             string email = Site.NewEmail();
@@ -229,7 +229,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J97_ThePurchaseSuccessPageNamesEditionAndUsers()
+        public void ThePurchaseSuccessPageNamesEditionAndUsers()
         {
             string page = new Site().GetText("/Soft/PurchaseSuccess.aspx?user=5&Edition=S");
             Assert.Contains("Standard edition for 5 user(s)", page);
@@ -237,7 +237,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J98_ASerialActivatesOneMachineOfItsEdition()
+        public void ASerialActivatesOneMachineOfItsEdition()
         {
             Site site = new Site();
             string serial = BuySoftware(site, Site.NewEmail(), out long id);
@@ -253,7 +253,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J99_EachDownloadLeadsToTheEditionsFile()
+        public void EachDownloadLeadsToTheEditionsFile()
         {
             Site site = Company(out long IDAB, out string email);
             Assert.Contains("return download(5, 'p')", site.GetText("/Main/Download.aspx"));
@@ -270,7 +270,7 @@ namespace QuadaVan.Tests
         }
 
         [Fact]
-        public void J100_TheUserManualOpensWhenOnlineElseSaysSo()
+        public void TheUserManualOpensWhenOnlineElseSaysSo()
         {
             HttpResponseMessage answer = new Site().Get("/Soft/UserManual.aspx?Edition=S");
             // online: this machine has a default route off loopback (as the wininet stand-in reads it)
