@@ -154,12 +154,8 @@ namespace Zero.DatabaseProvider
         {
             using (SqlConnection conn = new SqlConnection(sqlString))
             {
-                using (SqlCommand command = new SqlCommand(sql, conn))
-                {
-                    command.Parameters.AddRange(parameters);
-                    conn.Open();
-                    return command.ExecuteNonQuery();
-                }
+                conn.Open();
+                return Execute(conn, null, sql, parameters);
             }
         }
     }

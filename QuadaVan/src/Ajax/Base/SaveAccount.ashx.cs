@@ -70,19 +70,10 @@ namespace QuadaVan.Ajax.Base
                     return;
                 }
 
-                if (Nature != model.FNONature
-                    && (model.FNONature == AccountNature.AccountsPayable
-                    || model.FNONature == AccountNature.AccountsReceivable
-                    || model.FNONature == AccountNature.TaxPayable
-                    || model.FNONature == AccountNature.TaxReceivable
-                    || model.FNONature == AccountNature.RetainedEarnings))
+                if (Nature != model.FNONature && NatureTaken(AccountService, idab, model.FNONature))
                 {
-                    Account acct = AccountService.GetAccountByNature(idab, model.FNONature);
-                    if (acct != null)
-                    {
-                        context.Response.Write(Json.Get(JsonHelper.GetErrorJson(Resources.InventoryText.MsgNatureCannotCreate, "FNONature")));
-                        return;
-                    }
+                    context.Response.Write(Json.Get(JsonHelper.GetErrorJson(Resources.InventoryText.MsgNatureCannotCreate, "FNONature")));
+                    return;
                 }
 
                 //是否重复验证
@@ -115,18 +106,10 @@ namespace QuadaVan.Ajax.Base
                 tAccount.FNONature = RequestHelper.GetString("FNONature");
                 tAccount.FIsDefault = RequestHelper.GetShort("FIsDefault");
 
-                if (Nature == AccountNature.AccountsPayable
-                    || Nature == AccountNature.AccountsReceivable
-                    || Nature == AccountNature.TaxPayable
-                    || Nature == AccountNature.TaxReceivable
-                    || Nature == AccountNature.RetainedEarnings)
+                if (NatureTaken(AccountService, idab, Nature))
                 {
-                    Account acct = AccountService.GetAccountByNature(idab, Nature);
-                    if (acct != null)
-                    {
-                        context.Response.Write(Json.Get(JsonHelper.GetErrorJson(Resources.InventoryText.MsgNatureCannotCreate, "FNONature")));
-                        return;
-                    }
+                    context.Response.Write(Json.Get(JsonHelper.GetErrorJson(Resources.InventoryText.MsgNatureCannotCreate, "FNONature")));
+                    return;
                 }
 
                 tAccount.FIDAccountLevel = RequestHelper.GetLong("FIDAccountLevel", 0);
@@ -152,6 +135,17 @@ namespace QuadaVan.Ajax.Base
             }
 
             context.Response.Write(Json.Get(JsonHelper.GetUrlJson(RequestHelper.GetPath() + "Base/AccountEdit.aspx")));
+        }
+
+        // 应付、应收、应付税、应收税、留存收益各只能有一个科目: 该性质已为一个科目所用
+        private static bool NatureTaken(IAccountService accountService, long idab, string nature)
+        {
+            return (nature == AccountNature.AccountsPayable
+                || nature == AccountNature.AccountsReceivable
+                || nature == AccountNature.TaxPayable
+                || nature == AccountNature.TaxReceivable
+                || nature == AccountNature.RetainedEarnings)
+                && accountService.GetAccountByNature(idab, nature) != null;
         }
 
         public bool IsReusable
