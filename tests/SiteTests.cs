@@ -77,11 +77,21 @@ namespace QuadaVan.Tests
         [Fact]
         public void TheFacebookLandingRestoresAKeptSession()
         {
+            string email = Site.NewEmail();
+            Site first = new Site();
+            first.SignUpAndConfirm(email);
+            Site kept = new Site();
+            kept.Post("/Ajax/Main/Login.ashx", "txtEmail", email, "txtPassword", Site.PasswordIn(Site.Mail(email)), "Keep", "yes");
+
             Site site = new Site();
             Assert.Equal(HttpStatusCode.OK, site.Get("/Main/Facebookmain.aspx").StatusCode);
-            site.Cookies.Add(new Cookie("Keep", "yes", "/", "127.0.0.1"));
-            site.Cookies.Add(new Cookie("IDAB", "1", "/", "127.0.0.1"));
-            site.Cookies.Add(new Cookie("IDUser", "1", "/", "127.0.0.1"));
+            foreach (Cookie cookie in kept.Cookies.GetCookies(new System.Uri(Site.Root)))
+            {
+                if (cookie.Name != "ASP.NET_SessionId")
+                {
+                    site.Cookies.Add(cookie);
+                }
+            }
             Assert.Equal("/Main/Index.aspx", Site.Location(site.Get("/Main/Facebookmain.aspx")));
         }
 

@@ -103,7 +103,7 @@ namespace Zero.WebHelper
                     if (idab > 0 && idUser > 0)
                     {
                         User user = this.userService.GetUser(idab, idUser);
-                        if (user != null)
+                        if (Helper.IsKeepToken(context.Request, idab, idUser, user))
                         {
                             AccountBook accountBook = this.accountBookService.GetAccountBookByIDAB(idab);
 
@@ -137,7 +137,7 @@ namespace Zero.WebHelper
                     }
                 }
             }
-            return idab;
+            return context.Session != null && context.Session[SessionName.IDAB] != null ? idab : 0;
         }
 
         public string GetSessionUserNo()

@@ -85,5 +85,21 @@ namespace Zero.WebHelper
             }
             return "\"" + text.Replace("\"", "\"\"") + "\"";
         }
+
+        // 保持登录的 Token cookie: 以用户密码为键对 IDAB 与 IDUser 做 HMAC, 只有用密码登录时写入的才对得上
+        public static string KeepToken(long IDAB, long IDUser, string password)
+        {
+            using (var hmac = new System.Security.Cryptography.HMACSHA256(Encoding.UTF8.GetBytes(password ?? "")))
+            {
+                return BitConverter.ToString(hmac.ComputeHash(Encoding.UTF8.GetBytes(IDAB + ":" + IDUser))).Replace("-", "");
+            }
+        }
+
+        // 保持登录的 Keep/IDAB/IDUser cookie 是否带着该用户的 Token
+        public static bool IsKeepToken(System.Web.HttpRequest request, long IDAB, long IDUser, Zero.Core.Model.User user)
+        {
+            System.Web.HttpCookie token = request.Cookies.Get("Token");
+            return user != null && token != null && token.Value == KeepToken(IDAB, IDUser, user.Password);
+        }
     }
 }

@@ -62,7 +62,7 @@ namespace QuadaVan.Ajax
                     {
                         User user = userService.GetUser(idab, iduser);
                         //有效用户 进入系统
-                        if (user != null)
+                        if (Helper.IsKeepToken(context.Request, idab, iduser, user))
                         {
                             AccountBook accountBook = accountBookService.GetAccountBookByIDAB(idab);
                             context.Session[SessionName.IDAB] = idab;

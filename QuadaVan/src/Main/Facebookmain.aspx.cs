@@ -74,7 +74,7 @@ namespace QuadaVan.Main
                 if (iDAB > 0 && iDUser > 0)
                 {
                     User user = userService.GetUser(iDAB, iDUser);
-                    if (user != null)
+                    if (Helper.IsKeepToken(Request, iDAB, iDUser, user))
                     {
                         AccountBook accountBook = accountBookService.GetAccountBookByIDAB(iDAB);
                         this.Session[SessionName.IDAB] = iDAB;

@@ -47,7 +47,7 @@ namespace QuadaVan.Main
                 {
                     var user = userService.GetUser(IDAB, IDUser);
 
-                    if (user != null)
+                    if (Helper.IsKeepToken(Request, IDAB, IDUser, user))
                     {
                         var AccountBook = accountBookService.GetAccountBookByIDAB(IDAB);
 

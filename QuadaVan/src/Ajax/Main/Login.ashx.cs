@@ -12,7 +12,7 @@ using Zero.WebHelper;
 namespace QuadaVan.Ajax.Main
 {
     /// <summary>
-    /// 用邮箱和密码登录, 写入与 CompleteRegist 相同的登录会话; Keep=yes 时写入 Keep/IDAB/IDUser cookie
+    /// 用邮箱和密码登录, 写入与 CompleteRegist 相同的登录会话; Keep=yes 时写入 Keep/IDAB/IDUser cookie 及其 Token (Helper.KeepToken)
     /// 安装版 (Soft/Login.aspx, Soft/LoginPersonal.aspx) 带 IDAB: 只登录该公司
     /// </summary>
     public class Login : IHttpHandler, IRequiresSessionState
@@ -59,7 +59,7 @@ namespace QuadaVan.Ajax.Main
 
             if (RequestHelper.GetString("Keep") == "yes")
             {
-                foreach (var cookie in new[] { new HttpCookie("Keep", "yes"), new HttpCookie("IDAB", userAccount.FIDAB.ToString()), new HttpCookie("IDUser", userAccount.FIDUser.ToString()) })
+                foreach (var cookie in new[] { new HttpCookie("Keep", "yes"), new HttpCookie("IDAB", userAccount.FIDAB.ToString()), new HttpCookie("IDUser", userAccount.FIDUser.ToString()), new HttpCookie("Token", Helper.KeepToken(userAccount.FIDAB, userAccount.FIDUser, user.FPassword)) })
                 {
                     cookie.Expires = DateTime.Now.AddDays(30);
                     context.Response.Cookies.Add(cookie);
