@@ -14,11 +14,12 @@ namespace QuadaVan.Tests
     // scripts/test.sh runs after the website tests, with this class alone.
     public class DesktopTests
     {
-        // sets a new administrator password (TInfor Password) as the company list does, and returns it
+        // sets a new administrator password (TInfor Password) as the company list does, typing the current one, and returns it
         private static string SetPassword(Site site)
         {
             string password = Guid.NewGuid().ToString("N").Substring(0, 8);
-            Assert.Contains("\"Success\"", site.Post("/Ajax/Base/SetSoftPassword.ashx", "password", password));
+            object current = Site.Scalar("select FValue from TInfor where FKey = 'Password'");
+            Assert.Contains("\"Success\"", site.Post("/Ajax/Base/SetSoftPassword.ashx", "pwd", current == null ? "" : current.ToString(), "password", password));
             return password;
         }
 
@@ -57,6 +58,7 @@ namespace QuadaVan.Tests
         {
             Site site = new Site();
             string password = SetPassword(site);
+            Assert.Contains("\"Error\"", site.Post("/Ajax/Base/SetSoftPassword.ashx", "pwd", "x" + password, "password", "y" + password));
             Assert.Equal("/Soft/list.aspx", Site.Location(site.Get("/Soft/Regist.aspx?pwd=x" + password)));
             Assert.Contains("value=\"United States\"", site.GetText("/Soft/Regist.aspx?pwd=" + password));
 

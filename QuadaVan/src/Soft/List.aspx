@@ -10,7 +10,7 @@
         <p>Administrator password <input type="password" name="pwd" id="pwd" /> <input type="submit" value="Create a company" /></p>
     </form>
     <form action="/Ajax/Base/SetSoftPassword.ashx" onsubmit="return postForm(this, 'message')">
-        <p>New administrator password <input type="password" name="password" /> <input type="submit" value="Set" /></p>
+        <p>Current administrator password <input type="password" name="pwd" /> New administrator password <input type="password" name="password" /> <input type="submit" value="Set" /></p>
     </form>
     <p><a href="#" onclick="return postFields('/Soft/Backup.aspx', '', 'message')">Back up the database</a></p>
     <p id="message"></p>
