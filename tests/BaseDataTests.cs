@@ -228,6 +228,7 @@ namespace QuadaVan.Tests
             Site site = Documents.Company(out IDAB);
             Assert.StartsWith("/Main/SubscribeReport.aspx", Site.Location(site.Get("/Base/AddFixedAssetsNature.aspx")));
             Assert.StartsWith("/Main/SubscribeReport.aspx", Site.Location(site.Get("/Base/AddFixedAssets.aspx")));
+            Assert.StartsWith("/Main/SubscribeReport.aspx", Site.Location(site.Get("/Base/EditFixedAssets.aspx?sql=0&code=CAR1")));
             site.StartTrial();
 
             Assert.Contains("<td>VEH</td><td>Vehicles</td><td>20.0000</td>", site.GetText("/Base/AddFixedAssetsNature.aspx?sql=1&code=VEH&name=Vehicles&rate=20&method=true"));
@@ -317,9 +318,12 @@ namespace QuadaVan.Tests
             Assert.Contains("Access rights of " + no + " Ann Lee", site.GetText("/Base/AccessRights.aspx?id=" + user));
             site.Post("/Ajax/Base/SaveAccessRight.ashx", "idUser", user.ToString(), "ObjectNO", "Account", "Operate", "All", "IsAccessRight", "0");
             Assert.Contains("<td>Account</td><td>All</td><td>No</td>", site.GetText("/Base/AccessRights.aspx?id=" + user));
+            site.Post("/Ajax/Base/SaveAccessRight.ashx", "idUser", user.ToString(), "ObjectNO", "Bal", "Operate", "View", "IsAccessRight", "0");
             Site ann = new Site();
             ann.Post("/Ajax/Main/Login.ashx", "txtEmail", email, "txtPassword", "secret");
             Assert.Equal("/Main/NoAccessRight.aspx", Site.Location(ann.Get("/Base/AccountList.aspx")));
+            Assert.Equal("/Main/NoAccessRight.aspx", Site.Location(ann.Get("/Report/BL_P.aspx")));
+            Assert.Equal("/Main/NoAccessRight.aspx", Site.Location(ann.Get("/Report/BLExport_P.aspx")));
             Assert.Equal(HttpStatusCode.OK, ann.Get("/Base/InvList.aspx").StatusCode);
 
             Assert.Contains("\"Value\":\"0\"", site.GetText("/Ajax/SubscribeHandle/GetUserAccount.asmx"));

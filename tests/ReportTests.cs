@@ -151,6 +151,13 @@ namespace QuadaVan.Tests
             Assert.Equal("/Main/SubscribeReport.aspx?type=Various Analysis Reports", WebUtility.UrlDecode(Site.Location(plain.Get("/Report/BL_search.aspx"))));
             Assert.Equal("/Main/SubscribeReport.aspx?type=Sales Analysis Reports", WebUtility.UrlDecode(Site.Location(plain.Get("/Report/AgingReportSearch.aspx?type=sales"))));
             Assert.Equal("/Main/SubscribeReport.aspx?type=Purchases Analysis Reports", WebUtility.UrlDecode(Site.Location(plain.Get("/Report/CommonReportSearch.aspx?type=purchaserpt"))));
+            // nor do their result pages and exports, opened directly
+            Assert.Equal("/Main/SubscribeReport.aspx?type=Sales Analysis Reports", WebUtility.UrlDecode(Site.Location(plain.Get("/Report/AgingReportExport.aspx?type=inv"))));
+            Assert.Equal("/Main/SubscribeReport.aspx?type=Sales Analysis Reports", WebUtility.UrlDecode(Site.Location(plain.Get("/Report/SalesMonthlyStatement.aspx"))));
+            foreach (string page in new[] { "FlowReport", "GRNGDN", "StocktakeReport", "StocktakeReportExport" })
+            {
+                Assert.Equal("/Main/SubscribeReport.aspx?type=Various Analysis Reports", WebUtility.UrlDecode(Site.Location(plain.Get("/Report/" + page + ".aspx"))));
+            }
         }
 
         [Fact]

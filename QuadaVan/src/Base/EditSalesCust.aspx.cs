@@ -65,6 +65,7 @@ namespace QuadaVan.Base
             billEndDate = CommonInformation.GetEndDate();
             if (sql == "0")
             {
+                CommonInformation.CheckAccessReport(Zero.Core.Infrastructure.SubscribeType.FunctionZone);
                 String code = RequestHelper.GetString("code", "");
                 SQLSavedata.DelFixedAssets(IDAB, code);
                 Response.Redirect(
@@ -74,6 +75,7 @@ namespace QuadaVan.Base
             }
             else if (sql == "2")
             {
+                CommonInformation.CheckAccessReport(Zero.Core.Infrastructure.SubscribeType.FunctionZone);
                 String code = RequestHelper.GetString("code", "");
                 String nature = RequestHelper.GetString("nature", "");
                 DateTime date = RequestHelper.GetDateTime("date", DateTime.Now);

@@ -38,6 +38,7 @@ namespace QuadaVan.Report
                 Model.BillName = Resources.Report.Purchases;
             }
 
+            Helper.getContainer().Resolve<CommonInformation>().CheckAccessReport(type == "sales" ? "Sales Analysis Reports" : type == "purchase" ? "Purchases Analysis Reports" : "Various Analysis Reports");
             long IDAB = Helper.getContainer().Resolve<CommonInformation>().GetSessionIDAB();
             Model.Company = Helper.getContainer().Resolve<AccountBookService>().GetAccountBookByIDAB(IDAB);
             Model.Cur = Helper.getContainer().Resolve<CurrencyService>().GetSystemCurrency(IDAB).Cur;

@@ -50,6 +50,7 @@ namespace QuadaVan.Report
                 model.BEName = Resources.Report.Customer;
                 model.BillName = Resources.Report.Invoice;
                 reportName = "SalesAgingReport";
+                commonInformation.CheckAccessReport("Sales Analysis Reports");
             }
             else if (type == BusinessType.Purchase)
             {
@@ -58,6 +59,7 @@ namespace QuadaVan.Report
                 model.BEName = Resources.Report.Supplier;
                 model.BillName = Resources.Report.Purchases;
                 reportName = "PurchasesAgingReport";
+                commonInformation.CheckAccessReport("Purchases Analysis Reports");
             }
             else if (type == BusinessType.Expenses)
             {
@@ -66,6 +68,7 @@ namespace QuadaVan.Report
                 model.BEName = Resources.Report.Vendor;
                 model.BillName = Resources.Report.Expenses;
                 reportName = "ExpensesAgingReport";
+                commonInformation.CheckAccessReport("Various Analysis Reports");
             }
 
             StringBuilder sb = new StringBuilder();

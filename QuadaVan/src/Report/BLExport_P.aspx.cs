@@ -34,6 +34,7 @@ namespace QuadaVan.Report
             accountService = Helper.getContainer().Resolve<AccountService>();
             systemProfileService = Helper.getContainer().Resolve<SystemProfileService>();
 
+            commonInformation.CheckAccess("Bal", "View");
             long IDAB = commonInformation.GetSessionIDAB();
             var builder = new StringBuilder();
             var model = new ReportModel();

@@ -39,6 +39,7 @@ namespace QuadaVan.Report
             this.accountService = Helper.getContainer().Resolve<AccountService>();
             this.systemProfileService = Helper.getContainer().Resolve<SystemProfileService>();
 
+            commonInformation.CheckAccess("Bal", "View");
             long IDAB = commonInformation.GetSessionIDAB();
             this.Model = new Zero.WebHelper.ViewModels.ReportModel();
             DateTime dFrom = new DateTime();

@@ -20,6 +20,7 @@ namespace QuadaVan.Report
             reportService = Zero.WebHelper.Helper.getContainer().Resolve<ReportService>();
             accountService = Zero.WebHelper.Helper.getContainer().Resolve<AccountService>();
             systemProfileService = Zero.WebHelper.Helper.getContainer().Resolve<SystemProfileService>();
+            commonInformation.CheckAccessReport("Various Analysis Reports");
             long companyID = commonInformation.GetSessionIDAB();
 
             Model.Cur = currencyService.GetSystemCurrency(companyID).Cur;

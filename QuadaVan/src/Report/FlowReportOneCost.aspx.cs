@@ -36,6 +36,7 @@ namespace QuadaVan.Report
             accountService = Helper.getContainer().Resolve<AccountService>();
             systemProfileService = Helper.getContainer().Resolve<SystemProfileService>();
 
+            commonInformation.CheckAccessReport("Various Analysis Reports");
             long IDAB = commonInformation.GetSessionIDAB();
 
             Model.CostRule = RequestHelper.GetString("ddlCost", "WA");

@@ -27,6 +27,7 @@ namespace QuadaVan.Report
             accountService = Helper.getContainer().Resolve<AccountService>();
             systemProfileService = Helper.getContainer().Resolve<SystemProfileService>();
 
+            commonInformation.CheckAccessReport("Various Analysis Reports");
             Int64 idAB = commonInformation.GetSessionIDAB();
             Model.Cur = currencyService.GetSystemCurrency(idAB).Cur;
             Model.Title = Resources.Report.GRNGDN;

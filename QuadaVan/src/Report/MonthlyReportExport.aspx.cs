@@ -34,6 +34,7 @@ namespace QuadaVan.Report
             accountService = Helper.getContainer().Resolve<AccountService>();
             systemProfileService = Helper.getContainer().Resolve<SystemProfileService>();
 
+            commonInformation.CheckAccessReport("Sales Analysis Reports");
             var IDAB = commonInformation.GetSessionIDAB();
             var IDBE = RequestHelper.GetLong("IDBE", 0);
 

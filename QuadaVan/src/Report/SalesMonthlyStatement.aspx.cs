@@ -33,6 +33,7 @@ namespace QuadaVan.Report {
             this.systemProfileService = Helper.getContainer().Resolve<SystemProfileService>();
             this.businessEntityService = Helper.getContainer().Resolve<BusinessEntityService>();
 
+            this.commonInformation.CheckAccessReport("Sales Analysis Reports");
             var idab = this.commonInformation.GetSessionIDAB();
             var IDBE = RequestHelper.GetLong("IDBE", 0);
 

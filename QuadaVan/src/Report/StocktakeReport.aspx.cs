@@ -27,6 +27,7 @@ namespace QuadaVan.Report
             currencyService = Helper.getContainer().Resolve<Zero.Core.Services.CurrencyService>();
             reportService = Helper.getContainer().Resolve<Zero.Core.Services.ReportService>();
 
+            commonInformation.CheckAccessReport("Various Analysis Reports");
             long IDAB = commonInformation.GetSessionIDAB();
 
             Model.Cur = currencyService.GetSystemCurrency(IDAB).Cur;

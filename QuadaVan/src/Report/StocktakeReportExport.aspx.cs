@@ -34,6 +34,7 @@ namespace QuadaVan.Report
             accountService = Helper.getContainer().Resolve<AccountService>();
             systemProfileService = Helper.getContainer().Resolve<SystemProfileService>();
 
+            commonInformation.CheckAccessReport("Various Analysis Reports");
             var idab = commonInformation.GetSessionIDAB();
 
             Model.Cur = currencyService.GetSystemCurrency(idab).Cur;
