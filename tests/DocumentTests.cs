@@ -255,6 +255,7 @@ namespace QuadaVan.Tests
             Assert.Contains("\"Total\":72", quotation.Item(1, item, 4, 20, 10));
             quotation.Item(1, item, 1, 5);
             site.Post("/Ajax/DoBill/DoOrderInv.ashx?oper=Delete", "type", "so", "EntryID", "2", "rate", "1", "gst", "6");
+            Assert.Contains("\"Error\"", site.Post("/Ajax/DoBill/DoOrderInv.ashx?oper=Edit", "type", "so", "entryID", "2", "entryIDAcct", "1", "idInv", item.ToString(), "qty", "1", "unit", "5"));
             quotation.Line(Documents.Account(IDAB, "6000"), 25);
             long id = Documents.Answer(quotation.Save("NO", "Q001", "Date", "2020-02-03", "gst", "6", "BEName", "Customer A",
                 "IsRecurring", "1", "Frequency", "weekly", "End", "2020-02-17"));

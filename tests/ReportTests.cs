@@ -309,6 +309,8 @@ namespace QuadaVan.Tests
             List<string> csv = Csv(site, "/Report/ILRExport.aspx?DateFrom=2020-01-01&DateTo=2020-12-31");
             Assert.Equal(new[] { ",,P001,10/01/2020", ",,P002,10/02/2020", ",,INV001,05/03/2020" }, csv.Where(line => line.StartsWith(",,") && line.Split(',')[2] != "").Select(line => string.Join(",", line.Split(',').Take(4))));
             Assert.Contains("Total Value of I001,,,,,,56.00,,", csv);
+            // after the sale the item has no lines, but its stock is still valued
+            Assert.Contains("Total Value of I001,,,,,,56.00,,", Csv(site, "/Report/ILRExport.aspx?DateFrom=2020-04-01&DateTo=2020-12-31"));
         }
 
         [Fact]

@@ -250,7 +250,7 @@ namespace QuadaVan.Report
                                 }
                             }
 
-                            if (hasEntries)
+                            if (hasEntries || _qty != 0)
                             {
                                 //Item total value = total quantity of the item at location * most recent unit cost
                                 _iValueTotal = mostRecentVal * _qty;

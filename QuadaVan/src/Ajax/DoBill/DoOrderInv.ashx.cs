@@ -119,6 +119,7 @@ namespace QuadaVan.Ajax.DoBill
                 {
                     _message.Value = (String)Resources.InventoryText.MsgNoEntry;
                     _message.Key = JsonCallBackType.Error;
+                    return Json.Get(new AjaxResult<string, MessageJson>(JsonCallBackType.Error, _message));
                 }
 
                 _entry.AccountEntryID = RequestHelper.GetLong("entryIDAcct", 0);
