@@ -14,13 +14,18 @@ namespace QuadaVan.Tests
     // scripts/test.sh runs after the website tests, with this class alone.
     public class DesktopTests
     {
+        // the administrator password this class set last; before the first, none is set
+        private static string current;
+
         // sets a new administrator password (TInfor Password) as the company list does, typing the current one, and returns it
         private static string SetPassword(Site site)
         {
-            string password = Guid.NewGuid().ToString("N").Substring(0, 8);
-            object current = Site.Scalar("select FValue from TInfor where FKey = 'Password'");
-            Assert.Contains("\"Success\"", site.Post("/Ajax/Base/SetSoftPassword.ashx", "pwd", current == null ? "" : current.ToString(), "password", password));
-            return password;
+            if (current == null)
+                Site.Scalar("delete from TInfor where FKey = 'Password'");
+            string password = "p" + Guid.NewGuid().ToString("N").Substring(0, 7);
+            Assert.Contains("\"Success\"", site.Post("/Ajax/Base/SetSoftPassword.ashx", "pwd", current ?? "", "password", password));
+            Assert.NotEqual(password, Site.Scalar("select FValue from TInfor where FKey = 'Password'"));
+            return current = password;
         }
 
         // creates a company of the given kind through Soft/Regist.aspx's handler and returns the mail its administrator got
@@ -60,6 +65,7 @@ namespace QuadaVan.Tests
             string password = SetPassword(site);
             Assert.Contains("\"Error\"", site.Post("/Ajax/Base/SetSoftPassword.ashx", "pwd", "x" + password, "password", "y" + password));
             Assert.Equal("/Soft/list.aspx", Site.Location(site.Get("/Soft/Regist.aspx?pwd=x" + password)));
+            Assert.Equal("/Soft/list.aspx", Site.Location(site.Get("/Soft/Regist.aspx?pwd=" + password.ToUpperInvariant())));
             Assert.Contains("value=\"United States\"", site.GetText("/Soft/Regist.aspx?pwd=" + password));
 
             string email = Site.NewEmail();

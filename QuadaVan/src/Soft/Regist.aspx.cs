@@ -20,7 +20,7 @@ namespace QuadaVan.Soft
 
             Entities db = new Entities();
 
-            var c = db.TInfor.FirstOrDefault(t => t.FKey == "Password" && t.FValue == password);
+            var c = db.TInfor.Where(t => t.FKey == "Password").AsEnumerable().FirstOrDefault(t => SystemInforHelper.IsPassword(t.FValue, password));
 
             if (c == null)
             {

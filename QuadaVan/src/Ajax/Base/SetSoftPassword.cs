@@ -20,19 +20,19 @@ namespace QuadaVan.Ajax.Base
 
             var entity = new Entities();
             var infor = entity.TInfor.FirstOrDefault(c => c.FKey ==SystemInforHelper.PasswoarKey);
-            if (infor != null && infor.FValue != RequestHelper.GetString("pwd", ""))
+            if (infor != null && !SystemInforHelper.IsPassword(infor.FValue, RequestHelper.GetString("pwd", "")))
             {
                 context.Response.Write(Json.Get(JsonHelper.GetErrorJson(Resources.InventoryText.MsgInvalidPassword, "")));
                 return;
             }
             if (infor == null)
             {
-                entity.AddToTInfor(new TInfor() { FKey = SystemInforHelper.PasswoarKey, FValue = inputPassword });
+                entity.AddToTInfor(new TInfor() { FKey = SystemInforHelper.PasswoarKey, FValue = SystemInforHelper.HashPassword(inputPassword) });
                 entity.SaveChanges();
             }
             else
             {
-                infor.FValue = inputPassword;
+                infor.FValue = SystemInforHelper.HashPassword(inputPassword);
                 entity.SaveChanges();
             }
 

@@ -26,7 +26,7 @@ namespace QuadaVan.Ajax.Soft
             String password = RequestHelper.GetString("pwd");
 
             Entities db = new Entities();
-             TInfor b = db.TInfor.Where(c => c.FKey == "Password" && c.FValue == password).FirstOrDefault();
+             TInfor b = db.TInfor.Where(c => c.FKey == "Password").AsEnumerable().FirstOrDefault(c => SystemInforHelper.IsPassword(c.FValue, password));
             if (b != null)
             {
                 var IDAB = RequestFormHelper.GetLong("IDAB", 0);

@@ -18,7 +18,7 @@ namespace QuadaVan.Ajax.Soft
             string password = RequestHelper.GetString("pwd", "");
 
             Entities db = new Entities();
-            if (db.TInfor.FirstOrDefault(c => c.FKey == SystemInforHelper.PasswoarKey && c.FValue == password) == null)
+            if (!db.TInfor.Where(c => c.FKey == SystemInforHelper.PasswoarKey).AsEnumerable().Any(c => SystemInforHelper.IsPassword(c.FValue, password)))
             {
                 context.Response.Write(Json.Get(JsonHelper.GetErrorJson(Resources.InventoryText.MsgInvalidPassword, "")));
                 return;
